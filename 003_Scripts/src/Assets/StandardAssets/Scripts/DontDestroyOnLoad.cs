@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class DontDestroyOnLoad : MonoBehaviour
+{
+private void Start() { DontDestroyOnLoad(this); }
+}
