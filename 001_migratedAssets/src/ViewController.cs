@@ -1246,6 +1246,7 @@ public class ViewController : MonoBehaviour
 					} else if (currentLvl != worlds[selectedWorld].levels[i].index) {
 						moveLvl(1);
 					} else if (currentLvl == worlds[selectedWorld].levels[i].index) {
+						if (i == 0 && PlayerData.progression[currentWorld, 1] == 1) { levelsDisplayed = false; (GetComponent("intro") as intro).displayTuto(currentWorld, i); } else
 						launchLevel(i);
 						soundController.PlayClickLevel();
 						levelTime = Time.time;
