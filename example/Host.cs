@@ -83,11 +83,13 @@ public class Host
 	/// <summary>The engine's OnMouseDown on the board cell's shell.</summary>
 	public void Cell(int x, int y)
 	{
-		var level = Engine.Live().Select(g => g.GetComponent<Level>()).FirstOrDefault(l => l != null && l.lvlEnabled);
+		var level = PlayedLevel();
 		if (level == null) { Console.WriteLine("no level is being played"); return; }
 		level.getXY(x, y).gameObject.SendMessage("OnMouseDown");
 		Frames(1);
 	}
+
+	public static Level PlayedLevel() => Engine.Live().Select(g => g.GetComponent<Level>()).FirstOrDefault(l => l != null && l.lvlEnabled);
 
 	/// <summary>Presses and releases a key; "a+o" holds a while o is pressed.</summary>
 	public void Key(string keys)
@@ -134,11 +136,15 @@ public class Host
 			text.Append(i.kind.PadRight(11)).Append(i.rect.ToString().PadRight(22));
 			if (i.text != null) text.Append(" \"").Append(i.text).Append('"');
 			if (!string.IsNullOrEmpty(i.style)) text.Append(" style=").Append(i.style);
-			if (i.texture != null && (i.style == null || !i.texture.StartsWith(i.style))) text.Append(i.kind == "button" ? " picture=" : " ").Append(i.texture);
+			if (i.texture != null && (string.IsNullOrEmpty(i.style) || !i.texture.StartsWith(i.style))) text.Append(i.kind == "button" ? " picture=" : " ").Append(i.texture);
 			if (i.alpha < 1) text.Append(" alpha=").Append(i.alpha.ToString("0.00", CultureInfo.InvariantCulture));
 			if (i.angle != 0) text.Append(" angle=").Append(i.angle);
 			text.AppendLine();
 		}
+		// The board as the camera shows it: each cell's animal type, "." for an empty cell.
+		var level = PlayedLevel();
+		for (int y = 0; level != null && y < level.boardHeight; y++)
+			text.Append("board row ").Append(y).Append(": ").AppendLine(string.Join(" ", Enumerable.Range(0, level.boardWidth).Select(x => level.getXY(x, y).value is int v && v >= 0 ? v.ToString() : ".")));
 		return text.ToString();
 	}
 }

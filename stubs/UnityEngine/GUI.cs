@@ -61,7 +61,8 @@ namespace UnityEngine
 		static bool Visible(Rect r)
 		{
 			var c = Clip;
-			return r.x < c.x + c.width && r.x + r.width > c.x && r.y < c.y + c.height && r.y + r.height > c.y;
+			return r.x < Screen.width && r.x + r.width > 0 && r.y < Screen.height && r.y + r.height > 0
+				&& r.x < c.x + c.width && r.x + r.width > c.x && r.y < c.y + c.height && r.y + r.height > c.y;
 		}
 
 		static Rect Record(string kind, Rect position, string text, GUIStyle style, Texture texture)
