@@ -1349,7 +1349,7 @@ public class Level : MonoBehaviour
                 {
                     int num = 0;
                     bool flag = false;
-                    while (((array[num, 0].GetComponent(typeof(Shell))) as Shell).value != -1)
+                    while (array[num, 0] != null && ((array[num, 0].GetComponent(typeof(Shell))) as Shell).value != -1)
                     {
                         if (((array[num, 0].GetComponent(typeof(Shell))) as Shell) == getXY(j, i) || ((array[num, 1].GetComponent(typeof(Shell))) as Shell) == getXY(j, i))
                         {
