@@ -1,0 +1,58 @@
+using System.IO;
+using System.Linq;
+using Xunit;
+
+/// <summary>The level-side jobs (J6-J11, J19, J20), played from the start through the example's commands.</summary>
+public class LevelPlayTests
+{
+	/// <summary>Writes the saved game (e.g. "progression_1_5=1" opens world 1's level 5).</summary>
+	static Play Saved(params string[] prefs)
+	{
+		var play = new Play();
+		File.WriteAllLines(Path.Combine(play.dataPath, "PlayerPrefs.txt"), prefs);
+		return play;
+	}
+
+	static string Repeat(string commands, int times) => string.Concat(Enumerable.Repeat(";" + commands, times));
+
+	/// <summary>From the start into level <paramref name="level"/> of world 1 (the level picker's next arrow, then the centred level).</summary>
+	static string World1Level(int level) => Play.ToLevels + Repeat("press nextButtonStyle;wait 1", level - 1) + ";click 492 403;wait 1";
+
+	/// <summary>From the start into a level of world 2 or 3; the SDK's purchase message first opens the full game.</summary>
+	static string FullGameLevel(int world, int level) => Play.ToMenu + ";send Controller setAsPurchased ok;wait 1;press Play;wait 1"
+		+ Repeat("press nextButtonStyle;wait 1", world - 1) + ";click 511 383;wait 1" + Repeat("press nextButtonStyle;wait 1", level - 1) + ";click 492 403;wait 1";
+
+	/// <summary>Per `screen` command: what was printed since the previous screen, then this screen.</summary>
+	static string[] Screens(string output)
+	{
+		var parts = output.Split("> screen");
+		int End(string part) => part.IndexOf("\n> ") is var e && e >= 0 ? e : part.Length;
+		return Enumerable.Range(1, parts.Length - 1).Select(i => (i == 1 ? parts[0] : parts[i - 1][End(parts[i - 1])..]) + parts[i][..End(parts[i])]).ToArray();
+	}
+
+	[Fact]
+	public void PlayingALevelSwapsOnlyIntoMatchesMergesFallsRepopsAndEvolves()
+	{
+		using var play = Saved("progression_1_5=1");
+		var screens = Screens(play.Run(World1Level(5) + ";cell 0 2;cell 0 3;frames 2;screen"
+			+ ";cell 1 3;cell 1 2;wait 1;screen;key a+p;press seaIcons2;press seaIcons2;cell 1 4;frames 1;screen;wait 12;screen"));
+		// the swap of (0,2) and (0,3) makes no match: refused, the board stays
+		Assert.Contains("[sound] cellClickedRefused0", screens[0]);
+		Assert.Contains("board row 2: 2 1 2 0 2 0 2 1 0", screens[0]);
+		Assert.Contains("board row 3: 0 2 1 2 0 1 0 2 1", screens[0]);
+		// (1,3) into (1,2) lines up three 2s: they merge into a 3 (a new type: evolveUp), the timer runs
+		Assert.Contains("board row 2: . 3 . 0 2 0 2 1 0", screens[1]);
+		Assert.Contains("[sound] explosions0", screens[1]);
+		Assert.Contains("[sound] evolveUp", screens[1]);
+		Assert.Contains("\"00:02\"", screens[1]);
+		Assert.Contains("picture=seaIcons3", screens[1]);
+		// the evolve button 2 (second click: the first toggles it on and off) turns (1,4)'s 0 into a 2; the row fell to the left
+		Assert.Contains("[sound] cellEvolved0", screens[2]);
+		Assert.Contains("board row 4: 2 2 2 0 2 0 1 0 2", screens[2]);
+		Assert.Contains("board row 2: 3 0 2 0 2 1 0 . .", screens[2]);
+		// the evolved row matched; new shells came in at the top (repop) and fell into row 1
+		Assert.DoesNotContain("board row 4: 2 2 2", screens[3]);
+		Assert.Contains("board row 0: . . . . . . . . .", screens[2]);
+		Assert.DoesNotContain("board row 1: . . . . . . . . .", screens[3]);
+	}
+}
