@@ -55,4 +55,36 @@ public class LevelPlayTests
 		Assert.Contains("board row 0: . . . . . . . . .", screens[2]);
 		Assert.DoesNotContain("board row 1: . . . . . . . . .", screens[3]);
 	}
+
+	[Fact]
+	public void WinningShowsTimeAndStarsSavesThemOpensTheNextLevelAndWorldThenTheWorldAndGameWinScreens()
+	{
+		// world 2's and world 3's fifth levels are open, world 3 itself is still locked
+		using var play = Saved("progression_2_1=1", "progression_2_5=1", "progression_3_5=1");
+		var discover = Repeat("key a+p", 6); // the debug key: up to the level's highest type, 8
+		var output = play.Run(FullGameLevel(2, 5) + discover + ";wait 1;screen;wait 5;screen;press Replay;wait 1;screen" + discover + ";wait 6;press Next;wait 1;screen"
+			+ ";press Next world;wait 2;press nextButtonStyle;wait 1;click 511 383;wait 1" + Repeat("press nextButtonStyle;wait 1", 4) + ";click 492 403;wait 1"
+			+ discover + ";wait 6;press Next;wait 1;screen;press Return to menu;wait 2;screen");
+		var screens = Screens(output);
+		// the win animation (the win sound, the board still shown), then the win screen with the time and three stars
+		Assert.Contains("[sound] win", screens[0]);
+		Assert.Contains("board row 2:", screens[0]);
+		Assert.Contains("bgWin", screens[1]);
+		Assert.Contains("\"Level 5\"", screens[1]);
+		Assert.Contains("\"00:02\"", screens[1]);
+		Assert.Equal(3, screens[1].Split("starIcons0").Length - 1);
+		Assert.Contains("\"Next\" style=menuitemBoutonStyle", screens[1]);
+		// Replay starts the level again
+		Assert.Contains("\"00:00\" style=label", screens[2]);
+		Assert.Contains("board row 8:", screens[2]);
+		// Next after the last regular level: the world-win screen; after world 3 the game-win screen; then the world picker
+		Assert.Contains("\"Congratulations! You have completed this world!\"", screens[3]);
+		Assert.Contains("\"Bonus level\"", screens[3]);
+		Assert.Contains("gameWinImage", screens[4]);
+		Assert.Contains("\"Air\"", screens[5]);
+		// saved: best time and stars, the next level open, world 3 opened by world 2's last regular level
+		var saved = File.ReadAllText(Path.Combine(play.dataPath, "PlayerPrefs.txt"));
+		foreach (var line in new[] { "progression_2_5=2", "stars_2_5=3", "progression_2_6=1", "progression_3_1=1", "stars_3_5=3", "ach_world3=100" })
+			Assert.Contains(line, saved);
+	}
 }
