@@ -87,4 +87,23 @@ public class LevelPlayTests
 		foreach (var line in new[] { "progression_2_5=2", "stars_2_5=3", "progression_2_6=1", "progression_3_1=1", "stars_3_5=3", "ach_world3=100" })
 			Assert.Contains(line, saved);
 	}
+
+	[Fact]
+	public void FillingTheCornersLosesWithReplayAndMenu()
+	{
+		using var play = Saved("progression_1_5=1");
+		var fill = Repeat("key a+m;wait 0.3", 15); // the debug key: five new shells each time, until the corners are full
+		var screens = Screens(play.Run(World1Level(5) + ";screen" + fill + ";screen;press Replay;wait 1;screen" + fill + ";press Menu;wait 2;screen"));
+		Assert.Contains("board row 0: . . . . . . . . .", screens[0]);
+		Assert.DoesNotContain("[sound] lose", screens[0]);
+		Assert.Contains("[sound] lose", screens[1]);
+		Assert.Contains("\"The corners are full! You lose.\"", screens[1]);
+		Assert.Contains("\"Replay\"", screens[1]);
+		Assert.DoesNotContain("\"Next\"", screens[1]);
+		Assert.DoesNotContain("board row", screens[1]);
+		// Replay: a new board; Menu: the world picker
+		Assert.Contains("\"00:00\" style=label", screens[2]);
+		Assert.Contains("board row 8:", screens[2]);
+		Assert.Contains("\"Sea\"", screens[3]);
+	}
 }
