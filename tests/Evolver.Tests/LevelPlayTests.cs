@@ -18,9 +18,11 @@ public class LevelPlayTests
 	/// <summary>From the start into level <paramref name="level"/> of world 1 (the level picker's next arrow, then the centred level).</summary>
 	static string World1Level(int level) => Play.ToLevels + Repeat("press nextButtonStyle;wait 1", level - 1) + ";click 492 403;wait 1";
 
-	/// <summary>From the start into a level of world 2 or 3; the SDK's purchase message first opens the full game.</summary>
-	static string FullGameLevel(int world, int level) => Play.ToMenu + ";send Controller setAsPurchased ok;wait 1;press Play;wait 1"
-		+ Repeat("press nextButtonStyle;wait 1", world - 1) + ";click 511 383;wait 1" + Repeat("press nextButtonStyle;wait 1", level - 1) + ";click 492 403;wait 1";
+	/// <summary>From the world picker (world 1 centred) into a level: next arrows, the centred world, next arrows, the centred level.</summary>
+	static string Pick(int world, int level) => Repeat("press nextButtonStyle;wait 1", world - 1) + ";click 511 383;wait 1" + Repeat("press nextButtonStyle;wait 1", level - 1) + ";click 492 403;wait 1";
+
+	/// <summary>From the start into a level of any world; the SDK's purchase message first opens the full game.</summary>
+	static string FullGameLevel(int world, int level) => Play.ToMenu + ";send Controller setAsPurchased ok;wait 1;press Play;wait 1" + Pick(world, level);
 
 	/// <summary>Per `screen` command: what was printed since the previous screen, then this screen.</summary>
 	static string[] Screens(string output)
@@ -63,7 +65,7 @@ public class LevelPlayTests
 		using var play = Saved("progression_2_1=1", "progression_2_5=1", "progression_3_5=1");
 		var discover = Repeat("key a+p", 6); // the debug key: up to the level's highest type, 8
 		var output = play.Run(FullGameLevel(2, 5) + discover + ";wait 1;screen;wait 5;screen;press Replay;wait 1;screen" + discover + ";wait 6;press Next;wait 1;screen"
-			+ ";press Next world;wait 2;press nextButtonStyle;wait 1;click 511 383;wait 1" + Repeat("press nextButtonStyle;wait 1", 4) + ";click 492 403;wait 1"
+			+ ";press Next world;wait 2;press nextButtonStyle;wait 1" + Pick(1, 5)
 			+ discover + ";wait 6;press Next;wait 1;screen;press Return to menu;wait 2;screen");
 		var screens = Screens(output);
 		// the win animation (the win sound, the board still shown), then the win screen with the time and three stars
@@ -105,5 +107,34 @@ public class LevelPlayTests
 		Assert.Contains("\"00:00\" style=label", screens[2]);
 		Assert.Contains("board row 8:", screens[2]);
 		Assert.Contains("\"Sea\"", screens[3]);
+	}
+
+	[Fact]
+	public void MalusLevelsWavesFisherAndEarthquakeWithTheMalusBar()
+	{
+		using var play = Saved("progression_1_3=1", "progression_1_4=1", "progression_2_1=1", "progression_2_3=1");
+		const string toPicker = ";press menuButonStyle;wait 1;press Return to menu;wait 2;press Play;wait 1";
+		var screens = Screens(play.Run(FullGameLevel(1, 3) + ";screen;wait 3.5;screen;wait 8;screen"
+			+ toPicker + Pick(1, 4) + ";screen;wait 20;screen;wait 6;screen"
+			+ toPicker + Pick(2, 3) + ";screen;wait 19;screen;wait 7;screen"));
+		// waves (world 1, level 3): the malus bar fills, its picture flashes near the end, then the gravity turns and the shells go up
+		Assert.Contains("malusPictures2", screens[0]);
+		Assert.Contains("board row 0: . . . . . . .", screens[0]);
+		Assert.Contains("malusFlashingPictures2 alpha=", screens[1]);
+		Assert.Contains("board row 0: 2 1 0 2 2 0 1", screens[2]);
+		Assert.Contains("board row 6: . . . . . . .", screens[2]);
+		// the fisher (world 1, level 4): after 20 s it aims (crosshair), 5 s later it takes that shell
+		Assert.Contains("malusPictures0", screens[3]);
+		Assert.Contains("board row 3: 0 2 1 2 1 0 2 1", screens[3]);
+		Assert.Contains("[sound] fisher", screens[4]);
+		Assert.Contains("[sound] fisher", screens[5]);
+		Assert.Contains("board row 3: 2 2 1 2 1 0 2 1", screens[5]);
+		// the earthquake (world 2, level 3): every 10 s it strikes, 5 s later it takes two neighbouring shells (the first two fell on empty cells)
+		Assert.Contains("malusPictures1", screens[6]);
+		Assert.Contains("board row 2: 0 1 0 1 2 0 1", screens[6]);
+		Assert.Contains("[sound] earthQuake", screens[7]);
+		Assert.Contains("board row 2: 0 1 0 1 2 0 1", screens[7]);
+		Assert.Contains("[sound] earthQuake", screens[8]);
+		Assert.Contains("board row 2: 0 1 0 1 2 1 .", screens[8]);
 	}
 }
