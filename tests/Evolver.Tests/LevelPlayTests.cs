@@ -137,4 +137,21 @@ public class LevelPlayTests
 		Assert.Contains("[sound] earthQuake", screens[8]);
 		Assert.Contains("board row 2: 0 1 0 1 2 1 .", screens[8]);
 	}
+
+	[Fact]
+	public void ScoreAttackShowsTheScoreAndEndsOnAFullBoardWithTheWinScreen()
+	{
+		using var play = Saved("progression_1_6=1");
+		var screens = Screens(play.Run(World1Level(6) + ";screen;cell 1 3;cell 1 2;wait 1;screen" + Repeat("key a+m;wait 0.3", 40) + ";wait 6;screen"));
+		Assert.Contains("label      (0,0 205x77)           \"0\"", screens[0]);
+		// a match of three 2s: 100 points and 1000 per level of the new type (3)
+		Assert.Contains("\"3100\"", screens[1]);
+		// a full board is no loss here: the win screen with the score, no star under 50000, the third star's score
+		Assert.DoesNotContain("[sound] lose", screens[2]);
+		Assert.Contains("[sound] win", screens[2]);
+		Assert.Contains("\"Level 6\"", screens[2]);
+		Assert.Contains("\"4700\" style=label", screens[2]);
+		Assert.Equal(3, screens[2].Split("starIcons1").Length - 1);
+		Assert.Contains("\"350000\" style=label angle=-45", screens[2]);
+	}
 }
