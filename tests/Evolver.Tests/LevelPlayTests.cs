@@ -154,4 +154,38 @@ public class LevelPlayTests
 		Assert.Equal(3, screens[2].Split("starIcons1").Length - 1);
 		Assert.Contains("\"350000\" style=label angle=-45", screens[2]);
 	}
+
+	[Fact]
+	public void TutorialOfWorld1Levels1And2()
+	{
+		using var play = new Play();
+		const string next = ";press nextButtonStyle;wait 1";
+		var screens = Screens(play.Run(Play.ToLevels + ";click 492 403;wait 1;press Skip;wait 1;screen;cell 0 2;wait 1" + next + next + ";screen;wait 0.5;screen"
+			+ next + ";cell 0 1;cell 3 3;wait 1;screen;cell 3 4;wait 2;screen" + Repeat("press nextButtonStyle;wait 1", 4) + ";wait 6;press Next;wait 1;screen"
+			+ next + ";screen;wait 1;screen" + next + ";screen"
+			+ ";press menuButonStyle;wait 1;press Return to menu;wait 2;press Play;wait 1;click 511 383;wait 1;click 492 403;wait 1;press skipButtonStyle;wait 1;screen"));
+		string Text(int i) => screens[i].Split('\n').Single(l => l.Contains("style=tutoStyle"));
+		string Arrow(int i) => screens[i].Split('\n').Single(l => l.EndsWith(" arrow"));
+		// level 1: the fixed 5x5 board, the first step with next and skip; clicks are stopped (no sound for (0,2))
+		Assert.Contains("Welcome to Evolver!", Text(0));
+		Assert.Contains("style=skipButtonStyle", screens[0]);
+		Assert.Contains("board row 1: 0 2 1 0 2", screens[0]);
+		Assert.DoesNotContain("[sound]", screens[1].Split("> press")[0]);
+		// the third step's arrow bounces
+		Assert.Contains("The bar on the left", Text(1));
+		Assert.NotEqual(Arrow(1), Arrow(2));
+		// only (3,3), then (3,4) are taken; their swap makes the first match and the next step shows by itself
+		Assert.Contains("Now click the neighbouring shell", Text(3));
+		Assert.Contains("Well done!", Text(4));
+		Assert.Contains("board row 3: 1 0 . 2 .", screens[4]);
+		// level 2 (Next after level 1's win): the evolve bar steps; time stops on the second one (the arrow stays) until next
+		Assert.Contains("This is the evolve bar", Text(5));
+		Assert.Contains("Each match fills the evolve bar", Text(6));
+		Assert.Equal(Arrow(6), Arrow(7));
+		Assert.Contains("Make matches until the bar reaches the next animal.", Text(8));
+		Assert.DoesNotContain("style=nextButtonStyle", screens[8]);
+		// level 1 again: skip ends the tutorial, the timer shows and runs
+		Assert.DoesNotContain("tutoStyle", screens[9]);
+		Assert.Contains("\"00:02\" style=label", screens[9]);
+	}
 }
