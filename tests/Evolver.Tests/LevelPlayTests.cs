@@ -188,4 +188,21 @@ public class LevelPlayTests
 		Assert.DoesNotContain("tutoStyle", screens[9]);
 		Assert.Contains("\"00:02\" style=label", screens[9]);
 	}
+
+	[Fact]
+	public void TouchSwipesThePickerTapsAndSwipesShellsAndEvolves()
+	{
+		using var play = Saved("progression_1_5=1");
+		var screens = Screens(play.Run(Play.ToLevels + Repeat("swipe 600 400 -100 0;wait 1", 4) + ";screen;click 492 403;wait 1"
+			+ ";tap 600 500;swipe 172 334 0 -83;wait 1;screen;key a+p;swipe 62 524 324 -107;frames 1;screen"));
+		// four swipes to the left slide the level picker to level 5
+		Assert.Equal(4, screens[0].Split("[sound] slide").Length - 1);
+		Assert.Contains("label      (358,192 269x58)       \"Level 5\"", screens[0]);
+		// a tap selects (5,5); a swipe up from (1,3) selects it and swaps it with (1,2): three 2s merge
+		Assert.Equal(3, screens[1].Split("[sound] cellClicked0").Length - 1);
+		Assert.Contains("board row 2: . 3 . 0 2 0 2 1 0", screens[1]);
+		// a touch on the evolve button 2, released over (3,4): its 0 becomes a 2, which lines up with the 2s around it (they merge into a 3)
+		Assert.Contains("[sound] cellEvolved0", screens[2]);
+		Assert.Contains("board row 4: 2 0 . 3 . 0 1 0 2", screens[2]);
+	}
 }
