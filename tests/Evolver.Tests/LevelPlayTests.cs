@@ -205,4 +205,22 @@ public class LevelPlayTests
 		Assert.Contains("[sound] cellEvolved0", screens[2]);
 		Assert.Contains("board row 4: 2 0 . 3 . 0 1 0 2", screens[2]);
 	}
+
+	[Fact]
+	public void DebugKeysTurnGravityDiscoverRepopSpeedUpAndHighlight()
+	{
+		using var play = Saved("progression_1_5=1");
+		var output = play.Run(World1Level(5) + ";key Tab;cell 1 3;cell 1 2;wait 1;key a+o;wait 1;screen;key a+p;screen;key a+m;frames 1;screen" + Repeat("key a+k", 20) + ";wait 10;screen");
+		var screens = Screens(output);
+		// Tab highlights the possible moves (no exception); a+o turns the gravity: the merged row falls to the right, not the left
+		Assert.DoesNotContain("Exception", output);
+		Assert.Contains("board row 2: . . 3 0 2 0 2 1 0", screens[0]);
+		// a+p discovers the next type (4) and fills the evolve bar up to it
+		Assert.Contains("picture=seaUndiscoIcons4", screens[0]);
+		Assert.Contains("picture=seaIcons4", screens[1]);
+		Assert.Contains("evolveBarFull0", screens[1].Split('\n').First(l => l.Contains("(-5,432 154x252)")));
+		// a+m brings five new shells; a+k, twenty steps of the score attack's difficulty: the repop fills the board in seconds
+		Assert.Contains("board row 1: . . . . . 2 2 1 1", screens[2]);
+		Assert.Contains("\"The corners are full! You lose.\"", screens[3]);
+	}
 }
