@@ -1,5 +1,5 @@
 // Stand-in for Unity's immediate-mode GUI, which is not available here. Each frame's GUI calls are
-// recorded (kind, rect in screen pixels with group offsets applied, text, style or texture name) so
+// recorded (kind, rect in screen pixels with group offsets applied, text, style, font or texture name) so
 // that the host can print the screen; a click that the host delivers makes the first button, in call
 // order, whose rect holds the point return true, once.
 using System;
@@ -10,7 +10,7 @@ namespace UnityEngine
 {
 	public class GuiItem
 	{
-		public string kind, text, style, texture;
+		public string kind, text, style, texture, font;
 		public Rect rect;
 		public float alpha, angle;
 	}
@@ -69,12 +69,18 @@ namespace UnityEngine
 		{
 			var r = Absolute(position);
 			if (Visible(r))
-				drawn.Add(new GuiItem { kind = kind, rect = r, text = text, style = style?.name, texture = texture == null ? null : texture.name ?? "", alpha = color.a, angle = angle });
+				drawn.Add(new GuiItem { kind = kind, rect = r, text = text, style = style?.name, texture = texture == null ? null : texture.name ?? "", font = style?.font?.name, alpha = color.a, angle = angle });
 			return r;
 		}
 
-		internal static void RecordGuiTexture(GameObject go) =>
-			drawn.Add(new GuiItem { kind = "guitexture", rect = new Rect(0, 0, Screen.width, Screen.height), text = go.name, texture = go.guiTexture.texture?.name, alpha = 1 });
+		// As in Unity, a GUI texture is centred on its position and sized by its scale, both in screen fractions (y up).
+		internal static void RecordGuiTexture(GameObject go)
+		{
+			Vector3 p = go.transform.position, s = go.transform.localScale;
+			var r = new Rect((p.x - s.x / 2) * Screen.width, (1 - p.y - s.y / 2) * Screen.height, s.x * Screen.width, s.y * Screen.height);
+			if (r.x < Screen.width && r.x + r.width > 0 && r.y < Screen.height && r.y + r.height > 0)
+				drawn.Add(new GuiItem { kind = "guitexture", rect = r, text = go.name, texture = go.guiTexture.texture?.name, alpha = 1 });
+		}
 
 		public static bool Button(Rect position, string text) => Button(position, new GUIContent(text), skin.button);
 		public static bool Button(Rect position, string text, GUIStyle style) => Button(position, new GUIContent(text), style);

@@ -97,7 +97,8 @@ namespace UnityEngine
 
 	public class Behaviour : Component
 	{
-		public bool enabled = true;
+		// A property, as in Unity (so that scripts reading their public fields do not see it).
+		public bool enabled { get; set; } = true;
 	}
 
 	public class MonoBehaviour : Behaviour
