@@ -139,6 +139,7 @@ public class Host
 			if (i.texture != null && (string.IsNullOrEmpty(i.style) || !i.texture.StartsWith(i.style))) text.Append(i.kind == "button" ? " picture=" : " ").Append(i.texture);
 			if (i.alpha < 1) text.Append(" alpha=").Append(i.alpha.ToString("0.00", CultureInfo.InvariantCulture));
 			if (i.angle != 0) text.Append(" angle=").Append(i.angle);
+			if (i.font != null) text.Append(" font=").Append(i.font);
 			text.AppendLine();
 		}
 		// The board as the camera shows it: each cell's animal type, "." for an empty cell.

@@ -126,6 +126,7 @@ public static class Scenes
 	static void Menus()
 	{
 		var background = new GameObject("Background");
+		background.transform.position = new Vector3(0.5f, 0.5f, 0);
 		Add<GUITexture>(background).texture = Art("menuBackground");
 		background.guiTexture.enabled = false;
 		var change = Add<changeBackground>(background);
@@ -139,11 +140,13 @@ public static class Scenes
 		{
 			var creature = new GameObject(names[i]);
 			creature.transform.parent = creatures.transform;
-			creature.transform.position = new Vector3(-4 + 4 * i, -2, 0);
+			// GUI textures: position and scale in screen fractions
+			creature.transform.position = new Vector3(0.25f + 0.25f * i, 0.2f, 0);
+			creature.transform.localScale = new Vector3(0.15f, 0.2f, 1);
 			Add<GUITexture>(creature).texture = Art(names[i]);
 			creature.guiTexture.enabled = false;
-			var hide = Tween(creature, "MoveTo", "position", new Vector3(-4 + 4 * i, -12, 0), "time", 1f);
-			var swim = Tween(creature, "MoveTo", "position", new Vector3(-4 + 4 * i, -1.5f, 0), "time", 2f, "looptype", iTween.LoopType.loop);
+			var hide = Tween(creature, "MoveTo", "position", new Vector3(0.25f + 0.25f * i, -0.5f, 0), "time", 1f);
+			var swim = Tween(creature, "MoveTo", "position", new Vector3(0.25f + 0.25f * i, 0.25f, 0), "time", 2f, "looptype", iTween.LoopType.loop);
 			var info = Add<CreatureInfo>(creature);
 			info.hideEvents = new[] { hide };
 			info.events = new[] { swim };
