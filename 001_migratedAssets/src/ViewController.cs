@@ -1280,6 +1280,7 @@ public class ViewController : MonoBehaviour
 		yield return @async;
 		enableCreatures(b);
 		GameObject.Find("Background").guiTexture.enabled = true;
+		foreach (Component i in GameObject.Find("Creatures").GetComponentsInChildren(typeof(GUITexture))) (i as GUITexture).enabled = true;
 	}
 	
 	public virtual void  DisplayWorldsMenu (){
