@@ -52,8 +52,8 @@ public class MenuOptionsTests
 		Assert.Contains("[sound muted] clickMenu", again);
 	}
 
-	// Level 1 is won with the debug key a+p (next type) once the tutorial's first step lets the time run.
-	const string WinLevel1 = ";press nextButtonStyle;wait 4;key a+p;key a+p;key a+p;wait 7";
+	// Level 1 is won with the debug key a+p (next type) once the tutorial's second step lets the time run.
+	const string WinLevel1 = ";press nextButtonStyle;wait 0.5;press nextButtonStyle;wait 4;key a+p;key a+p;key a+p;wait 7";
 
 	[Fact]
 	public void AchievementIsPostedOnceWithAPopupAndListedInTheWindow()
