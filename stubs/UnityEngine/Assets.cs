@@ -12,7 +12,6 @@ namespace UnityEngine
 
 	public class Texture2D : Texture
 	{
-		public Texture2D() { }
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
 	}
 
@@ -23,7 +22,7 @@ namespace UnityEngine
 		public Texture texture;
 	}
 
-	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum WrapMode { Default = 0, Loop = 2 }
 
 	public class Animation : Behaviour
 	{
@@ -76,7 +75,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Transform transform;
-		public Vector3 point;
 	}
 
 	public class BoxCollider : Component
@@ -109,7 +107,6 @@ namespace UnityEngine
 				.OrderBy(c => c.transform.position.z).ToList();
 			if (hits.Count == 0) return false;
 			hitInfo.transform = hits[0].transform;
-			hitInfo.point = new Vector3(ray.origin.x, ray.origin.y, hits[0].transform.position.z);
 			return true;
 		}
 

@@ -73,7 +73,7 @@ namespace UnityEngine
 			foreach (var go in objects) go.destroyed = true;
 			objects.Clear(); scripts.Clear(); toAwake.Clear(); toDestroy.Clear(); coroutines.Clear();
 			scenes.Clear(); sceneToLoad = null; loadOperation = null; quitRequested = false;
-			Time.time = 0; Time.timeScale = 1; Time.frameCount = 0;
+			Time.time = 0; Time.timeScale = 1;
 			Input.Clear(); Input.mousePosition = Vector3.zero;
 			GUI.Reset(); GUI.drawn.Clear();
 		}
@@ -99,7 +99,6 @@ namespace UnityEngine
 		/// <summary>Runs one frame.</summary>
 		public static void Frame()
 		{
-			Time.frameCount++;
 			Time.deltaTime = frameStep * Time.timeScale;
 			Time.time += Time.deltaTime;
 

@@ -50,7 +50,7 @@ namespace UnityEngine
 
 		internal static void EndFrame() => click = null;
 
-		static Rect Clip => groups.Count > 0 ? groups.Peek() : new Rect(0, 0, Screen.width, Screen.height);
+		static Rect Clip => groups.Count > 0 ? groups.Peek() : ScreenRect;
 
 		static Rect Absolute(Rect r)
 		{
@@ -58,12 +58,11 @@ namespace UnityEngine
 			return r;
 		}
 
-		static bool Visible(Rect r)
-		{
-			var c = Clip;
-			return r.x < Screen.width && r.x + r.width > 0 && r.y < Screen.height && r.y + r.height > 0
-				&& r.x < c.x + c.width && r.x + r.width > c.x && r.y < c.y + c.height && r.y + r.height > c.y;
-		}
+		static Rect ScreenRect => new Rect(0, 0, Screen.width, Screen.height);
+
+		static bool Overlaps(Rect r, Rect c) => r.x < c.x + c.width && r.x + r.width > c.x && r.y < c.y + c.height && r.y + r.height > c.y;
+
+		static bool Visible(Rect r) => Overlaps(r, ScreenRect) && Overlaps(r, Clip);
 
 		static Rect Record(string kind, Rect position, string text, GUIStyle style, Texture texture)
 		{
@@ -78,7 +77,7 @@ namespace UnityEngine
 		{
 			Vector3 p = go.transform.position, s = go.transform.localScale;
 			var r = new Rect((p.x - s.x / 2) * Screen.width, (1 - p.y - s.y / 2) * Screen.height, s.x * Screen.width, s.y * Screen.height);
-			if (r.x < Screen.width && r.x + r.width > 0 && r.y < Screen.height && r.y + r.height > 0)
+			if (Overlaps(r, ScreenRect))
 				drawn.Add(new GuiItem { kind = "guitexture", rect = r, text = go.name, texture = go.guiTexture.texture?.name, alpha = 1 });
 		}
 

@@ -90,7 +90,6 @@ namespace UnityEngine
 	{
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
-		public static int frameCount { get; internal set; }
 		public static float timeScale = 1;
 	}
 
@@ -123,8 +122,8 @@ namespace UnityEngine
 		}
 	}
 
-	public enum KeyCode { None, Tab, Escape }
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum KeyCode { Tab, Escape }
+	public enum TouchPhase { Began, Moved, Ended }
 
 	public struct Touch
 	{
@@ -138,13 +137,12 @@ namespace UnityEngine
 	{
 		public static Vector3 mousePosition;
 		static readonly bool[] mouseDown = new bool[3], mouseUp = new bool[3];
-		static readonly HashSet<string> held = new HashSet<string>(), down = new HashSet<string>(), up = new HashSet<string>();
+		static readonly HashSet<string> held = new HashSet<string>(), up = new HashSet<string>();
 		static readonly List<Touch> touches = new List<Touch>();
 
 		public static bool GetMouseButtonDown(int button) => mouseDown[button];
 		public static bool GetMouseButtonUp(int button) => mouseUp[button];
 		public static bool GetKey(string name) => held.Contains(name.ToLowerInvariant());
-		public static bool GetKeyDown(string name) => down.Contains(name.ToLowerInvariant());
 		public static bool GetKeyUp(string name) => up.Contains(name.ToLowerInvariant());
 		public static bool GetKeyUp(KeyCode key) => GetKeyUp(key.ToString());
 		public static int touchCount => touches.Count;
@@ -158,7 +156,7 @@ namespace UnityEngine
 		public static void SetKey(string name, bool pressed)
 		{
 			name = name.ToLowerInvariant();
-			if (pressed) { held.Add(name); down.Add(name); }
+			if (pressed) held.Add(name);
 			else { held.Remove(name); up.Add(name); }
 		}
 		/// <summary>A touch for the next frame; as on a phone, the mouse position follows it.</summary>
@@ -171,7 +169,7 @@ namespace UnityEngine
 		internal static void EndFrame()
 		{
 			Array.Clear(mouseDown, 0, 3); Array.Clear(mouseUp, 0, 3);
-			down.Clear(); up.Clear(); touches.Clear();
+			up.Clear(); touches.Clear();
 		}
 		internal static void Clear() { EndFrame(); held.Clear(); }
 	}
@@ -187,7 +185,7 @@ namespace UnityEngine
 		public static bool autorotateToPortraitUpsideDown = true;
 	}
 
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, IPhonePlayer = 8, LinuxPlayer = 13 }
+	public enum RuntimePlatform { OSXEditor = 0, LinuxPlayer = 13 }
 
 	public static class Application
 	{
@@ -209,7 +207,6 @@ namespace UnityEngine
 	{
 		static int level = 3;
 		public static void SetQualityLevel(int index) => level = index;
-		public static int GetQualityLevel() => level;
 	}
 
 	public static class Resources

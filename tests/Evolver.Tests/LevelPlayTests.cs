@@ -5,14 +5,6 @@ using Xunit;
 /// <summary>The level-side jobs (J6-J11, J19, J20), played from the start through the example's commands.</summary>
 public class LevelPlayTests
 {
-	/// <summary>Writes the saved game (e.g. "progression_1_5=1" opens world 1's level 5).</summary>
-	static Play Saved(params string[] prefs)
-	{
-		var play = new Play();
-		File.WriteAllLines(Path.Combine(play.dataPath, "PlayerPrefs.txt"), prefs);
-		return play;
-	}
-
 	static string Repeat(string commands, int times) => string.Concat(Enumerable.Repeat(";" + commands, times));
 
 	/// <summary>From the start into level <paramref name="level"/> of world 1 (the level picker's next arrow, then the centred level).</summary>
@@ -35,7 +27,7 @@ public class LevelPlayTests
 	[Fact]
 	public void PlayingALevelSwapsOnlyIntoMatchesMergesFallsRepopsAndEvolves()
 	{
-		using var play = Saved("progression_1_5=1");
+		using var play = new Play("progression_1_5=1");
 		var screens = Screens(play.Run(World1Level(5) + ";cell 0 2;cell 0 3;frames 2;screen"
 			+ ";cell 1 3;cell 1 2;wait 1;screen;key a+p;press seaIcons2;press seaIcons2;cell 1 4;frames 1;screen;wait 12;screen"));
 		// the swap of (0,2) and (0,3) makes no match: refused, the board stays
@@ -62,7 +54,7 @@ public class LevelPlayTests
 	public void WinningShowsTimeAndStarsSavesThemOpensTheNextLevelAndWorldThenTheWorldAndGameWinScreens()
 	{
 		// world 2's and world 3's fifth levels are open, world 3 itself is still locked
-		using var play = Saved("progression_2_1=1", "progression_2_5=1", "progression_3_5=1");
+		using var play = new Play("progression_2_1=1", "progression_2_5=1", "progression_3_5=1");
 		var discover = Repeat("key a+p", 6); // the debug key: up to the level's highest type, 8
 		var output = play.Run(FullGameLevel(2, 5) + discover + ";wait 1;screen;wait 5;screen;press Replay;wait 1;screen" + discover + ";wait 6;press Next;wait 1;screen"
 			+ ";press Next world;wait 2;press nextButtonStyle;wait 1" + Pick(1, 5)
@@ -93,7 +85,7 @@ public class LevelPlayTests
 	[Fact]
 	public void FillingTheCornersLosesWithReplayAndMenu()
 	{
-		using var play = Saved("progression_1_5=1");
+		using var play = new Play("progression_1_5=1");
 		var fill = Repeat("key a+m;wait 0.3", 15); // the debug key: five new shells each time, until the corners are full
 		var screens = Screens(play.Run(World1Level(5) + ";screen" + fill + ";screen;press Replay;wait 1;screen" + fill + ";press Menu;wait 2;screen"));
 		Assert.Contains("board row 0: . . . . . . . . .", screens[0]);
@@ -112,7 +104,7 @@ public class LevelPlayTests
 	[Fact]
 	public void MalusLevelsWavesFisherAndEarthquakeWithTheMalusBar()
 	{
-		using var play = Saved("progression_1_3=1", "progression_1_4=1", "progression_2_1=1", "progression_2_3=1");
+		using var play = new Play("progression_1_3=1", "progression_1_4=1", "progression_2_1=1", "progression_2_3=1");
 		const string toPicker = ";press menuButonStyle;wait 1;press Return to menu;wait 2;press Play;wait 1";
 		var screens = Screens(play.Run(FullGameLevel(1, 3) + ";screen;wait 3.5;screen;wait 8;screen"
 			+ toPicker + Pick(1, 4) + ";screen;wait 20;screen;wait 6;screen"
@@ -141,7 +133,7 @@ public class LevelPlayTests
 	[Fact]
 	public void ScoreAttackShowsTheScoreAndEndsOnAFullBoardWithTheWinScreen()
 	{
-		using var play = Saved("progression_1_6=1");
+		using var play = new Play("progression_1_6=1");
 		var screens = Screens(play.Run(World1Level(6) + ";screen;cell 1 3;cell 1 2;wait 1;screen" + Repeat("key a+m;wait 0.3", 40) + ";wait 6;screen"));
 		Assert.Contains("label      (0,0 205x77)           \"0\"", screens[0]);
 		// a match of three 2s: 100 points and 1000 per level of the new type (3)
@@ -192,7 +184,7 @@ public class LevelPlayTests
 	[Fact]
 	public void TouchSwipesThePickerTapsAndSwipesShellsAndEvolves()
 	{
-		using var play = Saved("progression_1_5=1");
+		using var play = new Play("progression_1_5=1");
 		var screens = Screens(play.Run(Play.ToLevels + Repeat("swipe 600 400 -100 0;wait 1", 4) + ";screen;click 492 403;wait 1"
 			+ ";tap 600 500;swipe 172 334 0 -83;wait 1;screen;key a+p;swipe 62 524 324 -107;frames 1;screen"));
 		// four swipes to the left slide the level picker to level 5
@@ -209,7 +201,7 @@ public class LevelPlayTests
 	[Fact]
 	public void DebugKeysTurnGravityDiscoverRepopSpeedUpAndHighlight()
 	{
-		using var play = Saved("progression_1_5=1");
+		using var play = new Play("progression_1_5=1");
 		var output = play.Run(World1Level(5) + ";key Tab;cell 1 3;cell 1 2;wait 1;key a+o;wait 1;screen;key a+p;screen;key a+m;frames 1;screen" + Repeat("key a+k", 20) + ";wait 10;screen");
 		var screens = Screens(output);
 		// Tab highlights the possible moves (no exception); a+o turns the gravity: the merged row falls to the right, not the left

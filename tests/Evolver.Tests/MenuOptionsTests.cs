@@ -7,8 +7,7 @@ public class MenuOptionsTests
 	[Fact]
 	public void PauseStopsTheClockAndItsButtonsResumeToggleSoundReturnAndQuit()
 	{
-		using var play = new Play();
-		Menu.Saved(play, "progression_1_3=1");
+		using var play = new Play("progression_1_3=1");
 		var output = play.Run(Play.ToLevels + ";press nextButtonStyle;press nextButtonStyle;wait 1;click 492 403;wait 2;screen;key Escape;wait 3;screen;press closeCrossButtonStyle;frames 1;screen"
 			+ ";press menuButonStyle;press Quit;frames 1;screen;press Return to game;frames 1;screen;click 766 568;press Return to menu;wait 1;screen;press quitStyle;press Quit;screen");
 		var screens = Menu.Screens(output);

@@ -7,8 +7,7 @@ public class MenuPickerTests
 	[Fact]
 	public void WorldPickerSlidesShowsFinishedAndLockedWorldsAndGoesBack()
 	{
-		using var play = new Play();
-		Menu.Saved(play, "progression_1_5=120");
+		using var play = new Play("progression_1_5=120");
 		var screens = Menu.Screens(play.Run(Play.ToMenu + ";press Play;wait 1;screen;press nextButtonStyle;wait 1;screen;click 0 383;wait 1;screen;press backButton;wait 1;screen"));
 		Assert.Contains("texture    (358,230 307x307)      worldsFinishedImages0", screens[0]);
 		Assert.Contains("texture    (870,230 307x307)      forbiddenTexture", screens[0]);
@@ -23,8 +22,7 @@ public class MenuPickerTests
 	[Fact]
 	public void LevelPickerLoadsTheWorldAndShowsNamesStarsBestTimesAndLocks()
 	{
-		using var play = new Play();
-		Menu.Saved(play, "progression_1_1=95", "stars_1_1=2", "progression_1_2=1");
+		using var play = new Play("progression_1_1=95", "stars_1_1=2", "progression_1_2=1");
 		var output = play.Run(Play.ToLevels + ";screen;press nextButtonStyle;press nextButtonStyle;press nextButtonStyle;press nextButtonStyle;wait 1;screen;press backButton;wait 1;screen");
 		var screens = Menu.Screens(output);
 		Assert.Contains("[sound] ambiances0 (loop)\n> screen", output);
@@ -64,8 +62,7 @@ public class MenuPickerTests
 	[Fact]
 	public void WinningWorldOnesLastLevelOpensWorldTwoAndNextShowsTheBuyWall()
 	{
-		using var play = new Play();
-		Menu.Saved(play, "progression_1_5=1");
+		using var play = new Play("progression_1_5=1");
 		const string next = ";press nextButtonStyle";
 		const string evolve = ";key a+p;key a+p;key a+p;key a+p;key a+p";
 		var screens = Menu.Screens(play.Run(Play.ToLevels + next + next + next + next + ";wait 1;click 492 403;wait 4" + evolve + ";wait 7;screen;press Next;wait 1;screen"));

@@ -6,8 +6,7 @@ public class MenuPublisherTests
 	[Fact]
 	public void PublisherButtonsCallTheSdkAndOnlyThePurchaseMessageOpensWorldTwo()
 	{
-		using var play = new Play();
-		Menu.Saved(play, "progression_2_1=1");
+		using var play = new Play("progression_2_1=1");
 		var output = play.Run(Play.ToMenu + ";press More Big Fish Games;press saveStyle;press evolver2Style;wait 1;screen;press closeCrossButtonStyle;wait 1;screen"
 			+ ";press Buy the full game;wait 1;screen;press Buy the full game;wait 1;press closeCrossButtonStyle;wait 1"
 			+ ";press Play;wait 1;press nextButtonStyle;wait 1;click 511 383;wait 1;screen;press closeCrossButtonStyle;wait 1"

@@ -7,9 +7,6 @@ static class Menu
 {
 	/// <summary>The text printed after each `screen` command (up to the next one).</summary>
 	public static string[] Screens(string output) => output.Split("> screen\n").Skip(1).ToArray();
-
-	/// <summary>Writes saved game lines (PlayerPrefs.txt) in the data folder before a start.</summary>
-	public static void Saved(Play play, params string[] lines) => File.WriteAllLines(Path.Combine(play.dataPath, "PlayerPrefs.txt"), lines);
 }
 
 // J1, J2, J3, J21, J22, J23: from the start to the main menu.
@@ -84,8 +81,7 @@ public class MenuStartTests
 	[Fact]
 	public void BackgroundsFitTheScreenShowTheWinImageAfterWorldThreeAndTheWorldGrid()
 	{
-		using var play = new Play();
-		Menu.Saved(play, "progression_3_5=200");
+		using var play = new Play("progression_3_5=200");
 		var screens = Menu.Screens(play.Run(Play.ToMenu + ";screen;" + "press Play;wait 1;click 511 383;wait 1;screen"));
 		Assert.Contains("guitexture (128,0 768x768)        \"Background\" menuBackgroundWin", screens[0]);
 		Assert.Contains("texture    (154,77 768x614)       gridAlpha", screens[1]);

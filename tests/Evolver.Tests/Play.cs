@@ -13,6 +13,9 @@ public sealed class Play : IDisposable
 
 	public Play() => Directory.CreateDirectory(dataPath);
 
+	/// <summary>A saved game to start from: PlayerPrefs.txt lines, e.g. "progression_1_5=1" opens world 1's level 5.</summary>
+	public Play(params string[] saved) : this() => File.WriteAllLines(Path.Combine(dataPath, "PlayerPrefs.txt"), saved);
+
 	/// <summary>Runs the example with these commands (one a line) and returns all it printed, the SDK's lines included.</summary>
 	public string Run(string commands, string scene = null, string bundleId = null)
 	{
