@@ -74,6 +74,7 @@ public static class Scenes
 		int[] sizes = { 5, 6, 7, 8, 9, 9 };
 		var world = new World { index = w, levels = new Level[6], levelThumbs = Arts(worldNames[w - 1] + "Level", 6), levelWinThumbs = Arts(worldNames[w - 1] + "LevelWin", 6) };
 		var textPoints = new[] { Prefab("textPoint100"), Prefab("textPoint200"), Prefab("textPoint500") };
+		GameObject fisherCrossHair = Prefab("fisherCrossHair"), earthQuake = Prefab("earthQuake");
 		for (int i = 0; i < 6; i++)
 		{
 			var level = Add<Level>(Prefab("World" + w + "Level" + (i + 1)));
@@ -87,8 +88,8 @@ public static class Scenes
 			level.earthQuakeEnabled = i == 2 && w == 2 || i == 4 && w == 3;
 			level.swapSpeed = 1;
 			level.textPoints = textPoints;
-			level.fisherCrosshair = Prefab("fisherCrossHair");
-			level.earthQuake = Prefab("earthQuake");
+			level.fisherCrosshair = fisherCrossHair;
+			level.earthQuake = earthQuake;
 			world.levels[i] = level;
 		}
 		return world;
@@ -153,7 +154,7 @@ public static class Scenes
 			info.events = new[] { swim };
 			if (i == 2) Add<rotation>(creature).up = true;
 		}
-		Camera(0, 0);
+		Camera();
 	}
 
 	static void World()
@@ -163,13 +164,13 @@ public static class Scenes
 		focus.transform.position = new Vector3(0, 0, 5);
 		Add<EllipsoidParticleEmitter>(focus);
 		Add<ParticleAnimator>(new GameObject("Tide"));
-		Camera(0, 0);
+		Camera();
 	}
 
-	static void Camera(float x, float y)
+	static void Camera()
 	{
 		var cam = new GameObject("Main Camera") { tag = "MainCamera" };
-		cam.transform.position = new Vector3(x, y, -10);
+		cam.transform.position = new Vector3(0, 0, -10);
 		Add<Camera>(cam);
 	}
 

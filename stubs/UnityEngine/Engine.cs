@@ -28,7 +28,6 @@ namespace UnityEngine
 		public static bool quitRequested;
 		/// <summary>Where Debug.Log, the sounds and the engine's messages go.</summary>
 		public static Action<string> log = Console.WriteLine;
-		public static string loadedScene { get; private set; }
 
 		/// <summary>The objects of the loaded scenes, prefabs left out.</summary>
 		public static IEnumerable<GameObject> Live() => objects.Where(g => !g.prefab && !g.destroyed).ToList();
@@ -45,7 +44,6 @@ namespace UnityEngine
 			building = true;
 			try { build(); }
 			finally { building = false; }
-			loadedScene = name;
 			foreach (var s in toAwake.ToList()) Awake(s);
 			toAwake.Clear();
 		}
@@ -109,17 +107,16 @@ namespace UnityEngine
 				s.started = true;
 				Call(s, "Start");
 			}
-			foreach (var s in Running().Where(s => s.started).ToList()) if (Active(s)) Call(s, "Update");
+			foreach (var s in Running().Where(s => s.started).ToList()) if (s.enabled) Call(s, "Update");
 			foreach (var c in coroutines.ToList()) c.Step();
 			coroutines.RemoveAll(c => c.finished);
 			foreach (var t in tickers) t();
-			foreach (var s in Running().Where(s => s.started).ToList()) if (Active(s)) Call(s, "LateUpdate");
+			foreach (var s in Running().Where(s => s.started).ToList()) if (s.enabled) Call(s, "LateUpdate");
 
 			GUI.BeginFrame();
 			foreach (var go in Live()) if (go.guiTexture != null && go.guiTexture.enabled) GUI.RecordGuiTexture(go);
-			foreach (var s in Running().Where(s => s.started).ToList())
+			foreach (var s in Running().Where(s => s.started && s.enabled).ToList())
 			{
-				if (!Active(s)) continue;
 				GUI.Reset();
 				Call(s, "OnGUI");
 			}
@@ -137,7 +134,6 @@ namespace UnityEngine
 		}
 
 		static IEnumerable<MonoBehaviour> Running() => scripts.Where(s => s.awoken && !s.destroyed && !s.gameObject.prefab && !s.gameObject.destroyed);
-		static bool Active(MonoBehaviour s) => s.enabled && !s.destroyed && !s.gameObject.destroyed;
 
 		static void MouseDownOnObject()
 		{
