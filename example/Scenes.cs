@@ -9,7 +9,7 @@ using UnityEngine;
 // All art and sounds are blank placeholders named after their role.
 public static class Scenes
 {
-	static readonly string[] languages = { "EN", "FR", "DE", "IT", "ES", "KR" };
+	static readonly string[] languages = { "EN", "FR", "DE", "IT", "ES", "JP", "PT", "RU", "CN", "KR" };
 	static readonly string[] worldNames = { "sea", "earth", "air" };
 
 	public static void Register()
