@@ -118,11 +118,15 @@ public class Host
 		Frames(1);
 	}
 
-	/// <summary>A message as the native SDK delivers it (UnitySendMessage).</summary>
+	/// <summary>The SDK's callback objects: the only ones that the native SDK sends messages to.</summary>
+	static readonly string[] sdkCallbacks = { "bfgDashboardCallback", "bfgRatingCallback", "bfgSplashCallback" };
+
+	/// <summary>A message as the native SDK delivers it (UnitySendMessage) to one of its callback objects.</summary>
 	public void Send(string objectName, string method, string arg)
 	{
 		var go = GameObject.Find(objectName);
 		if (go == null) { Console.WriteLine("no object " + objectName); return; }
+		if (!sdkCallbacks.Contains(objectName)) { Console.WriteLine("not sent: the SDK sends messages only to " + string.Join(", ", sdkCallbacks)); return; }
 		if (arg == null) go.SendMessage(method); else go.SendMessage(method, arg);
 		Frames(1);
 	}

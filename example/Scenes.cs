@@ -85,7 +85,7 @@ public static class Scenes
 			level.starsTimesInSeconds = level.scoreAttackLvl ? new[] { 50000, 150000, 350000 } : new[] { 300, 180, 90 };
 			level.wavesEnabled = i == 2 && w != 2 || i == 3 && w == 3;
 			level.fisherEnabled = i == 3 && w != 3;
-			level.earthQuakeEnabled = i == 2 && w == 2 || i == 4 && w == 3;
+			level.earthQuakeEnabled = i == 2 && w == 2 || i == 4 && w != 2;
 			level.swapSpeed = 1;
 			level.textPoints = textPoints;
 			level.fisherCrosshair = fisherCrossHair;

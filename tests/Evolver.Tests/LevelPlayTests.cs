@@ -13,9 +13,6 @@ public class LevelPlayTests
 	/// <summary>From the world picker (world 1 centred) into a level: next arrows, the centred world, next arrows, the centred level.</summary>
 	static string Pick(int world, int level) => Repeat("press nextButtonStyle;wait 1", world - 1) + ";click 511 383;wait 1" + Repeat("press nextButtonStyle;wait 1", level - 1) + ";click 492 403;wait 1";
 
-	/// <summary>From the start into a level of any world; the SDK's purchase message first opens the full game.</summary>
-	static string FullGameLevel(int world, int level) => Play.ToMenu + ";send Controller setAsPurchased ok;wait 1;press Play;wait 1" + Pick(world, level);
-
 	/// <summary>Per `screen` command: what was printed since the previous screen, then this screen.</summary>
 	static string[] Screens(string output)
 	{
@@ -51,15 +48,11 @@ public class LevelPlayTests
 	}
 
 	[Fact]
-	public void WinningShowsTimeAndStarsSavesThemOpensTheNextLevelAndWorldThenTheWorldAndGameWinScreens()
+	public void WinningShowsTimeAndStarsSavesThemOpensTheNextLevelAndWorldThenTheBuyWall()
 	{
-		// world 2's and world 3's fifth levels are open, world 3 itself is still locked
-		using var play = new Play("progression_2_1=1", "progression_2_5=1", "progression_3_5=1");
-		var discover = Repeat("key a+p", 6); // the debug key: up to the level's highest type, 8
-		var output = play.Run(FullGameLevel(2, 5) + discover + ";wait 1;screen;wait 5;screen;press Replay;wait 1;screen" + discover + ";wait 6;press Next;wait 1;screen"
-			+ ";press Next world;wait 2;press nextButtonStyle;wait 1" + Pick(1, 5)
-			+ discover + ";wait 6;press Next;wait 1;screen;press Return to menu;wait 2;screen");
-		var screens = Screens(output);
+		using var play = new Play("progression_1_5=1");
+		var discover = Repeat("key a+p", 5); // the debug key: up to the level's highest type, 7
+		var screens = Screens(play.Run(World1Level(5) + discover + ";wait 1;screen;wait 5;screen;press Replay;wait 1;screen" + discover + ";wait 6;press Next;wait 1;screen"));
 		// the win animation (the win sound, the board still shown), then the win screen with the time and three stars
 		Assert.Contains("[sound] win", screens[0]);
 		Assert.Contains("board row 2:", screens[0]);
@@ -71,15 +64,42 @@ public class LevelPlayTests
 		// Replay starts the level again
 		Assert.Contains("\"00:00\" style=label", screens[2]);
 		Assert.Contains("board row 8:", screens[2]);
-		// Next after the last regular level: the world-win screen; after world 3 the game-win screen; then the world picker
-		Assert.Contains("\"Congratulations! You have completed this world!\"", screens[3]);
-		Assert.Contains("\"Bonus level\"", screens[3]);
-		Assert.Contains("gameWinImage", screens[4]);
-		Assert.Contains("\"Air\"", screens[5]);
-		// saved: best time and stars, the next level open, world 3 opened by world 2's last regular level
+		// Next after world 1's last regular level: the free trial ends at the buy wall
+		Assert.Contains("buyWallpaper", screens[3]);
+		// saved: best time and stars, the bonus level and world 2 open
 		var saved = File.ReadAllText(Path.Combine(play.dataPath, "PlayerPrefs.txt"));
-		foreach (var line in new[] { "progression_2_5=2", "stars_2_5=3", "progression_2_6=1", "progression_3_1=1", "stars_3_5=3", "ach_world3=100" })
+		foreach (var line in new[] { "progression_1_5=2", "stars_1_5=3", "progression_1_6=1", "progression_2_1=1" })
 			Assert.Contains(line, saved);
+	}
+
+	[Fact]
+	public void TheBoughtGameOpensWorldTwoOnlyOnThePurchaseThenTheWorldAndGameWinScreens()
+	{
+		// hosted in the test process: the test confirms the purchase where the SDK would (the SDK stand-in never does)
+		using var play = new Play("progression_2_1=1", "progression_2_5=1", "progression_3_5=1");
+		var host = play.InProcess();
+		UnityEngine.Random.seed = 7;
+		host.Start("Boot");
+		string Screen(string commands) { Play.Run(host, commands); return Host.ScreenText(); }
+		var discover = Repeat("key a+p", 6); // up to the level's highest type, 8
+		var wall = Screen(Play.ToMenu + ";press Play;wait 1;press nextButtonStyle;wait 1;click 511 383;wait 1");
+		Play.Run(host, "press closeCrossButtonStyle;wait 1");
+		UnityEngine.GameObject.Find("Controller").SendMessage("setAsPurchased", "ok");
+		var world2 = Screen("wait 1;press Play;wait 1;click 511 383;wait 1");
+		var worldWin = Screen(Repeat("press nextButtonStyle;wait 1", 4).Substring(1) + ";click 492 403;wait 1" + discover + ";wait 6;press Next;wait 1");
+		var gameWin = Screen("press Next world;wait 2;press nextButtonStyle;wait 1" + Pick(1, 5) + discover + ";wait 6;press Next;wait 1");
+		var picker = Screen("press Return to menu;wait 2");
+		// before the purchase, world 2 is behind the buy wall; after it, world 2's levels
+		Assert.Contains("buyWallpaper", wall);
+		Assert.DoesNotContain("earthLevel0", wall);
+		Assert.Contains("earthLevel0", world2);
+		// Next after world 2's last regular level: the world-win screen; world 3 is open and its last regular level ends the game
+		Assert.Contains("\"Congratulations! You have completed this world!\"", worldWin);
+		Assert.Contains("\"Bonus level\"", worldWin);
+		Assert.Contains("gameWinImage", gameWin);
+		Assert.Contains("\"Air\"", picker);
+		Assert.Equal(1, PlayerData.progression[2, 6]);
+		Assert.Equal(3, PlayerData.stars[3, 5]);
 	}
 
 	[Fact]
@@ -104,30 +124,30 @@ public class LevelPlayTests
 	[Fact]
 	public void MalusLevelsWavesFisherAndEarthquakeWithTheMalusBar()
 	{
-		using var play = new Play("progression_1_3=1", "progression_1_4=1", "progression_2_1=1", "progression_2_3=1");
+		using var play = new Play("progression_1_3=1", "progression_1_4=1", "progression_1_5=1");
 		const string toPicker = ";press menuButonStyle;wait 1;press Return to menu;wait 2;press Play;wait 1";
-		var screens = Screens(play.Run(FullGameLevel(1, 3) + ";screen;wait 3.5;screen;wait 8;screen"
+		var screens = Screens(play.Run(World1Level(3) + ";screen;wait 3.5;screen;wait 8;screen"
 			+ toPicker + Pick(1, 4) + ";screen;wait 20;screen;wait 6;screen"
-			+ toPicker + Pick(2, 3) + ";screen;wait 19;screen;wait 7;screen"));
-		// waves (world 1, level 3): the malus bar fills, its picture flashes near the end, then the gravity turns and the shells go up
+			+ toPicker + Pick(1, 5) + ";screen;wait 19;screen;wait 7;screen"));
+		// waves (level 3): the malus bar fills, its picture flashes near the end, then the gravity turns and the shells go up
 		Assert.Contains("malusPictures2", screens[0]);
 		Assert.Contains("board row 0: . . . . . . .", screens[0]);
 		Assert.Contains("malusFlashingPictures2 alpha=", screens[1]);
-		Assert.Contains("board row 0: 2 1 0 2 2 0 1", screens[2]);
+		Assert.Contains("board row 0: 2 1 2 0 1 2 2", screens[2]);
 		Assert.Contains("board row 6: . . . . . . .", screens[2]);
-		// the fisher (world 1, level 4): after 20 s it aims (crosshair), 5 s later it takes that shell
+		// the fisher (level 4): after 20 s it aims (crosshair), 5 s later it takes that shell
 		Assert.Contains("malusPictures0", screens[3]);
-		Assert.Contains("board row 3: 0 2 1 2 1 0 2 1", screens[3]);
+		Assert.Contains("board row 2: 0 2 0 1 2 1 0 2", screens[4]);
 		Assert.Contains("[sound] fisher", screens[4]);
 		Assert.Contains("[sound] fisher", screens[5]);
-		Assert.Contains("board row 3: 2 2 1 2 1 0 2 1", screens[5]);
-		// the earthquake (world 2, level 3): every 10 s it strikes, 5 s later it takes two neighbouring shells (the first two fell on empty cells)
+		Assert.Contains("board row 2: 0 2 0 1 2 1 2 .", screens[5]);
+		// the earthquake (level 5): every 10 s it strikes, 5 s later it takes two neighbouring shells (the first two fell on empty cells)
 		Assert.Contains("malusPictures1", screens[6]);
-		Assert.Contains("board row 2: 0 1 0 1 2 0 1", screens[6]);
+		Assert.Contains("board row 2: 1 2 0 2 1 2 0 2 0", screens[6]);
 		Assert.Contains("[sound] earthQuake", screens[7]);
-		Assert.Contains("board row 2: 0 1 0 1 2 0 1", screens[7]);
+		Assert.Contains("board row 2: 1 2 0 2 1 2 0 2 0", screens[7]);
 		Assert.Contains("[sound] earthQuake", screens[8]);
-		Assert.Contains("board row 2: 0 1 0 1 2 1 .", screens[8]);
+		Assert.Contains("board row 2: 1 2 0 1 2 0 2 0 .", screens[8]);
 	}
 
 	[Fact]

@@ -11,8 +11,7 @@ public class LevelRulesTests
 		UnityEngine.Random.seed = 7;
 		host.Start("Boot");
 		PlayerData.progression[1, level] = 1;
-		foreach (var command in (Play.ToLevels + string.Concat(Enumerable.Repeat(";press nextButtonStyle;wait 1", level - 1)) + ";click 492 403;wait 1").Split(';'))
-			host.Execute(command);
+		Play.Run(host, Play.ToLevels + string.Concat(Enumerable.Repeat(";press nextButtonStyle;wait 1", level - 1)) + ";click 492 403;wait 1");
 		return Host.PlayedLevel();
 	}
 
@@ -39,7 +38,7 @@ public class LevelRulesTests
 	public void SwapsNeedNeighboursAndAMatchAndAHintShowsWhenIdle()
 	{
 		using var play = new Play();
-		var host = new Host(play.dataPath);
+		var host = play.InProcess();
 		var level = Start(host, 5);
 		Assert.Null(GameObject.Find("help(Clone)"));
 		host.Execute("wait 6");
@@ -63,7 +62,7 @@ public class LevelRulesTests
 	public void MatchesOfThreeFourAndFiveMergeIntoTheNextTypeWithTheirPoints()
 	{
 		using var play = new Play();
-		var host = new Host(play.dataPath);
+		var host = play.InProcess();
 		var level = Start(host, 6); // the score-attack level shows the score
 		void Line(int type, int length)
 		{
@@ -94,7 +93,7 @@ public class LevelRulesTests
 	public void GravityPullsTowardsEachOfTheFourCorners()
 	{
 		using var play = new Play();
-		var level = Start(new Host(play.dataPath), 5);
+		var level = Start(play.InProcess(), 5);
 		// a hole in the middle rises against the gravity: down-left, down-right, up-right, up-left (the next one per a+o)
 		foreach (var (x, y) in new[] { (8, 0), (0, 0), (0, 8), (8, 8) })
 		{
@@ -111,7 +110,7 @@ public class LevelRulesTests
 	public void TheBoardIsLostWhenTheCellsAtItsCornersAreFull()
 	{
 		using var play = new Play();
-		var level = Start(new Host(play.dataPath), 5);
+		var level = Start(play.InProcess(), 5);
 		Fill(level);
 		Assert.True(level.checkLose());
 		level.addShell(4, 4, 10); // inside: still lost
@@ -128,7 +127,7 @@ public class LevelRulesTests
 	{
 		using (var play = new Play())
 		{
-			Start(new Host(play.dataPath), 5); // stars at 300, 180 and 90 s; the win animation's 4 s are not counted
+			Start(play.InProcess(), 5); // stars at 300, 180 and 90 s; the win animation's 4 s are not counted
 			void Win(int seconds) { View.levelTime = Time.time - 4 - seconds; View.enableWinScreen(); }
 			Win(100);
 			Assert.Equal((2, 100, 1), (PlayerData.stars[1, 5], PlayerData.progression[1, 5], PlayerData.progression[1, 6]));
@@ -139,7 +138,7 @@ public class LevelRulesTests
 		}
 		using (var play = new Play())
 		{
-			Start(new Host(play.dataPath), 6); // stars at 50000, 150000 and 350000 points
+			Start(play.InProcess(), 6); // stars at 50000, 150000 and 350000 points
 			View.addScore(160000);
 			View.enableWinScreen();
 			Assert.Equal(2, PlayerData.stars[1, 6]);
@@ -155,7 +154,7 @@ public class LevelRulesTests
 	public void TheEvolveBarFillsUpToTheDiscoveredTypeAndPaysForEvolutions()
 	{
 		using var play = new Play();
-		var host = new Host(play.dataPath);
+		var host = play.InProcess();
 		var level = Start(host, 2);
 		View.tutorial.skip();
 		host.Frames(1);

@@ -4,7 +4,7 @@ using Xunit;
 public class MenuPublisherTests
 {
 	[Fact]
-	public void PublisherButtonsCallTheSdkAndOnlyThePurchaseMessageOpensWorldTwo()
+	public void PublisherButtonsCallTheSdkAndTheBuyWallHoldsWorldTwo()
 	{
 		using var play = new Play("progression_2_1=1");
 		var output = play.Run(Play.ToMenu + ";press More Big Fish Games;press saveStyle;press evolver2Style;wait 1;screen;press closeCrossButtonStyle;wait 1;screen"
@@ -17,8 +17,10 @@ public class MenuPublisherTests
 		Assert.Contains("buyWallpaper", screens[2]);
 		Assert.Contains("\"You have reached the end of the free trial.", screens[2]);
 		Assert.Contains("buyWallpaper", screens[3]);
-		Assert.Contains("earthLevel0", screens[4]);
-		Assert.Contains("[sound] ambiances1 (loop)", output);
+		// the example sends nothing but the SDK's callbacks: the purchase message is refused, world 2 stays behind the wall
+		Assert.Contains("not sent: the SDK sends messages only to bfgDashboardCallback, bfgRatingCallback, bfgSplashCallback", output);
+		Assert.Contains("buyWallpaper", screens[4]);
+		Assert.DoesNotContain("earthLevel0", screens[4]);
 		foreach (var call in new[] { "_activateMoreGames()", "_activateSplash()", "_activateRating()", "_buyFullGame()" })
 			Assert.Contains("[BFG] " + call, output);
 	}

@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using Xunit;
 
 // The engine stand-in is static: tests run one at a time.
@@ -33,6 +36,28 @@ public sealed class Play : IDisposable
 		var output = process.StandardOutput.ReadToEnd();
 		Assert.True(process.WaitForExit(120000), "the game did not stop");
 		return output + error.Result;
+	}
+
+	/// <summary>The first values of the tutorial's, intro's and achievements' static state in this process.</summary>
+	static Dictionary<FieldInfo, object> firstValues;
+
+	/// <summary>Hosts the game in the test process, on this data folder. The game's static state (the saved game, tutorial, intro
+	/// and achievements) lives once per process: it starts again from its first values and this folder's saved game, so no run sees another's.</summary>
+	public Host InProcess()
+	{
+		var host = new Host(dataPath);
+		firstValues ??= new[] { typeof(tutorial), typeof(intro), typeof(Achievements) }
+			.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)).Where(f => !f.IsLiteral).ToDictionary(f => f, f => f.GetValue(null));
+		foreach (var (field, value) in firstValues) field.SetValue(null, value);
+		typeof(PlayerData).GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+		typeof(PlayerData).GetMethod("load", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+		return host;
+	}
+
+	/// <summary>Runs these commands (";" between them) in a game hosted in the test process.</summary>
+	public static void Run(Host host, string commands)
+	{
+		foreach (var command in commands.Split(';')) host.Execute(command);
 	}
 
 	/// <summary>The commands that go from the start to the main menu (the splashes take about 7 s).</summary>
