@@ -8,7 +8,7 @@ public class LevelPlayTests
 	static string Repeat(string commands, int times) => string.Concat(Enumerable.Repeat(";" + commands, times));
 
 	/// <summary>From the start into level <paramref name="level"/> of world 1 (the level picker's next arrow, then the centred level).</summary>
-	static string World1Level(int level) => Play.ToLevels + Repeat("press nextButtonStyle;wait 1", level - 1) + ";click 492 403;wait 1";
+	internal static string World1Level(int level) => Play.ToLevels + Repeat("press nextButtonStyle;wait 1", level - 1) + ";click 492 403;wait 1";
 
 	/// <summary>From the world picker (world 1 centred) into a level: next arrows, the centred world, next arrows, the centred level.</summary>
 	static string Pick(int world, int level) => Repeat("press nextButtonStyle;wait 1", world - 1) + ";click 511 383;wait 1" + Repeat("press nextButtonStyle;wait 1", level - 1) + ";click 492 403;wait 1";

@@ -11,7 +11,7 @@ public class LevelRulesTests
 		UnityEngine.Random.seed = 7;
 		host.Start("Boot");
 		PlayerData.progression[1, level] = 1;
-		Play.Run(host, Play.ToLevels + string.Concat(Enumerable.Repeat(";press nextButtonStyle;wait 1", level - 1)) + ";click 492 403;wait 1");
+		Play.Run(host, LevelPlayTests.World1Level(level));
 		return Host.PlayedLevel();
 	}
 
