@@ -45,7 +45,7 @@ public class Level : MonoBehaviour
     private float lastMatchTimer;
     private int fisherTargetX = -1;
     private int fisherTargetY = -1;
-    private int earthquakeTargetX;
+    private int earthquakeTargetX = -1;
     private int earthquakeTargetY;
     private float lastHelp;
     private float flashingTimer;
@@ -358,7 +358,7 @@ public class Level : MonoBehaviour
                     malusFlashTimer = Time.time;
                 }
 
-                ratio = (Time.time - malusFlashTimer) / ((1f - evolveBarValue) / 2f);
+                ratio = (Time.time - malusFlashTimer) / ((1f - malusBarValue) / 2f);
                 GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, ratio);
                 GUI.DrawTexture(new Rect((float)Screen.width * 0.92f, (float)Screen.height * 0.19f, (float)Screen.width * 0.07f, (float)Screen.height * 0.1f), tex3);
                 ratio = 1f - ratio;
@@ -509,8 +509,6 @@ public class Level : MonoBehaviour
     public virtual bool destroyMatches()
     {
         bool result = false;
-        int num = 0;
-        int num2 = 0;
         System.Collections.IEnumerator enumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(calculateMatches());
         while (enumerator.MoveNext())
         {
@@ -522,6 +520,8 @@ public class Level : MonoBehaviour
 
             GameObject[] array = (GameObject[])obj;
             result = true;
+            int num = 0;
+            int num2 = 0;
             int num3 = 0;
             if (((array[0].GetComponent(typeof(Shell))) as Shell).value < 8)
             {
@@ -580,7 +580,7 @@ public class Level : MonoBehaviour
                 combo += 4;
                 popPointAnim(4, num5, num6, num3);
             }
-			else if (num7 == 5)
+			else if (num7 >= 5)
             {
                 num5 = ((array[2].GetComponent(typeof(Shell))) as Shell).x;
                 UnityScript.Lang.UnityRuntimeServices.Update(enumerator, array);
@@ -1366,7 +1366,7 @@ public class Level : MonoBehaviour
 
     public virtual GameObject[,] getPossibleMatches()
     {
-        possibleMatches = new GameObject[100, 2];
+        possibleMatches = new GameObject[boardWidth * boardHeight * 14 + 1, 2];
         int num = 0;
         int i = 0;
         for (; i < boardHeight; i++)
@@ -1983,7 +1983,7 @@ public class Level : MonoBehaviour
 
     public virtual void moveLeft()
     {
-        if (selectedShells.length == 1)
+        if (selectedShells.length == 1 && (selectedShells[0] as Shell).x > 0)
         {
             cellClicked(getXY((selectedShells[0] as Shell).x - 1, (selectedShells[0] as Shell).y));
         }
@@ -1991,7 +1991,7 @@ public class Level : MonoBehaviour
 
     public virtual void moveRight()
     {
-        if (selectedShells.length == 1)
+        if (selectedShells.length == 1 && (selectedShells[0] as Shell).x < boardWidth - 1)
         {
             cellClicked(getXY((selectedShells[0] as Shell).x + 1, (selectedShells[0] as Shell).y));
         }
@@ -1999,7 +1999,7 @@ public class Level : MonoBehaviour
 
     public virtual void moveUp()
     {
-        if (selectedShells.length == 1)
+        if (selectedShells.length == 1 && (selectedShells[0] as Shell).y > 0)
         {
             cellClicked(getXY((selectedShells[0] as Shell).x, (selectedShells[0] as Shell).y - 1));
         }
@@ -2007,7 +2007,7 @@ public class Level : MonoBehaviour
 
     public virtual void moveDown()
     {
-        if (selectedShells.length == 1)
+        if (selectedShells.length == 1 && (selectedShells[0] as Shell).y < boardHeight - 1)
         {
             cellClicked(getXY((selectedShells[0] as Shell).x, (selectedShells[0] as Shell).y + 1));
         }
@@ -2016,7 +2016,7 @@ public class Level : MonoBehaviour
     public virtual void displayBoard()
     {
         print("________________________________________________");
-        for (int row = 0; row < 10; row++)
+        for (int row = 0; row < boardHeight; row++)
         {
             print(getXY(0, row).value + "  |  " + getXY(1, row).value + "  |  " + getXY(2, row).value + "  |  " + getXY(3, row).value + "  |  " + getXY(4, row).value + "  |   " + getXY(5, row).value + "  |  " + getXY(6, row).value + "  |  " + getXY(7, row).value + "  |  " + getXY(8, row).value);
         }

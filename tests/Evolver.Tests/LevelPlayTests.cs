@@ -132,7 +132,8 @@ public class LevelPlayTests
 		// waves (level 3): the malus bar fills, its picture flashes near the end, then the gravity turns and the shells go up
 		Assert.Contains("malusPictures2", screens[0]);
 		Assert.Contains("board row 0: . . . . . . .", screens[0]);
-		Assert.Contains("malusFlashingPictures2 alpha=", screens[1]);
+		Assert.Contains("malusFlashingPictures2\n", screens[1]);
+		Assert.Contains("malusPictures2 alpha=", screens[1]);
 		Assert.Contains("board row 0: 2 1 2 0 1 2 2", screens[2]);
 		Assert.Contains("board row 6: . . . . . . .", screens[2]);
 		// the fisher (level 4): after 20 s it aims (crosshair), 5 s later it takes that shell
@@ -162,7 +163,7 @@ public class LevelPlayTests
 		Assert.DoesNotContain("[sound] lose", screens[2]);
 		Assert.Contains("[sound] win", screens[2]);
 		Assert.Contains("\"Level 6\"", screens[2]);
-		Assert.Contains("\"4700\" style=label", screens[2]);
+		Assert.Contains("\"4200\" style=label", screens[2]);
 		Assert.Equal(3, screens[2].Split("starIcons1").Length - 1);
 		Assert.Contains("\"350000\" style=label angle=-45", screens[2]);
 	}

@@ -56,6 +56,12 @@ public class LevelRulesTests
 		Click(level, 2, 7); Click(level, 2, 8); // neighbours making 5 5 5
 		Assert.Equal(new[] { 5, 5, 5, 1 }, Row(level, 8, 4));
 		Assert.Equal(0, level.getXY(2, 7).value);
+
+		// a full board of three types with no line, but more than 100 possible swaps: all are listed
+		for (int x = 0; x < level.boardWidth; x++)
+			for (int y = 0; y < level.boardHeight; y++)
+				level.addShell(x, y, (x + y) / 2 % 3);
+		Assert.NotNull(level.getPossibleMatches()[100, 0]);
 	}
 
 	[Fact]
@@ -87,6 +93,15 @@ public class LevelRulesTests
 		Assert.Equal(new[] { -1, 8, -1 }, Row(level, 8, 3));
 		Assert.Equal("32000", ScoreLabel);
 		Assert.Equal(100, PlayerData.GetInstance().achievements["ultimateAnimalWorld1"]);
+		Line(0, 6); // six: merged into the third cell, with the points of five
+		Assert.Equal(new[] { -1, -1, 1, -1, -1, -1, 1 }, Row(level, 8, 7));
+		Assert.Equal("32500", ScoreLabel);
+		// two lines of three in one step: each counts its own points once
+		Fill(level);
+		for (int x = 0; x < 3; x++) { level.addShell(x, 0, 2); level.addShell(x, 8, 0); }
+		Assert.True(level.destroyMatches());
+		host.Frames(1);
+		Assert.Equal("32700", ScoreLabel);
 	}
 
 	[Fact]
@@ -104,6 +119,22 @@ public class LevelRulesTests
 			Assert.Equal(1, Enumerable.Range(0, 81).Count(i => level.getXY(i % 9, i / 9).value == -1));
 			level.nextGravity();
 		}
+	}
+
+	[Fact]
+	public void TheEarthquakeTakesNoShellBeforeItStrikes()
+	{
+		using var play = new Play();
+		var host = play.InProcess();
+		var level = Start(host, 5); // the earthquake strikes after 10 s
+		Fill(level);
+		level.addShell(0, 8, 5); // one possible swap: no repop
+		level.addShell(1, 8, 5);
+		level.addShell(2, 7, 5);
+		level.addShell(8, 1, 10); // next to a corner: not lost
+		host.Execute("wait 6");
+		Assert.Null(GameObject.Find("earthQuake(Clone)"));
+		Assert.Equal(1, Enumerable.Range(0, 81).Count(i => level.getXY(i % 9, i / 9).value == -1));
 	}
 
 	[Fact]
