@@ -105,8 +105,8 @@ public static class Scenes
 		return go;
 	}).ToArray();
 
-	// The tutorial of world 1: level 1 (steps 0-8) and level 2 (steps 9-14). Time stops on the second step of each
-	// (not the first: its skip button, tutorial.skip, leaves Time.timeScale as it is).
+	// The tutorial of world 1: level 1 (steps 0-8) and level 2 (steps 9-14). Time stops on the first step of each, until
+	// next or skip.
 	static TutoStep[] TutoSteps()
 	{
 		TutoStep Step(bool next, bool auto, bool stopClick = false, bool stopTime = false, params float[] arrows) => new TutoStep
@@ -117,10 +117,10 @@ public static class Scenes
 		};
 		return new[]
 		{
-			Step(true, true, true), Step(true, true, true, true), Step(true, true, true, false, 0.02f, 0.5f),
+			Step(true, true, true, true), Step(true, true, true), Step(true, true, true, false, 0.02f, 0.5f),
 			Step(false, false, false, false, 0.66f, 0.58f), Step(false, false, false, false, 0.66f, 0.77f),
 			Step(true, true), Step(true, true), Step(true, true), Step(true, false),
-			Step(true, true, true), Step(true, true, true, true, 0.02f, 0.5f), Step(false, false),
+			Step(true, true, true, true, 0.02f, 0.5f), Step(true, true, true, false, 0.02f, 0.5f), Step(false, false),
 			Step(true, true, false, false, 0.02f, 0.6f), Step(false, false), Step(true, false),
 		};
 	}

@@ -175,8 +175,8 @@ public class LevelPlayTests
 		const string next = ";press nextButtonStyle;wait 1";
 		var screens = Screens(play.Run(Play.ToLevels + ";click 492 403;wait 1;press Skip;wait 1;screen;cell 0 2;wait 1" + next + next + ";screen;wait 0.5;screen"
 			+ next + ";cell 0 1;cell 3 3;wait 1;screen;cell 3 4;wait 2;screen" + Repeat("press nextButtonStyle;wait 1", 4) + ";wait 6;press Next;wait 1;screen"
-			+ next + ";screen;wait 1;screen" + next + ";screen"
-			+ ";press menuButonStyle;wait 1;press Return to menu;wait 2;press Play;wait 1;click 511 383;wait 1;click 492 403;wait 1;press skipButtonStyle;wait 1;screen"));
+			+ ";wait 1;screen" + next + ";screen" + next + ";screen"
+			+ ";press menuButonStyle;wait 1;press Return to menu;wait 2;press Play;wait 1;click 511 383;wait 1;click 492 403;wait 1;press skipButtonStyle;wait 2;screen"));
 		string Text(int i) => screens[i].Split('\n').Single(l => l.Contains("style=tutoStyle"));
 		string Arrow(int i) => screens[i].Split('\n').Single(l => l.EndsWith(" arrow"));
 		// level 1: the fixed 5x5 board, the first step with next and skip; clicks are stopped (no sound for (0,2))
@@ -191,15 +191,15 @@ public class LevelPlayTests
 		Assert.Contains("Now click the neighbouring shell", Text(3));
 		Assert.Contains("Well done!", Text(4));
 		Assert.Contains("board row 3: 1 0 . 2 .", screens[4]);
-		// level 2 (Next after level 1's win): the evolve bar steps; time stops on the second one (the arrow stays) until next
+		// level 2 (Next after level 1's win): the evolve bar steps; time stops on the first one (the arrow stays) until next
 		Assert.Contains("This is the evolve bar", Text(5));
-		Assert.Contains("Each match fills the evolve bar", Text(6));
-		Assert.Equal(Arrow(6), Arrow(7));
+		Assert.Equal(Arrow(5), Arrow(6));
+		Assert.Contains("Each match fills the evolve bar", Text(7));
 		Assert.Contains("Make matches until the bar reaches the next animal.", Text(8));
 		Assert.DoesNotContain("style=nextButtonStyle", screens[8]);
-		// level 1 again: skip ends the tutorial, the timer shows and runs
+		// level 1 again: skip on the first step, which stopped time, ends the tutorial; the timer shows and runs
 		Assert.DoesNotContain("tutoStyle", screens[9]);
-		Assert.Contains("\"00:02\" style=label", screens[9]);
+		Assert.Contains("\"00:01\" style=label", screens[9]);
 	}
 
 	[Fact]

@@ -87,6 +87,7 @@ public class tutorial : MonoBehaviour{
 	}
 	
 	public virtual void skip () {
+		Time.timeScale = 1;
 		this.play = false;
 		this.display = false;
 	}
@@ -130,6 +131,7 @@ public class tutorial : MonoBehaviour{
 		tweenConfig.Add("to", 0);
 		tweenConfig.Add("onupdate", "updateDeltaArrow");
 		tweenConfig.Add("looptype", iTween.LoopType.loop);
+		iTween.Stop(this.gameObject);
 		iTween.ValueTo( this.gameObject, tweenConfig);
 	}
 	
