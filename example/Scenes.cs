@@ -152,8 +152,8 @@ public static class Scenes
 			var info = Add<CreatureInfo>(creature);
 			info.hideEvents = new[] { hide };
 			info.events = new[] { swim };
-			if (i == 2) Add<rotation>(creature).up = true;
 		}
+		Add<rotation>(creatures).up = true; // the creatures' parent turns and drifts to the left
 		Camera();
 	}
 

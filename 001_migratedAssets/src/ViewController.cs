@@ -218,8 +218,8 @@ public class ViewController : MonoBehaviour
 	private float creditsPopOldFadeValue;
 	private float creditsPopNewFadeValue = 1f;
 	
-	Rect creditsDisableRect = new Rect(Screen.width / 2, Screen.height / 2, 0, 0);
-	Rect creditsEnableRect = new Rect(Screen.width / 2 - Screen.width * 0.85f / 2, Screen.height / 2 - Screen.width * 0.85f / 2.645f / 2, Screen.width * 0.85f, Screen.width * 0.85f / 2.645f);
+	Rect creditsDisableRect => new Rect(Screen.width / 2, Screen.height / 2, 0, 0);
+	Rect creditsEnableRect => new Rect(Screen.width / 2 - Screen.width * 0.85f / 2, Screen.height / 2 - Screen.width * 0.85f / 2.645f / 2, Screen.width * 0.85f, Screen.width * 0.85f / 2.645f);
 	Rect creditsOldRect;
 	Rect creditsNewRect;
 	Rect creditsCurrentRect;
@@ -241,8 +241,8 @@ public class ViewController : MonoBehaviour
 	private float bfgOptionsPopOldFadeValue;
 	private float bfgOptionsPopNewFadeValue = 1f;
 	
-	Rect bfgOptionsDisableRect = new Rect(-Screen.width * 0.18f, Screen.height - (Screen.width * 0.18f / 4.084f * 2 + Screen.height * 0.04f), Screen.width * 0.18f, (Screen.width * 0.18f / 4.084f * 2 + Screen.height * 0.04f));
-	Rect bfgOptionsEnableRect = new Rect(Screen.height * 0.032f + Screen.height * 0.12f, Screen.height - (Screen.width * 0.18f / 4.084f * 2 + Screen.height * 0.04f), Screen.width * 0.18f, (Screen.width * 0.18f / 4.084f * 2 + Screen.height * 0.04f));
+	Rect bfgOptionsDisableRect => new Rect(-Screen.width * 0.18f, Screen.height - (Screen.width * 0.18f / 4.084f * 2 + Screen.height * 0.04f), Screen.width * 0.18f, (Screen.width * 0.18f / 4.084f * 2 + Screen.height * 0.04f));
+	Rect bfgOptionsEnableRect => new Rect(Screen.height * 0.032f + Screen.height * 0.12f, Screen.height - (Screen.width * 0.18f / 4.084f * 2 + Screen.height * 0.04f), Screen.width * 0.18f, (Screen.width * 0.18f / 4.084f * 2 + Screen.height * 0.04f));
 	Rect bfgOptionsOldRect;
 	Rect bfgOptionsNewRect;
 	Rect bfgOptionsCurrentRect;
@@ -264,8 +264,8 @@ public class ViewController : MonoBehaviour
 	private float ratePopOldFadeValue;
 	private float ratePopNewFadeValue = 1f;
 	
-	Rect rateDisableRect = new Rect(Screen.width / 2, Screen.height / 2, 0, 0);
-	Rect rateEnableRect = new Rect(0, 0, Screen.width, Screen.height);
+	Rect rateDisableRect => new Rect(Screen.width / 2, Screen.height / 2, 0, 0);
+	Rect rateEnableRect => new Rect(0, 0, Screen.width, Screen.height);
 	Rect rateOldRect;
 	Rect rateNewRect;
 	Rect rateCurrentRect;
@@ -280,8 +280,8 @@ public class ViewController : MonoBehaviour
 	private float buyPopOldFadeValue;
 	private float buyPopNewFadeValue = 1f;
 	
-	Rect buyDisableRect = new Rect(Screen.width / 2, Screen.height / 2, 0, 0);
-	Rect buyEnableRect = new Rect(0, 0, Screen.width, Screen.height);
+	Rect buyDisableRect => new Rect(Screen.width / 2, Screen.height / 2, 0, 0);
+	Rect buyEnableRect => new Rect(0, 0, Screen.width, Screen.height);
 	Rect buyOldRect;
 	Rect buyNewRect;
 	Rect buyCurrentRect;
@@ -899,10 +899,10 @@ public class ViewController : MonoBehaviour
 							ratePopTimer = Time.time;
 							rateOldRect = buyDisableRect;
 							rateNewRect = buyEnableRect;
-							rateCurrentRect = buyOldRect;
+							rateCurrentRect = rateOldRect;
 							ratePopOldFadeValue = 0f;
 							ratePopNewFadeValue = 1f;
-							ratePopCurrentFadeValue = buyPopOldFadeValue;
+							ratePopCurrentFadeValue = ratePopOldFadeValue;
 							rateDisplayed = true;
 						}
 					}
@@ -1699,7 +1699,7 @@ public class ViewController : MonoBehaviour
 	
 	public virtual void  checkStarsAch (){
 		for (var i = 1; i <= worlds[currentWorld - 1].levels.Length; i++) {
-			if (PlayerData.stars[currentWorld, i] < 2) {
+			if (PlayerData.stars[currentWorld, i] < 3) {
 				return;
 			}
 		}

@@ -21,7 +21,7 @@ public class BFG
 	/// <param name="eventName">Event name. </param>
 	public static void logEvent(string eventName)
 	{
-        if (Application.platform != RuntimePlatform.OSXEditor)
+        if (!Application.isEditor)
         {
             _logEvent(eventName);
         }
@@ -48,7 +48,7 @@ public class BFG
             parmString = parmString.Substring(0, parmString.Length - 1);
         }
 
-        if (Application.platform != RuntimePlatform.OSXEditor)
+        if (!Application.isEditor)
         {
             _logEventWithParams(eventName, parmString);
         }
@@ -59,7 +59,7 @@ public class BFG
     /// </summary>
     public static void activateMoreGames()
     {
-        if (Application.platform != RuntimePlatform.OSXEditor)
+        if (!Application.isEditor)
         {
             _activateMoreGames();
         }
@@ -70,7 +70,7 @@ public class BFG
     /// </summary>
     public static void activateRating()
     {
-        if (Application.platform != RuntimePlatform.OSXEditor)
+        if (!Application.isEditor)
         {
             _activateRating();
         }
@@ -81,7 +81,7 @@ public class BFG
     /// </summary>
     public static void activateSplash()
     {
-        if (Application.platform != RuntimePlatform.OSXEditor)
+        if (!Application.isEditor)
         {
             _activateSplash();
         }
@@ -92,7 +92,7 @@ public class BFG
     /// </summary>
     public static void activateAds()
     {
-        if (Application.platform != RuntimePlatform.OSXEditor)
+        if (!Application.isEditor)
         {
             _activateAds();
         }
@@ -103,7 +103,7 @@ public class BFG
     /// </summary>
     public static void deactivateAds()
     {
-        if (Application.platform != RuntimePlatform.OSXEditor)
+        if (!Application.isEditor)
         {
             _deactivateAds();
         }
@@ -114,7 +114,7 @@ public class BFG
     /// </summary>
     public static void activateSupport ()
     {
-        if (Application.platform != RuntimePlatform.OSXEditor)
+        if (!Application.isEditor)
         {
             _activateSupport();
         }
@@ -125,7 +125,7 @@ public class BFG
     /// </summary>
     public static void buyFullGame()
     {
-        if (Application.platform != RuntimePlatform.OSXEditor)
+        if (!Application.isEditor)
         {
             _buyFullGame();
         }
@@ -137,7 +137,7 @@ public class BFG
     /// </summary>
     public static void tellAFriend()
     {
-        if (Application.platform != RuntimePlatform.OSXEditor)
+        if (!Application.isEditor)
         {
             _tellAFriend();
         }

@@ -12,7 +12,7 @@ public class NativeMethods
 	public static string GetBundleId() {
 		string	bundleId = string.Empty;
 
-		if (Application.platform != RuntimePlatform.OSXEditor) {
+		if (!Application.isEditor) {
 			bundleId = _getBundleId();
 		}
 

@@ -185,12 +185,13 @@ namespace UnityEngine
 		public static bool autorotateToPortraitUpsideDown = true;
 	}
 
-	public enum RuntimePlatform { OSXEditor = 0, LinuxPlayer = 13 }
+	public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, LinuxPlayer = 13, LinuxEditor = 16 }
 
 	public static class Application
 	{
 		/// <summary>A player platform, so that the SDK bridge calls the SDK.</summary>
 		public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
+		public static bool isEditor => platform is RuntimePlatform.OSXEditor or RuntimePlatform.WindowsEditor or RuntimePlatform.LinuxEditor;
 		/// <summary>A setting: the folder of the game's data (Splash.jpg, Lang.txt).</summary>
 		public static string dataPath = Directory.GetCurrentDirectory();
 		public static void LoadLevel(string name) => Engine.RequestLoad(name);

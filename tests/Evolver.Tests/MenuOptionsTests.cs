@@ -73,5 +73,13 @@ public class MenuOptionsTests
 		Assert.Equal(12, window[0].Split("bgNot100").Length - 1);
 		Assert.Contains("\"Finish level 1.\" style=skinDesc", window[1]);
 		Assert.DoesNotContain("bgWindow", window[2]);
+
+		// the screen's size changed (fullscreen toggled): the window opens to the new size
+		var host = play.InProcess();
+		host.Start("Boot");
+		Play.Run(host, Play.ToMenu);
+		(UnityEngine.Screen.width, UnityEngine.Screen.height) = (800, 600);
+		Play.Run(host, "frames 1;press Achievements;wait 1");
+		Assert.Contains("(0,0 800x600)          bgWindow", Host.ScreenText());
 	}
 }

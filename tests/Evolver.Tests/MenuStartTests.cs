@@ -85,6 +85,15 @@ public class MenuStartTests
 		var screens = Menu.Screens(play.Run(Play.ToMenu + ";screen;" + "press Play;wait 1;click 511 383;wait 1;screen"));
 		Assert.Contains("guitexture (128,0 768x768)        \"Background\" menuBackgroundWin", screens[0]);
 		Assert.Contains("texture    (154,77 768x614)       gridAlpha", screens[1]);
+
+		// rotation: the creatures' parent drifts to the left
+		var host = play.InProcess();
+		host.Start("Boot");
+		Play.Run(host, Play.ToMenu);
+		var creatures = UnityEngine.GameObject.Find("Creatures").transform;
+		var x = creatures.position.x;
+		host.Frames(30);
+		Assert.True(creatures.position.x < x);
 	}
 
 	[Fact]

@@ -11,7 +11,7 @@ public class rotation : MonoBehaviour {
 	
 	public virtual void Update () {
 		if(this.translateLeft){
-			float delta = ((UnityEngine.Random.Range(-1,1)) / 10);
+			float delta = ((UnityEngine.Random.Range(-1,1)) / 10f);
 			float newPos = this.transform.position.x + delta;
 			Vector3 pos = this.transform.position;
 			pos.x = (newPos);

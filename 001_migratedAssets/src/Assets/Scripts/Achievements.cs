@@ -69,9 +69,9 @@ public class Achievements : MonoBehaviour
 
     private float achPopNewFadeValue = 1;
 
-    private Rect achDisableRect = new Rect(Screen.width/2, Screen.height/2, 0, 0);
+    private Rect achDisableRect => new Rect(Screen.width/2, Screen.height/2, 0, 0);
 
-    private Rect achEnableRect = new Rect(0, 0, Screen.width, Screen.height);
+    private Rect achEnableRect => new Rect(0, 0, Screen.width, Screen.height);
     
     private Rect achOldRect;
     private Rect achNewRect;

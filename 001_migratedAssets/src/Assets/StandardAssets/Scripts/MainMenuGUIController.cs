@@ -57,8 +57,8 @@ public class MainMenuGUIController : MonoBehaviour
     private float creditsPopCurrentFadeValue;
     private float creditsPopOldFadeValue;
     private float creditsPopNewFadeValue = 1f;
-    private Rect creditsDisableRect = new Rect((float) (Screen.width / 2), (float) (Screen.height / 2), 0.0f, 0.0f);
-    private Rect creditsEnableRect = new Rect((float) (Screen.width / 2) - (float) Screen.width * 0.85f / 2f, (float) (Screen.height / 2) - (float) Screen.width * 0.85f / 2.645f / 2f, (float) Screen.width * 0.85f, (float) Screen.width * 0.85f / 2.645f);
+    private Rect creditsDisableRect => new Rect((float) (Screen.width / 2), (float) (Screen.height / 2), 0.0f, 0.0f);
+    private Rect creditsEnableRect => new Rect((float) (Screen.width / 2) - (float) Screen.width * 0.85f / 2f, (float) (Screen.height / 2) - (float) Screen.width * 0.85f / 2.645f / 2f, (float) Screen.width * 0.85f, (float) Screen.width * 0.85f / 2.645f);
     private Rect creditsOldRect;
     private Rect creditsNewRect;
     private Rect creditsCurrentRect;
@@ -69,8 +69,8 @@ public class MainMenuGUIController : MonoBehaviour
     private float bfgOptionsPopCurrentFadeValue;
     private float bfgOptionsPopOldFadeValue;
     private float bfgOptionsPopNewFadeValue = 1f;
-    private Rect bfgOptionsDisableRect = new Rect(-(float) Screen.width * 0.18f, (float) Screen.height - ((float) Screen.width * 0.18f / 4.084f * 2f + (float) Screen.height * 0.04f), (float) Screen.width * 0.18f, (float) Screen.width * 0.18f / 4.084f * 2f + (float) Screen.height * 0.04f);
-    private Rect bfgOptionsEnableRect = new Rect((float) Screen.height * 0.032f + (float) Screen.height * 0.12f, (float) Screen.height - ((float) Screen.width * 0.18f / 4.084f * 2f + (float) Screen.height * 0.04f), (float) Screen.width * 0.18f, (float) Screen.width * 0.18f / 4.084f * 2f + (float) Screen.height * 0.04f);
+    private Rect bfgOptionsDisableRect => new Rect(-(float) Screen.width * 0.18f, (float) Screen.height - ((float) Screen.width * 0.18f / 4.084f * 2f + (float) Screen.height * 0.04f), (float) Screen.width * 0.18f, (float) Screen.width * 0.18f / 4.084f * 2f + (float) Screen.height * 0.04f);
+    private Rect bfgOptionsEnableRect => new Rect((float) Screen.height * 0.032f + (float) Screen.height * 0.12f, (float) Screen.height - ((float) Screen.width * 0.18f / 4.084f * 2f + (float) Screen.height * 0.04f), (float) Screen.width * 0.18f, (float) Screen.width * 0.18f / 4.084f * 2f + (float) Screen.height * 0.04f);
     private Rect bfgOptionsOldRect;
     private Rect bfgOptionsNewRect;
     private Rect bfgOptionsCurrentRect;
@@ -80,8 +80,8 @@ public class MainMenuGUIController : MonoBehaviour
     private float ratePopCurrentFadeValue;
     private float ratePopOldFadeValue;
     private float ratePopNewFadeValue = 1f;
-    private Rect rateDisableRect = new Rect((float) (Screen.width / 2), (float) (Screen.height / 2), 0.0f, 0.0f);
-    private Rect rateEnableRect = new Rect(0.0f, 0.0f, (float) Screen.width, (float) Screen.height);
+    private Rect rateDisableRect => new Rect((float) (Screen.width / 2), (float) (Screen.height / 2), 0.0f, 0.0f);
+    private Rect rateEnableRect => new Rect(0.0f, 0.0f, (float) Screen.width, (float) Screen.height);
     private Rect rateOldRect;
     private Rect rateNewRect;
     private Rect rateCurrentRect;
@@ -91,8 +91,8 @@ public class MainMenuGUIController : MonoBehaviour
     private float buyPopCurrentFadeValue;
     private float buyPopOldFadeValue;
     private float buyPopNewFadeValue = 1f;
-    private Rect buyDisableRect = new Rect((float) (Screen.width / 2), (float) (Screen.height / 2), 0.0f, 0.0f);
-    private Rect buyEnableRect = new Rect(0.0f, 0.0f, (float) Screen.width, (float) Screen.height);
+    private Rect buyDisableRect => new Rect((float) (Screen.width / 2), (float) (Screen.height / 2), 0.0f, 0.0f);
+    private Rect buyEnableRect => new Rect(0.0f, 0.0f, (float) Screen.width, (float) Screen.height);
     private Rect buyOldRect;
     private Rect buyNewRect;
     private Rect buyCurrentRect;
