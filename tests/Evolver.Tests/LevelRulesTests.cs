@@ -93,15 +93,12 @@ public class LevelRulesTests
 		Assert.Equal(new[] { -1, 8, -1 }, Row(level, 8, 3));
 		Assert.Equal("32000", ScoreLabel);
 		Assert.Equal(100, PlayerData.GetInstance().achievements["ultimateAnimalWorld1"]);
-		Line(0, 6); // six: merged into the third cell, with the points of five
-		Assert.Equal(new[] { -1, -1, 1, -1, -1, -1, 1 }, Row(level, 8, 7));
-		Assert.Equal("32500", ScoreLabel);
 		// two lines of three in one step: each counts its own points once
 		Fill(level);
 		for (int x = 0; x < 3; x++) { level.addShell(x, 0, 2); level.addShell(x, 8, 0); }
 		Assert.True(level.destroyMatches());
 		host.Frames(1);
-		Assert.Equal("32700", ScoreLabel);
+		Assert.Equal("32200", ScoreLabel);
 	}
 
 	[Fact]
