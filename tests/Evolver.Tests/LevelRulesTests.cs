@@ -17,12 +17,12 @@ public class LevelRulesTests
 
 	static ViewController View => GameObject.Find("Controller").GetComponent<ViewController>();
 
-	/// <summary>Fills the board with types 0-2 and no line of three: (x + 2y) % 3.</summary>
-	static void Fill(Level level)
+	/// <summary>Fills the board with types 0-2 and no line of three: (x + 2y) % 3, or the given type per cell.</summary>
+	static void Fill(Level level, System.Func<int, int, int> type = null)
 	{
 		for (int x = 0; x < level.boardWidth; x++)
 			for (int y = 0; y < level.boardHeight; y++)
-				level.addShell(x, y, (x + 2 * y) % 3);
+				level.addShell(x, y, type?.Invoke(x, y) ?? (x + 2 * y) % 3);
 		level.getPossibleMatches();
 	}
 
@@ -58,9 +58,7 @@ public class LevelRulesTests
 		Assert.Equal(0, level.getXY(2, 7).value);
 
 		// a full board of three types with no line, but more than 100 possible swaps: all are listed
-		for (int x = 0; x < level.boardWidth; x++)
-			for (int y = 0; y < level.boardHeight; y++)
-				level.addShell(x, y, (x + y) / 2 % 3);
+		Fill(level, (x, y) => (x + y) / 2 % 3);
 		Assert.NotNull(level.getPossibleMatches()[100, 0]);
 	}
 
