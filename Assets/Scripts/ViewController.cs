@@ -301,7 +301,7 @@ public class ViewController : MonoBehaviour
 	public bool canChangeSplash;
 	public bool canDefineLang;
 	
-	public bool caca;
+	public bool languageApplied;
 	
 	public ViewController (){
 		creditsOldRect = creditsDisableRect;
@@ -503,8 +503,8 @@ public class ViewController : MonoBehaviour
 		
 		checkGestures ();
 		
-		if (!caca) {
-			caca = true;
+		if (!languageApplied) {
+			languageApplied = true;
 			switch (selectedLanguage) {
 			case 0 :
 				selectLangage(languages.EN);
@@ -727,7 +727,7 @@ public class ViewController : MonoBehaviour
 				
 				if (deltaX < -10) {
 					if (isPlaying && !moved) {
-						(lvlgo.GetComponent(typeof(Level)) as Level).moveLeft();
+						lvlgo.moveLeft();
 					} else if (worldDisplayed && !moved && currentWorld < worlds.Length){
 						moveWorld(-1);
 					} else if (levelsDisplayed && !moved && currentLvl < worlds[0].levels.Length){
@@ -738,7 +738,7 @@ public class ViewController : MonoBehaviour
 				
 				if (deltaX > 10) {
 					if (isPlaying && !moved) {
-						(lvlgo.GetComponent(typeof(Level)) as Level).moveRight();
+						lvlgo.moveRight();
 					} else if (worldDisplayed && !moved && currentWorld > 1){
 						moveWorld(1);
 					} else if (levelsDisplayed && !moved && currentLvl > 1){
@@ -748,11 +748,11 @@ public class ViewController : MonoBehaviour
 				}
 				
 				if (deltaY > 10 && !moved && isPlaying) {
-					(lvlgo.GetComponent(typeof(Level)) as Level).moveUp();
+					lvlgo.moveUp();
 					moved = true;
 				}
 				if (deltaY < -10 && !moved && isPlaying) {
-					(lvlgo.GetComponent(typeof(Level)) as Level).moveDown();
+					lvlgo.moveDown();
 					moved = true;
 				}
 			}
@@ -771,9 +771,8 @@ public class ViewController : MonoBehaviour
 	public virtual void  OnGUI (){
 		if (BFG_VERSION && buyDisplayed) {
 			var backupBuyColor = GUI.color;
-			var buyPopFadeValue = buyPopCurrentFadeValue;
 			var buyColor = GUI.color;
-			buyColor.a = buyPopFadeValue;
+			buyColor.a = buyPopCurrentFadeValue;
 			GUI.color = buyColor;
 			GUI.BeginGroup(buyCurrentRect);
 			GUI.DrawTexture(new Rect(0, 0, buyCurrentRect.width, buyCurrentRect.height), buyWallpaper);
@@ -796,9 +795,8 @@ public class ViewController : MonoBehaviour
 		
 		if (BFG_VERSION && rateDisplayed) {
 			var backupRateColor = GUI.color;
-			var buyRateFadeValue = ratePopCurrentFadeValue;
 			var rateColor = GUI.color;
-			rateColor.a = buyRateFadeValue;
+			rateColor.a = ratePopCurrentFadeValue;
 			GUI.color = rateColor;
 			GUI.BeginGroup(rateCurrentRect);
 			GUI.DrawTexture(new Rect(0, 0, rateCurrentRect.width, rateCurrentRect.height), rateWallpaper);
@@ -825,9 +823,8 @@ public class ViewController : MonoBehaviour
 			//SPLASH
 			if (!splashDisplayed){
 				var splashBackupColor = GUI.color;
-				var splashCurrentAlpha = splashCurrentAlphaValue;
 				var splashColor = GUI.color;
-				splashColor.a = splashCurrentAlpha;
+				splashColor.a = splashCurrentAlphaValue;
 				GUI.color = splashColor;
 			
 				GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), splashes[splashIndex]);
@@ -914,16 +911,15 @@ public class ViewController : MonoBehaviour
 				GUI.color = titleColor;
 				GUI.DrawTexture(new Rect(Screen.width * 0.05f, Screen.height * 0.08f, Screen.width * 0.55f, Screen.width * 0.55f / 2.8f), gameLogo);
 				
-				var flagAlpha = 1;
 				var flagColor = GUI.color;
-				flagColor.a = flagAlpha;
+				flagColor.a = 1;
 				GUI.color = flagColor;
 				if (changeCountry && !creditsDisplayed && !globalAchDisplayed) {
 					GUI.DrawTexture(new Rect(Screen.width * 0.93f, Screen.height * 0, Screen.width * 0.07f, Screen.width * 0.06f), flagCorner);
 					var flagRect = new Rect(Screen.width * 0.95f, Screen.height * 0.005f, Screen.width * 0.045f, Screen.height * 0.045f);
 					GUI.DrawTexture(flagRect, flags[selectedLanguage]);
 					if (GUI.Button(new Rect(Screen.width * 0.93f, Screen.height * 0.01f, Screen.width * 0.07f, Screen.height * 0.06f), "", new GUIStyle()) && !creditsDisplayed && !globalAchDisplayed) {
-						caca = false;
+						languageApplied = false;
 						selectedLanguage++;
 						soundController.PlayClickMenu();
 						if (selectedLanguage == numberOfLangages) {selectedLanguage = 0;}
@@ -948,9 +944,8 @@ public class ViewController : MonoBehaviour
 				
 				if (creditsDisplayed) {
 					var buMenuColor = GUI.color;
-					var creditsPopFadeValue = creditsPopCurrentFadeValue;
 					var creditsColor = GUI.color;
-					creditsColor.a = creditsPopFadeValue;
+					creditsColor.a = creditsPopCurrentFadeValue;
 					GUI.color = creditsColor;
 					
 					GUI.DrawTexture(new Rect(0,0,Screen.width,Screen.height), blackAlphaTexture);
@@ -975,9 +970,8 @@ public class ViewController : MonoBehaviour
 			
 			if (creditsDisplayed) {
 				var backupCreditsColor = GUI.color;
-				var creditsPopFadeValue = creditsPopCurrentFadeValue;
 				var creditsColor = GUI.color;
-				creditsColor.a = creditsPopFadeValue;
+				creditsColor.a = creditsPopCurrentFadeValue;
 				GUI.color = creditsColor;
 				
 				GUI.DrawTexture(creditsCurrentRect, creditsImage);
@@ -1044,9 +1038,8 @@ public class ViewController : MonoBehaviour
 		
 		if (bfgOptionsDisplayed) {
 			var backupColor = GUI.color;
-			var bfgOptionsPopFadeValue = bfgOptionsPopCurrentFadeValue;
 			var bfgOptionsColor = GUI.color;
-			bfgOptionsColor.a = bfgOptionsPopFadeValue;
+			bfgOptionsColor.a = bfgOptionsPopCurrentFadeValue;
 			GUI.color = bfgOptionsColor;
 			
 			GUI.BeginGroup(bfgOptionsCurrentRect);
@@ -1567,7 +1560,7 @@ public class ViewController : MonoBehaviour
 		else if (i == 1 && selectedWorld == 0) this.tutorial.displayTuto(9);
 		
 		lvlgo = Instantiate(worlds[selectedWorld].levels[i], Vector3.zero, Quaternion.identity) as Level;
-		(lvlgo.GetComponent("Level") as Level).init();
+		lvlgo.init();
 		score = 0;
 	}
 	
@@ -1662,14 +1655,14 @@ public class ViewController : MonoBehaviour
 		soundController.StartCoroutine(soundController.PlayMenuAmbiance());
 		tutorial.hide();
 		if (lvlgo != null){
-			(lvlgo.GetComponent("Level") as Level).quit();
+			lvlgo.quit();
 		}
 		
 		StartCoroutine(loadMenus(true));
 	}
 	
 	public virtual void  cellClicked ( Shell shell  ){
-		(lvlgo.GetComponent(typeof(Level)) as Level).cellClicked(shell);
+		lvlgo.cellClicked(shell);
 		lastCellClicked = shell;
 	}
 	
