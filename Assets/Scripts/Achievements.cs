@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using Boo.Lang.Runtime;
 using UnityEngine;
 
@@ -93,7 +92,7 @@ public class Achievements : MonoBehaviour
     public void Start() {
         PlayerData.GetInstance().loadAchievements();
         _texts = (GameObject.Find("Controller").GetComponent(typeof(ViewController)) as ViewController).texts;
-        nbAchievements = ((AchievementName[])Enum.GetValues(typeof(AchievementName))).Length;
+        nbAchievements = Enum.GetValues(typeof(AchievementName)).Length;
     }
 
     // Update is called once per frame
@@ -133,7 +132,7 @@ public class Achievements : MonoBehaviour
 
     public static void postAchievement(string id, int completionPercent, string textPopup)
     {
-        if (!RuntimeServices.EqualityOperator(((Hashtable)PlayerData.GetInstance().achievements)[id.ToString()], completionPercent))
+        if (!RuntimeServices.EqualityOperator(PlayerData.GetInstance().achievements[id], completionPercent))
         {
             if (textPopup != String.Empty)
             {
@@ -143,11 +142,11 @@ public class Achievements : MonoBehaviour
         }
     }
 
-    public static void displayAchievementPopup(System.Object id, System.Object completionPercent, System.Object text)
+    public static void displayAchievementPopup(string id, int completionPercent, string text)
     {
-    	achId = (id as string);
-    	achText = (text as string);
-        completion = System.Convert.ToInt32(completionPercent);
+    	achId = id;
+    	achText = text;
+        completion = completionPercent;
         displayPopup = 1;
         popupTimer = Time.time;
     }
@@ -235,34 +234,34 @@ public class Achievements : MonoBehaviour
 
     public void displayAch(int count, string id){
  		string name = getText(id);
-	   	System.Object score = ((Hashtable)PlayerData.GetInstance().achievements)[id.ToString()];
+	   	System.Object score = PlayerData.GetInstance().achievements[id];
 
       	float sizeX = achCurrentRect.width*0.3f;
       	float posX = (count % 2 != 0) ? achCurrentRect.width*0.75f-sizeX/2 : achCurrentRect.width/4-sizeX/2;
 
- 		int h = Mathf.FloorToInt(count/2);
+ 		int row = Mathf.FloorToInt(count/2);
  		float rBorder = Mathf.FloorToInt(nbAchievements/2);
 
-      	float posY = sizeX / 3.195f * 1.15f +  h*achCurrentRect.height * 0.7f / rBorder;
+      	float posY = sizeX / 3.195f * 1.15f +  row*achCurrentRect.height * 0.7f / rBorder;
 
-      	System.Object imh = null; bool found = false;
+      	Texture2D achImage = null; bool found = false;
       	
       	if(RuntimeServices.EqualityOperator(score, 100)){
 	      	foreach(Texture2D tx in achImages){
                 if(tx.name.ToLower()==id.ToLower()){
 
-	               	 imh = tx; found = true;
+	               	 achImage = tx; found = true;
 	            }
             }   
-			if(!found) imh = achImages[0];
+			if(!found) achImage = achImages[0];
 		}else{
 			foreach(Texture2D tx in achImagesLocked){
                 if(tx.name.ToLower()==(id.ToLower()+"locked")){
             		
-	               	 imh = tx; found = true;
+	               	 achImage = tx; found = true;
 	            } 
             }   
-			if(!found)imh = achImagesLocked[0];
+			if(!found)achImage = achImagesLocked[0];
 		}
 		float rBubbleSize = sizeX / 4.38f * 0.75f;
 		float bubbleSize = sizeX * 0.26f;
@@ -275,7 +274,7 @@ public class Achievements : MonoBehaviour
 	    	GUI.DrawTexture(new Rect(posX, posY, sizeX, rBubbleSize), bgNot100);
 	    	GUI.DrawTexture(new Rect(posX - bubbleSize*0.5f, bubbleY, bubbleSize, bubbleSize), bubbleGray);
 	    }
-		GUI.DrawTexture(new Rect(posX - imgSize / 2, bubbleY + bubbleSize / 2 - imgSize / 2, imgSize, imgSize), (imh as Texture));
+		GUI.DrawTexture(new Rect(posX - imgSize / 2, bubbleY + bubbleSize / 2 - imgSize / 2, imgSize, imgSize), achImage);
       	GUI.Label( new Rect(posX + bubbleSize/2, posY + rBubbleSize/2 - rBubbleSize * 0.7f/2, sizeX*0.7f, rBubbleSize*0.7f), name, skin);
       	
 
