@@ -16,7 +16,7 @@ public class GUIRatioFixer : MonoBehaviour {
 	public void Start () {
 	
 		float texRatio = (float)guiTexture.texture.width / guiTexture.texture.height;
-		float guiTextureRatio =  (float)(Screen.width + ((float)0)) / (float)Screen.height;
+		float guiTextureRatio =  (float)Screen.width / Screen.height;
 		
 		float skX = xScale*texRatio/guiTextureRatio;
 		

@@ -28,12 +28,12 @@ public class GetTexts : MonoBehaviour {
 		for(int i=0; i<infos.Length; i++){
 			Debug.Log(infos[i].FieldType+" "+(infos[i].FieldType.ToString()=="System.String[]"));
 			if(infos[i].FieldType.ToString()=="System.String[]"){
-				sw.WriteLine("["+infos[i].Name.ToString()+"]");
+				sw.WriteLine("["+infos[i].Name+"]");
 				string[] table = infos[i].GetValue(textModaFucka) as string[];
 				for(int j=0; j<table.Length; j++)sw.WriteLine(table[j]);
 				sw.WriteLine(String.Empty);
 			}else{
-				sw.WriteLine("["+infos[i].Name.ToString()+"]");
+				sw.WriteLine("["+infos[i].Name+"]");
 				sw.WriteLine(infos[i].GetValue(textModaFucka).ToString());
 				sw.WriteLine(String.Empty);
 			}

@@ -11,6 +11,6 @@ public class background : MonoBehaviour {
 	}
 	
 	public virtual void OnGUI () {
-		GUI.DrawTexture(new Rect((Screen.width * 0.15f), (Screen.height * 0.1f), (Screen.width * 0.75f), (Screen.height * 0.8f)), (Texture)this.view.gridAlpha);
+		GUI.DrawTexture(new Rect((Screen.width * 0.15f), (Screen.height * 0.1f), (Screen.width * 0.75f), (Screen.height * 0.8f)), this.view.gridAlpha);
 	}
 }

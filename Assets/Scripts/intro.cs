@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using UnityScript.Lang;
 
 [Serializable]
 public class intro : MonoBehaviour{
@@ -54,7 +53,7 @@ public class intro : MonoBehaviour{
 	public virtual void Update () {
 		if( this.play )
 		{
-			if( this.currentStep == UnityScript.Lang.Extensions.get_length((System.Array)this.images) - 1 )
+			if( this.currentStep == this.images.Length - 1 )
 				this.displayNext = false;
 			else
 				this.displayNext = true;
@@ -69,9 +68,9 @@ public class intro : MonoBehaviour{
 	public virtual void OnGUI () {
 		if( this.play )
 		{
-			GUI.DrawTexture(new Rect((Screen.width * 0.13f), (Screen.height * 0.11f), (Screen.width * 0.74f), (Screen.height * 0.74f)), (Texture)this.textsBG);
+			GUI.DrawTexture(new Rect((Screen.width * 0.13f), (Screen.height * 0.11f), (Screen.width * 0.74f), (Screen.height * 0.74f)), this.textsBG);
 			
-			GUI.DrawTexture(new Rect(0,(Screen.height * 0.85f), (float)Screen.width, (Screen.height * 0.125f)), (Texture)this.textsBG);
+			GUI.DrawTexture(new Rect(0,(Screen.height * 0.85f), Screen.width, (Screen.height * 0.125f)), this.textsBG);
 			
 			Rect imgRect = new Rect((Screen.width * 0.15f), (Screen.height * 0.13f), (Screen.width * 0.7f), (Screen.height * 0.7f));
 			Rect texts = new Rect((Screen.width * 0.1f), (Screen.height * 0.85f), (Screen.width * 0.8f), (Screen.height * 0.12f));
@@ -81,17 +80,17 @@ public class intro : MonoBehaviour{
 			tempCol.a = Mathf.Lerp(0, 1, Time.time - this.fadeTimer);
 			GUI.color = tempCol;
 			
-			GUI.DrawTexture(imgRect, (Texture)this.images[this.currentStep]);
+			GUI.DrawTexture(imgRect, this.images[this.currentStep]);
 			switch(this.view.currentWorld)
 			{
 			case 1:
-				GUI.Label(texts, (this.view.texts.textsTutos[this.currentStep] as String), style);
+				GUI.Label(texts, this.view.texts.textsTutos[this.currentStep], style);
 				break;
 			case 2:
-				GUI.Label(texts, (this.view.texts.textsTutos[this.currentStep] as String), style);
+				GUI.Label(texts, this.view.texts.textsTutos[this.currentStep], style);
 				break;
 			case 3:
-				GUI.Label(texts, (this.view.texts.textsTutos[this.currentStep] as String), style);
+				GUI.Label(texts, this.view.texts.textsTutos[this.currentStep], style);
 				break;
 			}
 			

@@ -11,10 +11,10 @@ public class rotation : MonoBehaviour {
 	
 	public virtual void Update () {
 		if(this.translateLeft){
-			float delta = ((UnityEngine.Random.Range(-1,1)) / 10f);
+			float delta = UnityEngine.Random.Range(-1,1) / 10f;
 			float newPos = this.transform.position.x + delta;
 			Vector3 pos = this.transform.position;
-			pos.x = (newPos);
+			pos.x = newPos;
 			this.transform.position = pos;
 		}
 		if( this.left )

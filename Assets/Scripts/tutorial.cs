@@ -51,7 +51,7 @@ public class tutorial : MonoBehaviour{
 			                         (Screen.height * this.tutoStepsWorld1[this.currentStep].textPos.y), 
 			                         (Screen.width * this.tutoStepsWorld1[this.currentStep].textSize.x), 
 			                         (Screen.height * this.tutoStepsWorld1[this.currentStep].textSize.y)), 
-				(Texture)this.background);
+				this.background);
 			
 			GUI.Label(new Rect((Screen.width * (this.tutoStepsWorld1[this.currentStep].textPos.x + 0.01f)),
 			                   (Screen.height * (this.tutoStepsWorld1[this.currentStep].textPos.y + 0.01f)),
@@ -73,15 +73,15 @@ public class tutorial : MonoBehaviour{
 					skip();
 			}
 			
-			int nCurrent = 0;
+			int arrowIndex = 0;
 			foreach(Vector2 pos in this.tutoStepsWorld1[this.currentStep].arrowPos){
-				GUIUtility.RotateAroundPivot((float)this.tutoStepsWorld1[this.currentStep].arrowRotation[nCurrent], new Vector2((Screen.width * (0.05f + pos.x)), (Screen.height * (0.05f + pos.y))));
+				GUIUtility.RotateAroundPivot(this.tutoStepsWorld1[this.currentStep].arrowRotation[arrowIndex], new Vector2((Screen.width * (0.05f + pos.x)), (Screen.height * (0.05f + pos.y))));
 				
-				GUI.DrawTexture(new Rect((Screen.width * (pos.x + this.arrowDelta)), (Screen.height * (pos.y + this.arrowDelta)), (Screen.height * 0.12f), (Screen.height * 0.12f)), (Texture)this.arrow);
+				GUI.DrawTexture(new Rect((Screen.width * (pos.x + this.arrowDelta)), (Screen.height * (pos.y + this.arrowDelta)), (Screen.height * 0.12f), (Screen.height * 0.12f)), this.arrow);
 				
-				GUIUtility.RotateAroundPivot((float)(-this.tutoStepsWorld1[this.currentStep].arrowRotation[nCurrent]), new Vector2((Screen.width * (0.05f + pos.x)), (Screen.height * (0.05f + pos.y))));	// Reset, else click on gui crash
+				GUIUtility.RotateAroundPivot(-this.tutoStepsWorld1[this.currentStep].arrowRotation[arrowIndex], new Vector2((Screen.width * (0.05f + pos.x)), (Screen.height * (0.05f + pos.y))));	// Reset, else click on gui crash
 				
-				nCurrent ++;
+				arrowIndex ++;
 			}
 		}
 	}
