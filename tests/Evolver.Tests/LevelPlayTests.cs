@@ -2,7 +2,7 @@ using System.IO;
 using System.Linq;
 using Xunit;
 
-/// <summary>The level-side jobs (J6-J11, J19, J20), played from the start through the example's commands.</summary>
+/// <summary>Playing levels (the board, winning, losing, maluses, score attack, the tutorial, touch, debug keys), from the start through the example's commands.</summary>
 public class LevelPlayTests
 {
 	static string Repeat(string commands, int times) => string.Concat(Enumerable.Repeat(";" + commands, times));

@@ -1,7 +1,7 @@
 using System.IO;
 using Xunit;
 
-// J12, J13, J14: the pause menu, the options bar and the achievements, with what they save.
+// The pause menu, the options bar and the achievements, with what they save.
 public class MenuOptionsTests
 {
 	[Fact]

@@ -1,7 +1,7 @@
 using System.IO;
 using Xunit;
 
-// J4, J5, J24 and the progression they rest on.
+// The world and level pickers, the intro, and the progression they rest on.
 public class MenuPickerTests
 {
 	[Fact]

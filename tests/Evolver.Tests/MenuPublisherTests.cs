@@ -1,6 +1,6 @@
 using Xunit;
 
-// J15, J16, J17, J18: the publisher's buttons, the buy wall, the SDK bridge and its callbacks.
+// The publisher's buttons, the buy wall, the SDK bridge and its callbacks.
 public class MenuPublisherTests
 {
 	[Fact]

@@ -9,7 +9,7 @@ static class Menu
 	public static string[] Screens(string output) => output.Split("> screen\n").Skip(1).ToArray();
 }
 
-// J1, J2, J3, J21, J22, J23: from the start to the main menu.
+// From the start to the main menu: boot, splashes, languages, creatures, backgrounds, GetTexts.
 public class MenuStartTests
 {
 	[Fact]
