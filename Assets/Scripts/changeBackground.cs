@@ -11,7 +11,7 @@ public class changeBackground : MonoBehaviour  {
 	//Changement du fond si toutes les etoiles du monde 3 ont ete obtenues
 	public virtual void Update () {
 		if(PlayerData.progression[3,5] > 2)
-			((this.GetComponent("GUITexture") as GUITexture)).texture = imageWin;
+			(this.GetComponent("GUITexture") as GUITexture).texture = imageWin;
 	}
 	
 	// Requires a GUI Texture
