@@ -1,7 +1,5 @@
 using System;
-using Boo.Lang;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class MainMenuGUIController : MonoBehaviour
@@ -662,7 +660,7 @@ public class MainMenuGUIController : MonoBehaviour
     {
       if (!this.worldDisplayed)
         return;
-      if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator((object) this.async, (object) null) && (double) this.async.progress != 1.0)
+      if (this.async != null && this.async.progress != 1f)
         return;
       this.pickerArea.x = Interpolation.cubicInterpolate(this.oldPosition, this.newPosition, 0.8f, this.translationStartTime);
       GUI.BeginGroup(this.pickerArea);
@@ -670,7 +668,7 @@ public class MainMenuGUIController : MonoBehaviour
       {
         Rect rect3 = new Rect((float) (index * (Screen.width / 2)), 0.0f, this.pickerArea.height, this.pickerArea.height);
         Rect rect4 = new Rect((float) (index * (Screen.width / 2)), this.pickerArea.height * 0.1f, this.pickerArea.height, this.pickerArea.height * 0.3f);
-        if ((double) PlayerData.progression[index + 1, Extensions.get_length((System.Array) this.worlds[index].levels) - 1] > 2.0)
+        if (PlayerData.progression[index + 1, this.worlds[index].levels.Length - 1] > 2)
           GUI.DrawTexture(rect3, (UnityEngine.Texture) this.worldsFinishedImages[index]);
         else
           GUI.DrawTexture(rect3, (UnityEngine.Texture) this.worldsImages[index]);
@@ -743,7 +741,7 @@ public class MainMenuGUIController : MonoBehaviour
         return;
       this.pickerAreaLvl.x = Interpolation.cubicInterpolate(this.oldPositionLvl, this.newPositionLvl, 0.8f, this.translationStartTime);
       GUI.BeginGroup(this.pickerAreaLvl);
-      for (int index = 0; index < Extensions.get_length((System.Array) this.worlds[this.selectedWorld].levels); ++index)
+      for (int index = 0; index < this.worlds[this.selectedWorld].levels.Length; ++index)
       {
         Rect rect2 = new Rect((float) (index * (Screen.width / 2)), this.pickerAreaLvl.height * 0.2f, this.pickerAreaLvl.height * 0.7f, this.pickerAreaLvl.height * 0.7f);
         Rect rect3 = new Rect((float) (index * (Screen.width / 2)), 0.0f, this.pickerAreaLvl.height * 0.7f, this.pickerAreaLvl.height * 0.15f);
@@ -752,7 +750,7 @@ public class MainMenuGUIController : MonoBehaviour
         else
           GUI.DrawTexture(rect2, (UnityEngine.Texture) this.worlds[this.selectedWorld].levelThumbs[index]);
         int num1 = index + 1;
-        if (num1 == Extensions.get_length((System.Array) this.worlds[this.currentWorld - 1].levels))
+        if (num1 == this.worlds[this.currentWorld - 1].levels.Length)
           GUI.Label(rect3, this.texts.bonus);
         else
           GUI.Label(rect3, this.texts.level + num1);
@@ -790,7 +788,7 @@ public class MainMenuGUIController : MonoBehaviour
         this.soundController.PlayClickMenu();
         this.loadMenus(false);
       }
-      if (this.currentLvl < Extensions.get_length((System.Array) this.worlds[this.currentWorld - 1].levels) && GUI.Button(new Rect((float) Screen.width * 0.71f, (float) Screen.height * 0.75f, (float) Screen.width * 0.08f, (float) Screen.width * 0.08f), string.Empty, this.nextButtonStyle))
+      if (this.currentLvl < this.worlds[this.currentWorld - 1].levels.Length && GUI.Button(new Rect(Screen.width * 0.71f, Screen.height * 0.75f, Screen.width * 0.08f, Screen.width * 0.08f), string.Empty, this.nextButtonStyle))
         this.moveLvl(-1);
       if (this.currentLvl <= 1 || !GUI.Button(new Rect((float) Screen.width * 0.22f, (float) Screen.height * 0.75f, (float) Screen.width * 0.08f, (float) Screen.width * 0.08f), string.Empty, this.retourButonStyle))
         return;
