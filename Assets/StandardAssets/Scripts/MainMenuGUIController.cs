@@ -328,14 +328,10 @@ public class MainMenuGUIController : MonoBehaviour
       GUI.skin = this.labelSkin;
       if (this.BFG_VERSION && this.buyDisplayed)
       {
-        Color color1 = GUI.color;
-        float buyPopCurrentFadeValue = this.buyPopCurrentFadeValue;
-        Color color2 = GUI.color;
-        double num1;
-        float num2 = (float) (num1 = (double) buyPopCurrentFadeValue);
-        color2.a = (float) num1;
-        Color color3 = color2;
-        GUI.color = color3;
+        Color backupBuyColor = GUI.color;
+        Color buyColor = GUI.color;
+        buyColor.a = this.buyPopCurrentFadeValue;
+        GUI.color = buyColor;
         GUI.BeginGroup(this.buyCurrentRect);
         GUI.DrawTexture(new Rect(0.0f, 0.0f, this.buyCurrentRect.width, this.buyCurrentRect.height), (UnityEngine.Texture) this.buyWallpaper);
         if (GUI.Button(new Rect(this.buyCurrentRect.width - this.buyCurrentRect.height * 0.095f, this.buyCurrentRect.width * 0.025f, this.buyCurrentRect.height * 0.08f, this.buyCurrentRect.height * 0.08f), string.Empty, "closeCrossButtonStyle"))
@@ -351,18 +347,14 @@ public class MainMenuGUIController : MonoBehaviour
         if (GUI.Button(new Rect(this.buyCurrentRect.width * 0.59f, this.buyCurrentRect.height * 0.72f, this.buyCurrentRect.width * 0.3f, this.buyCurrentRect.width * 0.3f / 3.118f), this.texts.buy, "playButtonStyle"))
           BFG.buyFullGame();
         GUI.EndGroup();
-        GUI.color = color1;
+        GUI.color = backupBuyColor;
       }
       if (this.BFG_VERSION && this.rateDisplayed)
       {
-        Color color1 = GUI.color;
-        float pRateCurrentFadeValue = this.ratePopCurrentFadeValue;
-        Color color2 = GUI.color;
-        double num1;
-        float num2 = (float) (num1 = (double) pRateCurrentFadeValue);
-        color2.a = (float) num1;
-        Color color3 = color2;
-        GUI.color = color3;
+        Color backupRateColor = GUI.color;
+        Color rateColor = GUI.color;
+        rateColor.a = this.ratePopCurrentFadeValue;
+        GUI.color = rateColor;
         GUI.BeginGroup(this.rateCurrentRect);
         GUI.DrawTexture(new Rect(0.0f, 0.0f, this.rateCurrentRect.width, this.rateCurrentRect.height), (UnityEngine.Texture) this.rateWallpaper);
         if (GUI.Button(new Rect(this.rateCurrentRect.width - this.rateCurrentRect.height * 0.095f, this.rateCurrentRect.width * 0.025f, this.rateCurrentRect.height * 0.08f, this.rateCurrentRect.height * 0.08f), string.Empty, "closeCrossButtonStyle"))
@@ -376,23 +368,23 @@ public class MainMenuGUIController : MonoBehaviour
           this.ratePopCurrentFadeValue = this.ratePopOldFadeValue;
         }
         GUI.EndGroup();
-        GUI.color = color1;
+        GUI.color = backupRateColor;
       }
       if (this.buyDisplayed || this.rateDisplayed)
         return;
       GUI.skin = this.labelSkin;
       if (this.menuEnabled)
       {
-        float num1 = (float) Screen.height * 0.005f;
-        float num2 = (float) Screen.width * 0.26f;
-        float num3 = num2 / 3.118f;
-        float num4 = (float) Screen.height - num3 - num3 * 2f - (float) Screen.width * 0.26f / 3.117f - num1 * 3f;
-        float num5 = (float) Screen.width * 0.26f;
-        float num6 = num5 / 3.117f;
-        float num7 = num3 + num4 + num1;
-        float num8 = (float) Screen.width * 0.02f;
-        Rect position1 = new Rect((float) Screen.width - num8 - num2, num4, num2, num3);
-        if (GUI.Button(position1, this.texts.play, "playButtonStyle") && !this.creditsDisplayed && !this.globalAchDisplayed)
+        float otherElementsOffsetX = Screen.height * 0.005f;
+        float playButtonWidth = Screen.width * 0.26f;
+        float playButtonHeight = playButtonWidth / 3.118f;
+        float playButtonY = Screen.height - playButtonHeight - playButtonHeight * 2f - Screen.width * 0.26f / 3.117f - otherElementsOffsetX * 3f;
+        float moreBfButtonWidth = Screen.width * 0.26f;
+        float moreBfButtonHeight = moreBfButtonWidth / 3.117f;
+        float moreBfButtonY = playButtonHeight + playButtonY + otherElementsOffsetX;
+        float playButtonX = Screen.width * 0.02f;
+        Rect playButtonRect = new Rect(Screen.width - playButtonX - playButtonWidth, playButtonY, playButtonWidth, playButtonHeight);
+        if (GUI.Button(playButtonRect, this.texts.play, "playButtonStyle") && !this.creditsDisplayed && !this.globalAchDisplayed)
         {
           this.enableCreatures(false);
           if (!this.globalAchDisplayed && !this.displayConfirmExit)
@@ -405,21 +397,21 @@ public class MainMenuGUIController : MonoBehaviour
             this.soundController.PlayClickPlay();
           }
         }
-        Rect position2 = new Rect((float) Screen.width - num8 - num5, num7, num5, num6);
-        if (this.BFG_VERSION && GUI.Button(position2, this.texts.moreBfGames, "moreBfButtonStyle") && (!this.creditsDisplayed && !this.globalAchDisplayed))
+        Rect moreBfButtonRect = new Rect(Screen.width - playButtonX - moreBfButtonWidth, moreBfButtonY, moreBfButtonWidth, moreBfButtonHeight);
+        if (this.BFG_VERSION && GUI.Button(moreBfButtonRect, this.texts.moreBfGames, "moreBfButtonStyle") && (!this.creditsDisplayed && !this.globalAchDisplayed))
           BFG.activateMoreGames();
-        float num9 = (float) Screen.width * 0.2f;
-        float num10 = num9 / 3.117f;
-        float pTop1 = num7 + num6 + num1;
-        Rect position3 = new Rect((float) Screen.width - num8 - num9, pTop1, num9, num10);
-        if (GUI.Button(position3, this.texts.achievements, "playButtonStyle") && !this.creditsDisplayed && !this.globalAchDisplayed)
+        float achButtonWidth = Screen.width * 0.2f;
+        float achButtonHeight = achButtonWidth / 3.117f;
+        float achButtonY = moreBfButtonY + moreBfButtonHeight + otherElementsOffsetX;
+        Rect achButtonRect = new Rect(Screen.width - playButtonX - achButtonWidth, achButtonY, achButtonWidth, achButtonHeight);
+        if (GUI.Button(achButtonRect, this.texts.achievements, "playButtonStyle") && !this.creditsDisplayed && !this.globalAchDisplayed)
         {
           this.globalAchievements = (Achievements) GameObject.Find("Achievements").GetComponent("Achievements");
           this.globalAchievements.displayAchievements();
         }
-        float pTop2 = pTop1 + num10 + num1;
-        Rect position4 = new Rect((float) Screen.width - num8 - num9, pTop2, num9, num10);
-        if (this.BFG_VERSION && GUI.Button(position4, this.texts.buy, "playButtonStyle") && (!this.creditsDisplayed && !this.globalAchDisplayed) && !this.rateDisplayed)
+        float buyY = achButtonY + achButtonHeight + otherElementsOffsetX;
+        Rect buyRect = new Rect(Screen.width - playButtonX - achButtonWidth, buyY, achButtonWidth, achButtonHeight);
+        if (this.BFG_VERSION && GUI.Button(buyRect, this.texts.buy, "playButtonStyle") && (!this.creditsDisplayed && !this.globalAchDisplayed) && !this.rateDisplayed)
         {
           this.buyPopTimer = Time.time;
           this.buyOldRect = this.buyDisableRect;
@@ -444,26 +436,19 @@ public class MainMenuGUIController : MonoBehaviour
           this.ratePopCurrentFadeValue = this.ratePopOldFadeValue;
           this.rateDisplayed = true;
         }
-        float num11 = Mathf.Clamp01((Time.time - this.splashFadeTimer) / 3f);
-        Color color1 = GUI.color;
-        double num12;
-        float num13 = (float) (num12 = (double) num11);
-        color1.a = (float) num12;
-        Color color2 = color1;
-        GUI.color = color2;
+        float splashAlpha = Mathf.Clamp01((Time.time - this.splashFadeTimer) / 3f);
+        Color titleColor = GUI.color;
+        titleColor.a = splashAlpha;
+        GUI.color = titleColor;
         GUI.DrawTexture(new Rect((float) Screen.width * 0.05f, (float) Screen.height * 0.08f, (float) Screen.width * 0.55f, (float) Screen.width * 0.55f / 2.8f), (UnityEngine.Texture) this.gameLogo);
-        int num14 = 1;
-        Color color3 = GUI.color;
-        double num15;
-        float num16 = (float) (num15 = (double) num14);
-        color3.a = (float) num15;
-        Color color4 = color3;
-        GUI.color = color4;
+        Color flagColor = GUI.color;
+        flagColor.a = 1f;
+        GUI.color = flagColor;
         if (this.changeCountry && !this.creditsDisplayed && !this.globalAchDisplayed)
         {
           GUI.DrawTexture(new Rect((float) Screen.width * 0.93f, (float) Screen.height * 0.0f, (float) Screen.width * 0.07f, (float) Screen.width * 0.06f), (UnityEngine.Texture) this.flagCorner);
-          Rect position5 = new Rect((float) Screen.width * 0.95f, (float) Screen.height * 0.005f, (float) Screen.width * 0.045f, (float) Screen.height * 0.045f);
-          GUI.DrawTexture(position5, (UnityEngine.Texture) this.flags[this.selectedLanguage]);
+          Rect flagRect = new Rect(Screen.width * 0.95f, Screen.height * 0.005f, Screen.width * 0.045f, Screen.height * 0.045f);
+          GUI.DrawTexture(flagRect, this.flags[this.selectedLanguage]);
           if (GUI.Button(new Rect((float) Screen.width * 0.93f, (float) Screen.height * 0.01f, (float) Screen.width * 0.07f, (float) Screen.height * 0.06f), string.Empty, "void") && !this.creditsDisplayed && !this.globalAchDisplayed)
           {
             ++this.selectedLanguage;
@@ -474,30 +459,26 @@ public class MainMenuGUIController : MonoBehaviour
             this.chooseLanguage();
           }
         }
-        Rect position6 = new Rect((float) Screen.width * 0.01f, (float) Screen.height * 0.01f, (float) Screen.height * 0.06f, (float) Screen.height * 0.06f);
-        if (GUI.Button(position6, string.Empty, this.fsStyle) && !this.creditsDisplayed && !this.globalAchDisplayed)
+        Rect fsButtonRect = new Rect(Screen.width * 0.01f, Screen.height * 0.01f, Screen.height * 0.06f, Screen.height * 0.06f);
+        if (GUI.Button(fsButtonRect, string.Empty, this.fsStyle) && !this.creditsDisplayed && !this.globalAchDisplayed)
         {
           Screen.fullScreen = !Screen.fullScreen;
           this.soundController.PlayClickMenu();
         }
-        Rect rect2 = new Rect((float) Screen.width * 0.06f, (float) Screen.height * 0.01f, (float) Screen.height * 0.06f, (float) Screen.height * 0.06f);
-        if (GUI.Button(rect2, string.Empty, this.quitStyle) && !this.creditsDisplayed && !this.globalAchDisplayed)
+        Rect quitButtonRect = new Rect(Screen.width * 0.06f, Screen.height * 0.01f, Screen.height * 0.06f, Screen.height * 0.06f);
+        if (GUI.Button(quitButtonRect, string.Empty, this.quitStyle) && !this.creditsDisplayed && !this.globalAchDisplayed)
         {
           this.displayConfirmExit = true;
           this.soundController.PlayClickMenu();
         }
         if (this.creditsDisplayed)
         {
-          Color color5 = GUI.color;
-          float num17 = this.creditsPopCurrentFadeValue;
-          Color color6 = GUI.color;
-          double num18;
-          float num19 = (float) (num18 = (double) num17);
-          color6.a = (float) num18;
-          Color color7 = color6;
-          GUI.color = color7;
+          Color backupMenuColor = GUI.color;
+          Color creditsColor = GUI.color;
+          creditsColor.a = this.creditsPopCurrentFadeValue;
+          GUI.color = creditsColor;
           GUI.DrawTexture(new Rect(0.0f, 0.0f, (float) Screen.width, (float) Screen.height), (UnityEngine.Texture) this.blackAlphaTexture);
-          GUI.color = color5;
+          GUI.color = backupMenuColor;
         }
         this.displayOptions();
       }
@@ -509,14 +490,10 @@ public class MainMenuGUIController : MonoBehaviour
         this.displayConfirmBox();
       if (this.creditsDisplayed)
       {
-        Color color1 = GUI.color;
-        float pCreditsPopCurrentFadeValue = this.creditsPopCurrentFadeValue;
-        Color color2 = GUI.color;
-        double num1;
-        float num2 = (float) (num1 = (double) pCreditsPopCurrentFadeValue);
-        color2.a = (float) num1;
-        Color color3 = color2;
-        GUI.color = color3;
+        Color backupCreditsColor = GUI.color;
+        Color creditsColor = GUI.color;
+        creditsColor.a = this.creditsPopCurrentFadeValue;
+        GUI.color = creditsColor;
         GUI.DrawTexture(this.creditsCurrentRect, (UnityEngine.Texture) this.creditsImage);
         if (GUI.Button(new Rect(this.creditsCurrentRect.x + this.creditsCurrentRect.width - this.creditsCurrentRect.width * 0.05f / 2f, this.creditsCurrentRect.y - this.creditsCurrentRect.width * 0.05f / 2f, this.creditsCurrentRect.width * 0.05f, this.creditsCurrentRect.width * 0.05f), string.Empty, "closeCrossButtonStyle") && (double) this.creditsPopCurrentFadeValue == 1.0)
         {
@@ -528,40 +505,32 @@ public class MainMenuGUIController : MonoBehaviour
           this.creditsPopNewFadeValue = 0.0f;
           this.creditsPopCurrentFadeValue = this.creditsPopOldFadeValue;
         }
-        GUI.color = color1;
+        GUI.color = backupCreditsColor;
       }
       if ((double) this.introStarted == -1.0)
         return;
-      Color color8 = GUI.color;
-      float currentIntroAlpha = this.currentIntroAlpha;
-      Color color9 = GUI.color;
-      double num20;
-      float num21 = (float) (num20 = (double) currentIntroAlpha);
-      color9.a = (float) num20;
-      Color color10 = color9;
-      GUI.color = color10;
+      Color backupIntroColor = GUI.color;
+      Color introColor = GUI.color;
+      introColor.a = this.currentIntroAlpha;
+      GUI.color = introColor;
       GUI.DrawTexture(new Rect(0.0f, 0.0f, (float) Screen.width, (float) Screen.height), (UnityEngine.Texture) this.blackTexture);
-      GUI.color = color8;
+      GUI.color = backupIntroColor;
     }
 
     public virtual void displayOptions()
     {
       if (this.bfgOptionsDisplayed)
       {
-        Color color1 = GUI.color;
-        float pBfgOptionsCurrentFadeValue = this.bfgOptionsPopCurrentFadeValue;
-        Color color2 = GUI.color;
-        double num1;
-        float num2 = (float) (num1 = (double) pBfgOptionsCurrentFadeValue);
-        color2.a = (float) num1;
-        Color color3 = color2;
-        GUI.color = color3;
+        Color backupColor = GUI.color;
+        Color bfgOptionsColor = GUI.color;
+        bfgOptionsColor.a = this.bfgOptionsPopCurrentFadeValue;
+        GUI.color = bfgOptionsColor;
         GUI.BeginGroup(this.bfgOptionsCurrentRect);
         if (GUI.Button(new Rect(0.0f, 0.0f, this.bfgOptionsCurrentRect.width, this.bfgOptionsCurrentRect.width / 4.084f), this.texts.tellAFriend, "bfOptionStyle")) { }
         if (GUI.Button(new Rect(0.0f, this.bfgOptionsCurrentRect.width / 4.084f + (float) Screen.height * 0.04f / 2f, this.bfgOptionsCurrentRect.width, this.bfgOptionsCurrentRect.width / 4.084f), this.texts.assistance, "bfOptionStyle"))
           BFG.activateSupport();
         GUI.EndGroup();
-        GUI.color = color1;
+        GUI.color = backupColor;
       }
       if (this.optionsEnabled)
       {
@@ -575,13 +544,13 @@ public class MainMenuGUIController : MonoBehaviour
         this.creditOptionsEnabled = false;
       }
       GUI.DrawTexture(new Rect((float) Screen.height * 0.032f, (float) this.optionsY, (float) Screen.height * 0.1f, (float) Screen.height * 0.31f), (UnityEngine.Texture) this.optionsBarBg);
-      float num3 = (float) Screen.height * 0.044f;
-      Texture2D texture;
+      float xButton = Screen.height * 0.044f;
+      Texture2D soundTexture;
       if (this.soundOptionsEnabled)
-        texture = (Texture2D) this.labelSkin.GetStyle("soundButtonStyle").normal.background;
+        soundTexture = this.labelSkin.GetStyle("soundButtonStyle").normal.background;
       else
-        texture = (Texture2D) this.labelSkin.GetStyle("soundButtonStyle").hover.background;
-      GUI.DrawTexture(new Rect(num3, (float) this.optionsY + (float) Screen.height * 0.01f, (float) Screen.height * 0.08f, (float) Screen.height * 0.08f), (UnityEngine.Texture) texture);
+        soundTexture = this.labelSkin.GetStyle("soundButtonStyle").hover.background;
+      GUI.DrawTexture(new Rect(xButton, this.optionsY + Screen.height * 0.01f, Screen.height * 0.08f, Screen.height * 0.08f), soundTexture);
       if (GUI.Button(new Rect((float) Screen.width * 0.035f, (float) this.optionsY + (float) Screen.height * 0.01f, (float) Screen.height * 0.08f, (float) Screen.height * 0.08f), new GUIContent(string.Empty, this.texts.soundButton), "void"))
       {
         this.soundOptionsEnabled = !this.soundOptionsEnabled;
@@ -589,12 +558,12 @@ public class MainMenuGUIController : MonoBehaviour
         this.soundController.PlayClickMenu();
         this.soundOptionProcess();
       }
-      Texture2D texture2D;
+      Texture2D videoTexture;
       if (this.videoOptionsEnabled)
-        texture2D = (Texture2D) this.labelSkin.GetStyle("videoButtonStyle").hover.background;
+        videoTexture = this.labelSkin.GetStyle("videoButtonStyle").hover.background;
       else
-        texture2D = (Texture2D) this.labelSkin.GetStyle("videoButtonStyle").normal.background;
-      GUI.DrawTexture(new Rect(num3, (float) this.optionsY + (float) Screen.height * 0.09f, (float) Screen.height * 0.08f, (float) Screen.height * 0.08f), (UnityEngine.Texture) texture2D);
+        videoTexture = this.labelSkin.GetStyle("videoButtonStyle").normal.background;
+      GUI.DrawTexture(new Rect(xButton, this.optionsY + Screen.height * 0.09f, Screen.height * 0.08f, Screen.height * 0.08f), videoTexture);
       if (GUI.Button(new Rect((float) Screen.width * 0.035f, (float) this.optionsY + (float) Screen.height * 0.11f, (float) Screen.height * 0.08f, (float) Screen.height * 0.08f), new GUIContent(string.Empty, this.texts.graphicsButton), "void"))
       {
         this.videoOptionsEnabled = !this.videoOptionsEnabled;
@@ -602,7 +571,7 @@ public class MainMenuGUIController : MonoBehaviour
         this.soundController.PlayClickMenu();
         this.videoOptionsProcess();
       }
-      if (GUI.Button(new Rect(num3 + (float) Screen.height * 0.005f, (float) this.optionsY + (float) Screen.height * 0.18f, (float) Screen.height * 0.07f, (float) Screen.height * 0.07f), new GUIContent(string.Empty, this.texts.credits), "creditButtonStyle"))
+      if (GUI.Button(new Rect(xButton + Screen.height * 0.005f, this.optionsY + Screen.height * 0.18f, Screen.height * 0.07f, Screen.height * 0.07f), new GUIContent(string.Empty, this.texts.credits), "creditButtonStyle"))
       {
         this.creditOptionsEnabled = !this.creditOptionsEnabled;
         this.soundController.PlayClickMenu();
@@ -666,17 +635,17 @@ public class MainMenuGUIController : MonoBehaviour
       GUI.BeginGroup(this.pickerArea);
       for (int index = 0; index < 3; ++index)
       {
-        Rect rect3 = new Rect((float) (index * (Screen.width / 2)), 0.0f, this.pickerArea.height, this.pickerArea.height);
-        Rect rect4 = new Rect((float) (index * (Screen.width / 2)), this.pickerArea.height * 0.1f, this.pickerArea.height, this.pickerArea.height * 0.3f);
+        Rect levelRect = new Rect((float) (index * (Screen.width / 2)), 0.0f, this.pickerArea.height, this.pickerArea.height);
+        Rect nameRect = new Rect((float) (index * (Screen.width / 2)), this.pickerArea.height * 0.1f, this.pickerArea.height, this.pickerArea.height * 0.3f);
         if (PlayerData.progression[index + 1, this.worlds[index].levels.Length - 1] > 2)
-          GUI.DrawTexture(rect3, (UnityEngine.Texture) this.worldsFinishedImages[index]);
+          GUI.DrawTexture(levelRect, this.worldsFinishedImages[index]);
         else
-          GUI.DrawTexture(rect3, (UnityEngine.Texture) this.worldsImages[index]);
-        int num1 = index + 1;
-        GUI.Label(rect4, this.texts.worldnames[num1 - 1]);
+          GUI.DrawTexture(levelRect, this.worldsImages[index]);
+        int worldNumber = index + 1;
+        GUI.Label(nameRect, this.texts.worldnames[worldNumber - 1]);
         if ((double) PlayerData.progression[index + 1, 1] <= 0.0)
-          GUI.DrawTexture(rect3, (UnityEngine.Texture) this.forbiddenTexture);
-        else if (!this.buyDisplayed && GUI.Button(rect3, string.Empty, "void"))
+          GUI.DrawTexture(levelRect, this.forbiddenTexture);
+        else if (!this.buyDisplayed && GUI.Button(levelRect, string.Empty, "void"))
         {
           if (this.currentWorld < this.worlds[index].index)
             this.moveWorld(-1);
@@ -708,7 +677,7 @@ public class MainMenuGUIController : MonoBehaviour
                 this.currentLvl = 1;
                 this.levelsDisplayed = true;
                 this.worldDisplayed = false;
-                this.soundController.StartCoroutine_Auto(this.soundController.PlayAmbiance(num1));
+                this.soundController.StartCoroutine_Auto(this.soundController.PlayAmbiance(worldNumber));
               }
             }
           }
@@ -743,27 +712,27 @@ public class MainMenuGUIController : MonoBehaviour
       GUI.BeginGroup(this.pickerAreaLvl);
       for (int index = 0; index < this.worlds[this.selectedWorld].levels.Length; ++index)
       {
-        Rect rect2 = new Rect((float) (index * (Screen.width / 2)), this.pickerAreaLvl.height * 0.2f, this.pickerAreaLvl.height * 0.7f, this.pickerAreaLvl.height * 0.7f);
-        Rect rect3 = new Rect((float) (index * (Screen.width / 2)), 0.0f, this.pickerAreaLvl.height * 0.7f, this.pickerAreaLvl.height * 0.15f);
+        Rect levelRect = new Rect((float) (index * (Screen.width / 2)), this.pickerAreaLvl.height * 0.2f, this.pickerAreaLvl.height * 0.7f, this.pickerAreaLvl.height * 0.7f);
+        Rect nameRect = new Rect((float) (index * (Screen.width / 2)), 0.0f, this.pickerAreaLvl.height * 0.7f, this.pickerAreaLvl.height * 0.15f);
         if ((double) PlayerData.progression[this.currentWorld, index + 1] > 2.0)
-          GUI.DrawTexture(rect2, (UnityEngine.Texture) this.worlds[this.selectedWorld].levelWinThumbs[index]);
+          GUI.DrawTexture(levelRect, this.worlds[this.selectedWorld].levelWinThumbs[index]);
         else
-          GUI.DrawTexture(rect2, (UnityEngine.Texture) this.worlds[this.selectedWorld].levelThumbs[index]);
-        int num1 = index + 1;
-        if (num1 == this.worlds[this.currentWorld - 1].levels.Length)
-          GUI.Label(rect3, this.texts.bonus);
+          GUI.DrawTexture(levelRect, this.worlds[this.selectedWorld].levelThumbs[index]);
+        int levelNumber = index + 1;
+        if (levelNumber == this.worlds[this.currentWorld - 1].levels.Length)
+          GUI.Label(nameRect, this.texts.bonus);
         else
-          GUI.Label(rect3, this.texts.level + num1);
-        for (int index1 = 0; index1 < 3; ++index1)
+          GUI.Label(nameRect, this.texts.level + levelNumber);
+        for (int star = 0; star < 3; ++star)
         {
-          if (index1 < PlayerData.stars[this.selectedWorld + 1, index + 1])
-            GUI.DrawTexture(new Rect((float) (index * (Screen.width / 2)) + this.pickerAreaLvl.height * (0.15f * (float) index1 + 0.1f), this.pickerAreaLvl.height * 0.85f, this.pickerAreaLvl.height * 0.15f, this.pickerAreaLvl.height * 0.15f), (UnityEngine.Texture) this.starIcons[0]);
+          if (star < PlayerData.stars[this.selectedWorld + 1, index + 1])
+            GUI.DrawTexture(new Rect((float) (index * (Screen.width / 2)) + this.pickerAreaLvl.height * (0.15f * star + 0.1f), this.pickerAreaLvl.height * 0.85f, this.pickerAreaLvl.height * 0.15f, this.pickerAreaLvl.height * 0.15f), this.starIcons[0]);
           else
-            GUI.DrawTexture(new Rect((float) (index * (Screen.width / 2)) + this.pickerAreaLvl.height * (0.15f * (float) index1 + 0.1f), this.pickerAreaLvl.height * 0.85f, this.pickerAreaLvl.height * 0.15f, this.pickerAreaLvl.height * 0.15f), (UnityEngine.Texture) this.starIcons[1]);
+            GUI.DrawTexture(new Rect((float) (index * (Screen.width / 2)) + this.pickerAreaLvl.height * (0.15f * star + 0.1f), this.pickerAreaLvl.height * 0.85f, this.pickerAreaLvl.height * 0.15f, this.pickerAreaLvl.height * 0.15f), this.starIcons[1]);
         }
         if ((double) PlayerData.progression[this.currentWorld, index + 1] <= 0.0)
-          GUI.DrawTexture(rect2, (UnityEngine.Texture) this.forbiddenTexture);
-        else if (GUI.Button(rect2, new GUIContent(string.Empty, string.Empty), "void"))
+          GUI.DrawTexture(levelRect, this.forbiddenTexture);
+        else if (GUI.Button(levelRect, new GUIContent(string.Empty, string.Empty), "void"))
         {
           if (this.currentLvl < index + 1)
           {
