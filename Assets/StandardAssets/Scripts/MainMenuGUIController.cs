@@ -314,9 +314,9 @@ public class MainMenuGUIController : MonoBehaviour
 
     public virtual void enableCreatures(bool b)
     {
-      if (!(bool) ((UnityEngine.Object) GameObject.Find("Creatures")))
+      if (!GameObject.Find("Creatures"))
         return;
-      Debug.Log((object) "ici");
+      Debug.Log("ici");
       int index = 0;
       Component[] componentsInChildren = ((GameObject) GameObject.Find("Creatures")).GetComponentsInChildren(typeof (CreatureInfo));
       for (int length = componentsInChildren.Length; index < length; ++index)
