@@ -56,7 +56,7 @@ public class MainMenuGUIController : MonoBehaviour
     private float creditsPopOldFadeValue;
     private float creditsPopNewFadeValue = 1f;
     private Rect creditsDisableRect => new Rect((float) (Screen.width / 2), (float) (Screen.height / 2), 0.0f, 0.0f);
-    private Rect creditsEnableRect => new Rect((float) (Screen.width / 2) - (float) Screen.width * 0.85f / 2f, (float) (Screen.height / 2) - (float) Screen.width * 0.85f / 2.645f / 2f, (float) Screen.width * 0.85f, (float) Screen.width * 0.85f / 2.645f);
+    private Rect creditsEnableRect => new Rect((float) (Screen.width / 2) - Screen.width * 0.85f / 2f, (float) (Screen.height / 2) - Screen.width * 0.85f / 2.645f / 2f, Screen.width * 0.85f, Screen.width * 0.85f / 2.645f);
     private Rect creditsOldRect;
     private Rect creditsNewRect;
     private Rect creditsCurrentRect;
@@ -67,8 +67,8 @@ public class MainMenuGUIController : MonoBehaviour
     private float bfgOptionsPopCurrentFadeValue;
     private float bfgOptionsPopOldFadeValue;
     private float bfgOptionsPopNewFadeValue = 1f;
-    private Rect bfgOptionsDisableRect => new Rect(-(float) Screen.width * 0.18f, (float) Screen.height - ((float) Screen.width * 0.18f / 4.084f * 2f + (float) Screen.height * 0.04f), (float) Screen.width * 0.18f, (float) Screen.width * 0.18f / 4.084f * 2f + (float) Screen.height * 0.04f);
-    private Rect bfgOptionsEnableRect => new Rect((float) Screen.height * 0.032f + (float) Screen.height * 0.12f, (float) Screen.height - ((float) Screen.width * 0.18f / 4.084f * 2f + (float) Screen.height * 0.04f), (float) Screen.width * 0.18f, (float) Screen.width * 0.18f / 4.084f * 2f + (float) Screen.height * 0.04f);
+    private Rect bfgOptionsDisableRect => new Rect(-Screen.width * 0.18f, Screen.height - (Screen.width * 0.18f / 4.084f * 2f + Screen.height * 0.04f), Screen.width * 0.18f, Screen.width * 0.18f / 4.084f * 2f + Screen.height * 0.04f);
+    private Rect bfgOptionsEnableRect => new Rect(Screen.height * 0.032f + Screen.height * 0.12f, Screen.height - (Screen.width * 0.18f / 4.084f * 2f + Screen.height * 0.04f), Screen.width * 0.18f, Screen.width * 0.18f / 4.084f * 2f + Screen.height * 0.04f);
     private Rect bfgOptionsOldRect;
     private Rect bfgOptionsNewRect;
     private Rect bfgOptionsCurrentRect;
@@ -79,7 +79,7 @@ public class MainMenuGUIController : MonoBehaviour
     private float ratePopOldFadeValue;
     private float ratePopNewFadeValue = 1f;
     private Rect rateDisableRect => new Rect((float) (Screen.width / 2), (float) (Screen.height / 2), 0.0f, 0.0f);
-    private Rect rateEnableRect => new Rect(0.0f, 0.0f, (float) Screen.width, (float) Screen.height);
+    private Rect rateEnableRect => new Rect(0.0f, 0.0f, Screen.width, Screen.height);
     private Rect rateOldRect;
     private Rect rateNewRect;
     private Rect rateCurrentRect;
@@ -90,7 +90,7 @@ public class MainMenuGUIController : MonoBehaviour
     private float buyPopOldFadeValue;
     private float buyPopNewFadeValue = 1f;
     private Rect buyDisableRect => new Rect((float) (Screen.width / 2), (float) (Screen.height / 2), 0.0f, 0.0f);
-    private Rect buyEnableRect => new Rect(0.0f, 0.0f, (float) Screen.width, (float) Screen.height);
+    private Rect buyEnableRect => new Rect(0.0f, 0.0f, Screen.width, Screen.height);
     private Rect buyOldRect;
     private Rect buyNewRect;
     private Rect buyCurrentRect;
