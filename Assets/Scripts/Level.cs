@@ -452,52 +452,52 @@ public class Level : MonoBehaviour
 
     public virtual void DrawGrid()
     {
-        int num = 0;
-        while (num < boardWidth)
+        int x = 0;
+        while (x < boardWidth)
         {
-            for (int i = 0; i < boardHeight; i++)
+            for (int y = 0; y < boardHeight; y++)
             {
                 if (tutoMode && index == 1)
                 {
-                    addShell(num, i, tutoValues[i][num]);
+                    addShell(x, y, tutoValues[y][x]);
                     continue;
                 }
 
-                bool flag = false;
-                int num2 = -1;
-                while (!flag)
+                bool accepted = false;
+                int type = -1;
+                while (!accepted)
                 {
-                    num2 = getRandomShell(0, 2);
-                    if (num == 0 || i == 0)
+                    type = getRandomShell(0, 2);
+                    if (x == 0 || y == 0)
                     {
-                        flag = true;
+                        accepted = true;
                     }
-					else if (getXY(num - 1, i).value != num2 && getXY(num, i - 1).value != num2)
+					else if (getXY(x - 1, y).value != type && getXY(x, y - 1).value != type)
                     {
-                        flag = true;
+                        accepted = true;
                     }
                 }
 
-                addShell(num, i, num2);
+                addShell(x, y, type);
             }
 
-            num++;
+            x++;
         }
 
-        num = 0;
-        while (num < boardWidth)
+        x = 0;
+        while (x < boardWidth)
         {
-            StartCoroutine_Auto(removeShell(num, 0));
-            num++;
+            StartCoroutine_Auto(removeShell(x, 0));
+            x++;
         }
 
         if (boardHeight > 6)
         {
-            num = 0;
-            while (num < boardWidth)
+            x = 0;
+            while (x < boardWidth)
             {
-                StartCoroutine_Auto(removeShell(num, 1));
-                num++;
+                StartCoroutine_Auto(removeShell(x, 1));
+                x++;
             }
         }
     }
@@ -509,103 +509,82 @@ public class Level : MonoBehaviour
     public virtual bool destroyMatches()
     {
         bool result = false;
-        System.Collections.IEnumerator enumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(calculateMatches());
-        while (enumerator.MoveNext())
+        foreach (object item in calculateMatches())
         {
-            object obj = enumerator.Current;
-            if (!(obj is GameObject[]))
-            {
-                obj = Boo.Lang.Runtime.RuntimeServices.Coerce(obj, typeof(GameObject[]));
-            }
-
-            GameObject[] array = (GameObject[])obj;
+            GameObject[] match = (GameObject[])Boo.Lang.Runtime.RuntimeServices.Coerce(item, typeof(GameObject[]));
             result = true;
-            int num = 0;
-            int num2 = 0;
-            int num3 = 0;
-            if (((array[0].GetComponent(typeof(Shell))) as Shell).value < 8)
+            int points = 0;
+            int cells = 0;
+            int newType = 0;
+            if (((match[0].GetComponent(typeof(Shell))) as Shell).value < 8)
             {
-                num3 = ((array[0].GetComponent(typeof(Shell))) as Shell).value + 1;
-                UnityScript.Lang.UnityRuntimeServices.Update(enumerator, array);
+                newType = ((match[0].GetComponent(typeof(Shell))) as Shell).value + 1;
             }
 			else
             {
-                num3 = 8;
-                num += 20000;
-                int num4 = view.currentWorld;
-                if (num4 == 1)
+                newType = 8;
+                points += 20000;
+                if (view.currentWorld == 1)
                 {
                     Achievements.postAchievement(AchievementName.ultimateAnimalWorld1.ToString(), 100, view.texts.achultimateAnimalWorld1);
                 }
-				else if (num4 == 2)
+				else if (view.currentWorld == 2)
                 {
                     Achievements.postAchievement(AchievementName.ultimateAnimalWorld2.ToString(), 100, view.texts.achultimateAnimalWorld2);
                 }
-				else if (num4 == 3)
+				else if (view.currentWorld == 3)
                 {
                     Achievements.postAchievement(AchievementName.ultimateAnimalWorld3.ToString(), 100, view.texts.achultimateAnimalWorld3);
                 }
             }
 
-            if (num3 > highestTypeDiscovered)
+            if (newType > highestTypeDiscovered)
             {
-                highestTypeDiscovered = num3;
+                highestTypeDiscovered = newType;
                 soundController.PlayEvoleUp();
                 view.addScore(1000 * highestTypeDiscovered);
             }
 
-            int num5 = 0;
-            int num6 = 0;
-            int num7 = array.Length;
-            UnityScript.Lang.UnityRuntimeServices.Update(enumerator, array);
-            if (num7 == 3)
+            int newX = 0;
+            int newY = 0;
+            int length = match.Length;
+            if (length == 3)
             {
-                num5 = ((array[1].GetComponent(typeof(Shell))) as Shell).x;
-                UnityScript.Lang.UnityRuntimeServices.Update(enumerator, array);
-                num6 = ((array[1].GetComponent(typeof(Shell))) as Shell).y;
-                UnityScript.Lang.UnityRuntimeServices.Update(enumerator, array);
-                num += 100;
-                num2 += 3;
+                newX = ((match[1].GetComponent(typeof(Shell))) as Shell).x;
+                newY = ((match[1].GetComponent(typeof(Shell))) as Shell).y;
+                points += 100;
+                cells += 3;
                 combo += 3;
-                popPointAnim(3, num5, num6, num3);
+                popPointAnim(3, newX, newY, newType);
             }
-			else if (num7 == 4)
+			else if (length == 4)
             {
-                num5 = ((array[1].GetComponent(typeof(Shell))) as Shell).x;
-                UnityScript.Lang.UnityRuntimeServices.Update(enumerator, array);
-                num6 = ((array[1].GetComponent(typeof(Shell))) as Shell).y;
-                UnityScript.Lang.UnityRuntimeServices.Update(enumerator, array);
-                num += 200;
-                num2 += 4;
+                newX = ((match[1].GetComponent(typeof(Shell))) as Shell).x;
+                newY = ((match[1].GetComponent(typeof(Shell))) as Shell).y;
+                points += 200;
+                cells += 4;
                 combo += 4;
-                popPointAnim(4, num5, num6, num3);
+                popPointAnim(4, newX, newY, newType);
             }
-			else if (num7 >= 5)
+			else if (length >= 5)
             {
-                num5 = ((array[2].GetComponent(typeof(Shell))) as Shell).x;
-                UnityScript.Lang.UnityRuntimeServices.Update(enumerator, array);
-                num6 = ((array[2].GetComponent(typeof(Shell))) as Shell).y;
-                UnityScript.Lang.UnityRuntimeServices.Update(enumerator, array);
-                num += 500;
-                num2 += 5;
+                newX = ((match[2].GetComponent(typeof(Shell))) as Shell).x;
+                newY = ((match[2].GetComponent(typeof(Shell))) as Shell).y;
+                points += 500;
+                cells += 5;
                 combo += 5;
-                popPointAnim(5, num5, num6, num3);
+                popPointAnim(5, newX, newY, newType);
             }
 
-            addPointsToEvolveBar(num2 / 2);
-            GameObject[] array2 = array;
-            int num8 = 0;
-            int length = ((System.Array)array2).Length;
-            while (num8 < length)
+            addPointsToEvolveBar(cells / 2);
+            foreach (GameObject gameObject in match)
             {
-                GameObject gameObject = array2[num8];
                 StartCoroutine_Auto(removeShell(((gameObject.GetComponent(typeof(Shell))) as Shell).x, ((gameObject.GetComponent(typeof(Shell))) as Shell).y));
-                num8++;
             }
 
-            soundController.PlayExplosion(num2);
-            view.addScore(num);
-            addShell(num5, num6, num3);
+            soundController.PlayExplosion(cells);
+            view.addScore(points);
+            addShell(newX, newY, newType);
             lastMatchTimer = Time.time;
             removeHelp(false);
         }
