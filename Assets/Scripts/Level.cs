@@ -953,14 +953,8 @@ public class Level : MonoBehaviour
                     moveCellFocus(shell.x, shell.y);
                     board[shell.x, shell.y].animation.Play("clic");
                     board[shell.x, shell.y].animation.CrossFade("idle");
-                    Shell shell2 = (selectedShells[0] as Shell);
-                    object obj = selectedShells[1];
-                    if (!(obj is Shell))
-                    {
-                        obj = Boo.Lang.Runtime.RuntimeServices.Coerce(obj, typeof(Shell));
-                    }
-
-                    if (!shell2.isAdjacent((Shell)obj))
+                    Shell firstSelected = (selectedShells[0] as Shell);
+                    if (!firstSelected.isAdjacent(selectedShells[1] as Shell))
                     {
                         selectedShells.Clear();
                         selectedShells.push(shell);
@@ -975,41 +969,13 @@ public class Level : MonoBehaviour
                         return false;
                     }
 
-                    Level level = this;
-                    object obj2 = selectedShells[0];
-                    if (!(obj2 is Shell))
-                    {
-                        obj2 = Boo.Lang.Runtime.RuntimeServices.Coerce(obj2, typeof(Shell));
-                    }
-
-                    var value = (Shell)obj2;
-                    object obj3 = selectedShells[1];
-                    if (!(obj3 is Shell))
-                    {
-                        obj3 = Boo.Lang.Runtime.RuntimeServices.Coerce(obj3, typeof(Shell));
-                    }
-
-                    if (level.isDestroyingShells(value, (Shell)obj3))
+                    if (isDestroyingShells(selectedShells[0] as Shell, selectedShells[1] as Shell))
                     {
                         soundController.PlayCellClicked(view.currentWorld);
                         initRemoval = false;
                         removeCellFocus();
                         lastHelp = Time.time;
-                        Level level2 = this;
-                        object obj4 = selectedShells[0];
-                        if (!(obj4 is Shell))
-                        {
-                            obj4 = Boo.Lang.Runtime.RuntimeServices.Coerce(obj4, typeof(Shell));
-                        }
-
-                        var shell1 = (Shell)obj4;
-                        object obj5 = selectedShells[1];
-                        if (!(obj5 is Shell))
-                        {
-                            obj5 = Boo.Lang.Runtime.RuntimeServices.Coerce(obj5, typeof(Shell));
-                        }
-
-                        level2.swapShells(shell1, (Shell)obj5);
+                        swapShells(selectedShells[0] as Shell, selectedShells[1] as Shell);
                         playerPlayed = true;
                         selectedShells.Clear();
                     }
