@@ -100,22 +100,21 @@ public class Level : MonoBehaviour
             tutoMode = true;
         }
         board = new GameObject[boardWidth, boardHeight];
-        int num = view.currentWorld;
-        if (num == 1)
+        if (view.currentWorld == 1)
         {
             animals = view.seaAnimals;
             animalsIcons = view.seaIcons;
             animalsHoverIcons = view.seaHoverIcons;
             undiscoveredIcons = view.seaUndiscoIcons;
         }
-		else if (num == 2)
+		else if (view.currentWorld == 2)
         {
             animals = view.earthAnimals;
             animalsIcons = view.earthIcons;
             animalsHoverIcons = view.earthHoverIcons;
             undiscoveredIcons = view.earthUndiscoIcons;
         }
-		else if (num == 3)
+		else if (view.currentWorld == 3)
         {
             animals = view.airAnimals;
             animalsIcons = view.airIcons;
@@ -364,8 +363,7 @@ public class Level : MonoBehaviour
                 ratio = 1f - ratio;
                 GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, ratio);
                 GUI.DrawTexture(new Rect((float)Screen.width * 0.92f, (float)Screen.height * 0.19f, (float)Screen.width * 0.07f, (float)Screen.height * 0.1f), tex);
-                int num = 1;
-                GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, num);
+                GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, 1);
             }
 			else
             {
@@ -440,8 +438,7 @@ public class Level : MonoBehaviour
             GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, num5);
             GUI.DrawTexture(rectFish, view.flashArrow);
             GUI.Label(position2, view.texts.goal, view.goalStyle);
-            int num6 = 1;
-            GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, num6);
+            GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, 1);
         }
 
         if (GUI.Button(new Rect(0f, 0f, (float)Screen.width * 0.1f, (float)Screen.height * 0.1f), string.Empty, new GUIStyle()) && GUI.Button(new Rect((float)Screen.width * 0.9f, (float)Screen.height * 0.9f, (float)Screen.width * 0.1f, (float)Screen.height * 0.1f), string.Empty, new GUIStyle()))
@@ -755,20 +752,19 @@ public class Level : MonoBehaviour
             hashtable.Add("easetype", iTween.EaseType.easeOutSine);
             if (waveDestroys)
             {
-                int num = gravity;
-                if (num == 1)
+                if (gravity == 1)
                 {
                     hashtable.Add("position", new Vector3(board[x, y].transform.position.x + 20f, board[x, y].transform.position.y + 20f, board[x, y].transform.position.z + 5f));
                 }
-				else if (num == 2)
+				else if (gravity == 2)
                 {
                     hashtable.Add("position", new Vector3(board[x, y].transform.position.x, board[x, y].transform.position.y + 20f, board[x, y].transform.position.z + 5f));
                 }
-				else if (num == 3)
+				else if (gravity == 3)
                 {
                     hashtable.Add("position", new Vector3(board[x, y].transform.position.x - 20f, board[x, y].transform.position.y, board[x, y].transform.position.z + 5f));
                 }
-				else if (num == 0)
+				else if (gravity == 0)
                 {
                     hashtable.Add("position", new Vector3(board[x, y].transform.position.x, board[x, y].transform.position.y - 20f, board[x, y].transform.position.z + 5f));
                 }
@@ -1213,9 +1209,8 @@ public class Level : MonoBehaviour
         removeHelp(false);
         if (gravity != 0)
         {
-            int num2 = gravity;
             int num3;
-            if (num2 == 1)
+            if (gravity == 1)
             {
                 changeTide(1, 1);
                 for (num3 = 0; num3 < boardHeight; num3++)
@@ -1231,7 +1226,7 @@ public class Level : MonoBehaviour
                 return;
             }
 
-            if (num2 == 2)
+            if (gravity == 2)
             {
                 changeTide(-1, 1);
                 num3 = 0;
@@ -1248,7 +1243,7 @@ public class Level : MonoBehaviour
                 return;
             }
 
-            if (num2 == 3)
+            if (gravity == 3)
             {
                 changeTide(-1, -1);
                 for (num3 = 0; num3 < boardHeight; num3++)
@@ -1692,9 +1687,8 @@ public class Level : MonoBehaviour
             return;
         }
 
-        int num = gravity;
         int i;
-        if (num == 0)
+        if (gravity == 0)
         {
             i = 0;
             for (; i < boardHeight; i++)
@@ -1714,7 +1708,7 @@ public class Level : MonoBehaviour
             return;
         }
 
-        if (num == 1)
+        if (gravity == 1)
         {
             int num2 = 0;
             for (; num2 < boardWidth; num2++)
@@ -1734,7 +1728,7 @@ public class Level : MonoBehaviour
             return;
         }
 
-        if (num == 2)
+        if (gravity == 2)
         {
             i = 0;
             for (; i < boardHeight; i++)
@@ -1754,7 +1748,7 @@ public class Level : MonoBehaviour
             return;
         }
 
-        if (num != 3)
+        if (gravity != 3)
         {
             return;
         }
@@ -1795,31 +1789,28 @@ public class Level : MonoBehaviour
     public virtual void moveCamera()
     {
         var transform = Camera.main.transform;
-        float num = boardWidth;
-        float num2 = num / 2f;
-        transform.Translate(new Vector3(1.2f * (num2 - 0.5f) - transform.position.x - 0.1f, 8.4f - 0.93f * ((float)(boardHeight - 1) / 2f) - transform.position.y, 0f));
-        int num3 = boardWidth;
-        if (num3 == 5)
+        transform.Translate(new Vector3(1.2f * (boardWidth / 2f - 0.5f) - transform.position.x - 0.1f, 8.4f - 0.93f * ((boardHeight - 1) / 2f) - transform.position.y, 0f));
+        if (boardWidth == 5)
         {
             Camera.main.orthographicSize = 2.44f;
         }
-		else if (num3 == 6)
+		else if (boardWidth == 6)
         {
             Camera.main.orthographicSize = 3F;
         }
-		else if (num3 == 7)
+		else if (boardWidth == 7)
         {
             Camera.main.orthographicSize = 3.5f;
         }
-		else if (num3 == 8)
+		else if (boardWidth == 8)
         {
             Camera.main.orthographicSize = 4F;
         }
-		else if (num3 == 9)
+		else if (boardWidth == 9)
         {
             Camera.main.orthographicSize = 4.3f;
         }
-		else if (num3 == 10)
+		else if (boardWidth == 10)
         {
             Camera.main.orthographicSize = 4.5f;
         }
