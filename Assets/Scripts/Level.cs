@@ -1307,7 +1307,7 @@ public class Level : MonoBehaviour
     public virtual GameObject[,] getPossibleMatches()
     {
         possibleMatches = new GameObject[boardWidth * boardHeight * 14 + 1, 2];
-        int num = 0;
+        int found = 0;
         int i = 0;
         for (; i < boardHeight; i++)
         {
@@ -1323,16 +1323,16 @@ public class Level : MonoBehaviour
                         {
                             if (getXY(j + 1, i).value == shell.value && getXY(j + 3, i).value == shell.value && getXY(j + 2, i).value != -1)
                             {
-                                possibleMatches[num, 0] = board[j + 2, i];
-                                possibleMatches[num, 1] = board[j + 3, i];
-                                num++;
+                                possibleMatches[found, 0] = board[j + 2, i];
+                                possibleMatches[found, 1] = board[j + 3, i];
+                                found++;
                             }
 
                             if (getXY(j + 2, i).value == shell.value && getXY(j + 3, i).value == shell.value && getXY(j + 1, i).value != -1)
                             {
-                                possibleMatches[num, 0] = board[j, i];
-                                possibleMatches[num, 1] = board[j + 1, i];
-                                num++;
+                                possibleMatches[found, 0] = board[j, i];
+                                possibleMatches[found, 1] = board[j + 1, i];
+                                found++;
                             }
                         }
 
@@ -1340,23 +1340,23 @@ public class Level : MonoBehaviour
                         {
                             if (getXY(j + 1, i - 1).value == shell.value && getXY(j + 2, i - 1).value == shell.value && getXY(j, i - 1).value != -1)
                             {
-                                possibleMatches[num, 0] = board[j, i];
-                                possibleMatches[num, 1] = board[j, i - 1];
-                                num++;
+                                possibleMatches[found, 0] = board[j, i];
+                                possibleMatches[found, 1] = board[j, i - 1];
+                                found++;
                             }
 
                             if (getXY(j + 1, i - 1).value == shell.value && getXY(j + 2, i).value == shell.value && getXY(j + 1, i).value != -1)
                             {
-                                possibleMatches[num, 0] = board[j + 1, i - 1];
-                                possibleMatches[num, 1] = board[j + 1, i];
-                                num++;
+                                possibleMatches[found, 0] = board[j + 1, i - 1];
+                                possibleMatches[found, 1] = board[j + 1, i];
+                                found++;
                             }
 
                             if (getXY(j + 1, i).value == shell.value && getXY(j + 2, i - 1).value == shell.value && getXY(j + 2, i).value != -1)
                             {
-                                possibleMatches[num, 0] = board[j + 2, i - 1];
-                                possibleMatches[num, 1] = board[j + 2, i];
-                                num++;
+                                possibleMatches[found, 0] = board[j + 2, i - 1];
+                                possibleMatches[found, 1] = board[j + 2, i];
+                                found++;
                             }
                         }
 
@@ -1364,23 +1364,23 @@ public class Level : MonoBehaviour
                         {
                             if (getXY(j + 1, i + 1).value == shell.value && getXY(j + 2, i + 1).value == shell.value && getXY(j, i + 1).value != -1)
                             {
-                                possibleMatches[num, 0] = board[j, i];
-                                possibleMatches[num, 1] = board[j, i + 1];
-                                num++;
+                                possibleMatches[found, 0] = board[j, i];
+                                possibleMatches[found, 1] = board[j, i + 1];
+                                found++;
                             }
 
                             if (getXY(j + 1, i + 1).value == shell.value && getXY(j + 2, i).value == shell.value && getXY(j + 1, i).value != -1)
                             {
-                                possibleMatches[num, 0] = board[j + 1, i + 1];
-                                possibleMatches[num, 1] = board[j + 1, i];
-                                num++;
+                                possibleMatches[found, 0] = board[j + 1, i + 1];
+                                possibleMatches[found, 1] = board[j + 1, i];
+                                found++;
                             }
 
                             if (getXY(j + 1, i).value == shell.value && getXY(j + 2, i + 1).value == shell.value && getXY(j + 2, i).value != -1)
                             {
-                                possibleMatches[num, 0] = board[j + 2, i + 1];
-                                possibleMatches[num, 1] = board[j + 2, i];
-                                num++;
+                                possibleMatches[found, 0] = board[j + 2, i + 1];
+                                possibleMatches[found, 1] = board[j + 2, i];
+                                found++;
                             }
                         }
                     }
@@ -1391,16 +1391,16 @@ public class Level : MonoBehaviour
                         {
                             if (getXY(j, i + 1).value == shell.value && getXY(j, i + 3).value == shell.value && getXY(j, i + 2).value != -1)
                             {
-                                possibleMatches[num, 0] = board[j, i + 2];
-                                possibleMatches[num, 1] = board[j, i + 3];
-                                num++;
+                                possibleMatches[found, 0] = board[j, i + 2];
+                                possibleMatches[found, 1] = board[j, i + 3];
+                                found++;
                             }
 
                             if (getXY(j, i + 2).value == shell.value && getXY(j, i + 3).value == shell.value && getXY(j, i + 1).value != -1)
                             {
-                                possibleMatches[num, 0] = board[j, i];
-                                possibleMatches[num, 1] = board[j, i + 1];
-                                num++;
+                                possibleMatches[found, 0] = board[j, i];
+                                possibleMatches[found, 1] = board[j, i + 1];
+                                found++;
                             }
                         }
 
@@ -1408,23 +1408,23 @@ public class Level : MonoBehaviour
                         {
                             if (getXY(j - 1, i + 1).value == shell.value && getXY(j - 1, i + 2).value == shell.value && getXY(j - 1, i).value != -1)
                             {
-                                possibleMatches[num, 0] = board[j - 1, i];
-                                possibleMatches[num, 1] = board[j, i];
-                                num++;
+                                possibleMatches[found, 0] = board[j - 1, i];
+                                possibleMatches[found, 1] = board[j, i];
+                                found++;
                             }
 
                             if (getXY(j - 1, i + 1).value == shell.value && getXY(j, i + 2).value == shell.value && getXY(j, i + 1).value != -1)
                             {
-                                possibleMatches[num, 0] = board[j - 1, i + 1];
-                                possibleMatches[num, 1] = board[j, i + 1];
-                                num++;
+                                possibleMatches[found, 0] = board[j - 1, i + 1];
+                                possibleMatches[found, 1] = board[j, i + 1];
+                                found++;
                             }
 
                             if (getXY(j, i + 1).value == shell.value && getXY(j - 1, i + 2).value == shell.value && getXY(j, i + 2).value != -1)
                             {
-                                possibleMatches[num, 0] = board[j - 1, i + 2];
-                                possibleMatches[num, 1] = board[j, i + 2];
-                                num++;
+                                possibleMatches[found, 0] = board[j - 1, i + 2];
+                                possibleMatches[found, 1] = board[j, i + 2];
+                                found++;
                             }
                         }
 
@@ -1432,23 +1432,23 @@ public class Level : MonoBehaviour
                         {
                             if (getXY(j + 1, i + 1).value == shell.value && getXY(j + 1, i + 2).value == shell.value && getXY(j + 1, i).value != -1)
                             {
-                                possibleMatches[num, 0] = board[j + 1, i];
-                                possibleMatches[num, 1] = board[j, i];
-                                num++;
+                                possibleMatches[found, 0] = board[j + 1, i];
+                                possibleMatches[found, 1] = board[j, i];
+                                found++;
                             }
 
                             if (getXY(j + 1, i + 1).value == shell.value && getXY(j, i + 2).value == shell.value && getXY(j, i + 1).value != -1)
                             {
-                                possibleMatches[num, 0] = board[j, i + 1];
-                                possibleMatches[num, 1] = board[j + 1, i + 1];
-                                num++;
+                                possibleMatches[found, 0] = board[j, i + 1];
+                                possibleMatches[found, 1] = board[j + 1, i + 1];
+                                found++;
                             }
 
                             if (getXY(j, i + 1).value == shell.value && getXY(j + 1, i + 2).value == shell.value && getXY(j, i + 2).value != -1)
                             {
-                                possibleMatches[num, 0] = board[j + 1, i + 2];
-                                possibleMatches[num, 1] = board[j, i + 2];
-                                num++;
+                                possibleMatches[found, 0] = board[j + 1, i + 2];
+                                possibleMatches[found, 1] = board[j, i + 2];
+                                found++;
                             }
                         }
                     }
@@ -1456,7 +1456,7 @@ public class Level : MonoBehaviour
             }
         }
 
-        possibleMatches[num, 0] = null;
+        possibleMatches[found, 0] = null;
         return possibleMatches;
     }
 
@@ -1464,21 +1464,21 @@ public class Level : MonoBehaviour
 
     public virtual UnityScript.Lang.Array calculateMatches()
     {
-        UnityScript.Lang.Array array = new UnityScript.Lang.Array();
-        int num = 0;
-        for (; num < boardHeight; num++)
+        UnityScript.Lang.Array matches = new UnityScript.Lang.Array();
+        int y = 0;
+        for (; y < boardHeight; y++)
         {
             var i = 0;
             while (i < boardWidth - 2)
             {
-                int value = getXY(i, num).value;
-                UnityScript.Lang.Array array2 = new UnityScript.Lang.Array();
-                int num2 = i;
-                for (; num2 < boardWidth; num2++)
+                int value = getXY(i, y).value;
+                UnityScript.Lang.Array match = new UnityScript.Lang.Array();
+                int end = i;
+                for (; end < boardWidth; end++)
                 {
-                    if (getXY(num2, num).value == value && value != -1)
+                    if (getXY(end, y).value == value && value != -1)
                     {
-                        array2.push(board[num2, num]);
+                        match.push(board[end, y]);
                     }
 					else
                     {
@@ -1486,29 +1486,29 @@ public class Level : MonoBehaviour
                     }
                 }
 
-                if (array2.length >= 3)
+                if (match.length >= 3)
                 {
-                    i = num2 - 1;
-                    array.push(array2);
+                    i = end - 1;
+                    matches.push(match);
                 }
                 i++;
             }
         }
 
-        int num3 = 0;
-        for (; num3 < boardWidth; num3++)
+        int x = 0;
+        for (; x < boardWidth; x++)
         {
             int j = 0;
             for (; j < boardHeight - 2; j++)
             {
-                int value2 = getXY(num3, j).value;
-                UnityScript.Lang.Array array3 = new UnityScript.Lang.Array();
-                int num4 = j;
-                for (; num4 < boardHeight; num4++)
+                int value2 = getXY(x, j).value;
+                UnityScript.Lang.Array match = new UnityScript.Lang.Array();
+                int end = j;
+                for (; end < boardHeight; end++)
                 {
-                    if (getXY(num3, num4).value == value2 && value2 != -1)
+                    if (getXY(x, end).value == value2 && value2 != -1)
                     {
-                        array3.push(board[num3, num4]);
+                        match.push(board[x, end]);
                     }
 					else
                     {
@@ -1516,15 +1516,15 @@ public class Level : MonoBehaviour
                     }
                 }
 
-                if (array3.length >= 3)
+                if (match.length >= 3)
                 {
-                    j = num4 - 1;
-                    array.push(array3);
+                    j = end - 1;
+                    matches.push(match);
                 }
             }
         }
 
-        return array;
+        return matches;
     }
 
     public virtual void checkRepopAuto()
