@@ -267,20 +267,20 @@ public class Level : MonoBehaviour
     {
         if (Input.touchCount == 1 || Input.GetMouseButtonDown(0) && !view.evolveTouch)
         {
-            int num = 0;
+            int type = 0;
             int length = fishRects.Length;
-            while (num < length)
+            while (type < length)
             {
-                Rect rect = fishRects[num];
+                Rect rect = fishRects[type];
                 Vector2 mousePosition = Input.mousePosition;
-                if (rect.Contains(new Vector2(mousePosition.x, (float)Screen.height - mousePosition.y)) && !((float)num > evolveBarValue * 10f - 1f))
+                if (rect.Contains(new Vector2(mousePosition.x, Screen.height - mousePosition.y)) && type <= evolveBarValue * 10f - 1f)
                 {
-                    evolveButton(num);
+                    evolveButton(type);
                     evolvingClicked = true;
                     view.evolveTouch = true;
                 }
 
-                num++;
+                type++;
             }
         }
 
@@ -376,38 +376,38 @@ public class Level : MonoBehaviour
             }
         }
 
-        float num2 = (float)Screen.height * 0.2f;
-        GUI.DrawTexture(new Rect((float)Screen.width * -0.005f, (float)Screen.height * 0.098f, num2, (float)Screen.height * 0.8f), view.evolveBarBackEmpty[view.currentWorld - 1]);
-        GUI.DrawTexture(new Rect((float)Screen.width * -0.005f, (float)Screen.height * 0.89f - (float)Screen.height * 0.8f * Mathf.Clamp01(evolveBarValue), num2, (float)Screen.height * 0.8f * Mathf.Clamp01(evolveBarValue)), (view.evolveBarFull[view.currentWorld - 1]), ScaleMode.ScaleAndCrop);
-        int num3 = 0;
+        float barWidth = Screen.height * 0.2f;
+        GUI.DrawTexture(new Rect(Screen.width * -0.005f, Screen.height * 0.098f, barWidth, Screen.height * 0.8f), view.evolveBarBackEmpty[view.currentWorld - 1]);
+        GUI.DrawTexture(new Rect(Screen.width * -0.005f, Screen.height * 0.89f - Screen.height * 0.8f * Mathf.Clamp01(evolveBarValue), barWidth, Screen.height * 0.8f * Mathf.Clamp01(evolveBarValue)), (view.evolveBarFull[view.currentWorld - 1]), ScaleMode.ScaleAndCrop);
+        int type = 0;
         Texture2D iconTex;
         Texture2D hoverTex;
-        for (; num3 < highestFishAvailable + 1; num3++)
+        for (; type < highestFishAvailable + 1; type++)
         {
-            if (highestTypeDiscovered >= num3)
+            if (highestTypeDiscovered >= type)
             {
-                if (!((float)num3 > evolveBarValue * 10f - 1f))
+                if (type <= evolveBarValue * 10f - 1f)
                 {
-                    iconTex = animalsIcons[num3];
-                    hoverTex = animalsHoverIcons[num3];
+                    iconTex = animalsIcons[type];
+                    hoverTex = animalsHoverIcons[type];
                 }
 				else
                 {
-                    iconTex = animalsIcons[num3];
-                    hoverTex = animalsIcons[num3];
+                    iconTex = animalsIcons[type];
+                    hoverTex = animalsIcons[type];
                 }
             }
 			else
             {
-                iconTex = undiscoveredIcons[num3];
-                hoverTex = undiscoveredIcons[num3];
+                iconTex = undiscoveredIcons[type];
+                hoverTex = undiscoveredIcons[type];
             }
 
             style.normal.background = iconTex;
             style.hover.background = hoverTex;
-            Rect position = new Rect((float)Screen.width * 0.023f, (float)Screen.height * 0.8f - (float)Screen.height * (float)num3 * 0.078f, num2 * 0.5f, (float)Screen.height * 0.075f);
-            fishRects[num3] = position;
-            if (GUI.Button(position, string.Empty, style) && !((float)num3 > evolveBarValue * 10f - 1f))
+            Rect position = new Rect(Screen.width * 0.023f, Screen.height * 0.8f - (float)Screen.height * type * 0.078f, barWidth * 0.5f, Screen.height * 0.075f);
+            fishRects[type] = position;
+            if (GUI.Button(position, string.Empty, style) && type <= evolveBarValue * 10f - 1f)
             {
                 if (evolvingClicked)
                 {
@@ -416,26 +416,26 @@ public class Level : MonoBehaviour
                 }
 				else
                 {
-                    evolveButton(num3);
+                    evolveButton(type);
                     soundController.PlayCellEvolved(view.currentWorld);
                     evolvingClicked = true;
                 }
             }
         }
 
-        GUI.DrawTexture(new Rect((float)Screen.width * -0.005f, (float)Screen.height * 0.1f, num2, (float)Screen.height * 0.8f), view.evolveBarFrontEmpty[view.currentWorld - 1]);
+        GUI.DrawTexture(new Rect(Screen.width * -0.005f, Screen.height * 0.1f, barWidth, Screen.height * 0.8f), view.evolveBarFrontEmpty[view.currentWorld - 1]);
         if (highestFishAvailable < 8 && !tutoMode && !(Time.time - view.levelTime >= 30f))
         {
-            float num4 = (Time.time - flashingTimer) * (float)Screen.height * 0.078f;
+            float arrowOffset = (Time.time - flashingTimer) * Screen.height * 0.078f;
             if (!(Time.time - flashingTimer <= 1f))
             {
                 flashingTimer = Time.time;
             }
 
-            Rect rectFish = new Rect((float)Screen.width * 0.023f, (float)Screen.height * 0.8f - (float)Screen.height * ((float)highestFishAvailable + 2f) * 0.078f + num4, num2 * 0.52f, (float)Screen.height * 0.075f);
-            Rect position2 = new Rect((float)Screen.width * 0.021f, (float)Screen.height * 0.77f - (float)Screen.height * ((float)highestFishAvailable + 2f) * 0.078f + num4, num2 * 0.52f, (float)Screen.height * 0.075f);
-            float num5 = Time.time - flashingTimer;
-            GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, num5);
+            Rect rectFish = new Rect(Screen.width * 0.023f, Screen.height * 0.8f - Screen.height * (highestFishAvailable + 2f) * 0.078f + arrowOffset, barWidth * 0.52f, Screen.height * 0.075f);
+            Rect position2 = new Rect(Screen.width * 0.021f, Screen.height * 0.77f - Screen.height * (highestFishAvailable + 2f) * 0.078f + arrowOffset, barWidth * 0.52f, Screen.height * 0.075f);
+            float alpha = Time.time - flashingTimer;
+            GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, alpha);
             GUI.DrawTexture(rectFish, view.flashArrow);
             GUI.Label(position2, view.texts.goal, view.goalStyle);
             GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, 1);
