@@ -746,7 +746,7 @@ public class Level : MonoBehaviour
         addShell(x, y, 10);
         if (tempGo != null)
         {
-            bool flag = false;
+            bool carriedAway = false;
             System.Collections.Hashtable hashtable = new System.Collections.Hashtable();
             hashtable.Add("time", 1);
             hashtable.Add("easetype", iTween.EaseType.easeOutSine);
@@ -769,16 +769,16 @@ public class Level : MonoBehaviour
                     hashtable.Add("position", new Vector3(board[x, y].transform.position.x, board[x, y].transform.position.y - 20f, board[x, y].transform.position.z + 5f));
                 }
 
-                flag = true;
+                carriedAway = true;
             }
 
             if (fisherEnabled && x == fisherTargetX && y == fisherTargetY)
             {
                 hashtable.Add("position", new Vector3(board[x, y].transform.position.x, board[x, y].transform.position.y + 8f, board[x, y].transform.position.z + 5f));
-                flag = true;
+                carriedAway = true;
             }
 
-            if (!flag)
+            if (!carriedAway)
             {
                 (tempGo as GameObject).animation.Play("clic");
                 yield return new WaitForSeconds(0.1f);
@@ -796,13 +796,13 @@ public class Level : MonoBehaviour
 
     public virtual int getRandomShell(int levelMin, int levelMax)
     {
-        int num;
-        for (num = -1; num < levelMin || num > levelMax || num == lastRandomCell; num = Mathf.FloorToInt(UnityEngine.Random.Range(levelMin, levelMax + 1)))
+        int type;
+        for (type = -1; type < levelMin || type > levelMax || type == lastRandomCell; type = Mathf.FloorToInt(UnityEngine.Random.Range(levelMin, levelMax + 1)))
         {
         }
 
-        lastRandomCell = num;
-        return num;
+        lastRandomCell = type;
+        return type;
     }
 
     public virtual bool checkLose()
@@ -1204,7 +1204,7 @@ public class Level : MonoBehaviour
             gravity = 0;
         }
 
-        int num = 0;
+        int washedAway = 0;
         waveDestroys = true;
         removeHelp(false);
         if (gravity != 0)
@@ -1215,10 +1215,10 @@ public class Level : MonoBehaviour
                 changeTide(1, 1);
                 for (num3 = 0; num3 < boardHeight; num3++)
                 {
-                    if (getXY(1, num3).value == -1 && getXY(0, num3).value != -1 && num < 4)
+                    if (getXY(1, num3).value == -1 && getXY(0, num3).value != -1 && washedAway < 4)
                     {
                         StartCoroutine_Auto(removeShell(0, num3));
-                        num++;
+                        washedAway++;
                     }
                 }
 
@@ -1232,10 +1232,10 @@ public class Level : MonoBehaviour
                 num3 = 0;
                 for (; num3 < boardWidth; num3++)
                 {
-                    if (getXY(num3, boardHeight - 2).value == -1 && getXY(num3, boardHeight - 1).value != -1 && num < 4)
+                    if (getXY(num3, boardHeight - 2).value == -1 && getXY(num3, boardHeight - 1).value != -1 && washedAway < 4)
                     {
                         StartCoroutine_Auto(removeShell(num3, boardHeight - 1));
-                        num++;
+                        washedAway++;
                     }
                 }
 
@@ -1248,10 +1248,10 @@ public class Level : MonoBehaviour
                 changeTide(-1, -1);
                 for (num3 = 0; num3 < boardHeight; num3++)
                 {
-                    if (getXY(boardWidth - 2, num3).value == -1 && getXY(boardWidth - 1, num3).value != -1 && num < 4)
+                    if (getXY(boardWidth - 2, num3).value == -1 && getXY(boardWidth - 1, num3).value != -1 && washedAway < 4)
                     {
                         StartCoroutine_Auto(removeShell(boardWidth - 1, num3));
-                        num++;
+                        washedAway++;
                     }
                 }
 
@@ -1265,10 +1265,10 @@ public class Level : MonoBehaviour
             int num3 = 0;
             for (; num3 < boardWidth; num3++)
             {
-                if (getXY(num3, 1).value == -1 && getXY(num3, 0).value != -1 && num < 4)
+                if (getXY(num3, 1).value == -1 && getXY(num3, 0).value != -1 && washedAway < 4)
                 {
                     StartCoroutine_Auto(removeShell(num3, 0));
-                    num++;
+                    washedAway++;
                 }
             }
         }
