@@ -45,31 +45,7 @@ namespace UnityScript.Lang
 		public object this[int index] { get => items[index]; set => items[index] = value; }
 		public void push(object value) => items.Add(value);
 		public void Clear() => items.Clear();
-		public IEnumerator GetEnumerator() => new ArrayEnumerator(items);
-	}
-
-	/// <summary>Enumerates a list so that UnityRuntimeServices.Update can write back the current element.</summary>
-	class ArrayEnumerator : IEnumerator
-	{
-		readonly IList list;
-		int index = -1;
-		public ArrayEnumerator(IList list) { this.list = list; }
-		public object Current => list[index];
-		public bool MoveNext() => ++index < list.Count;
-		public void Reset() => index = -1;
-		public void Update(object value) => list[index] = value;
-	}
-
-	public static class UnityRuntimeServices
-	{
-		public static IEnumerator GetEnumerator(object obj) =>
-			obj is IList list ? new ArrayEnumerator(list) : obj is Array a ? a.GetEnumerator() : ((IEnumerable)obj).GetEnumerator();
-
-		/// <summary>Writes the value back into the element being enumerated.</summary>
-		public static void Update(IEnumerator enumerator, object newValue)
-		{
-			if (enumerator is ArrayEnumerator e) e.Update(newValue);
-		}
+		public IEnumerator GetEnumerator() => items.GetEnumerator();
 	}
 
 	public static class Extensions
