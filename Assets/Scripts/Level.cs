@@ -100,22 +100,21 @@ public class Level : MonoBehaviour
             tutoMode = true;
         }
         board = new GameObject[boardWidth, boardHeight];
-        int num = view.currentWorld;
-        if (num == 1)
+        if (view.currentWorld == 1)
         {
             animals = view.seaAnimals;
             animalsIcons = view.seaIcons;
             animalsHoverIcons = view.seaHoverIcons;
             undiscoveredIcons = view.seaUndiscoIcons;
         }
-		else if (num == 2)
+		else if (view.currentWorld == 2)
         {
             animals = view.earthAnimals;
             animalsIcons = view.earthIcons;
             animalsHoverIcons = view.earthHoverIcons;
             undiscoveredIcons = view.earthUndiscoIcons;
         }
-		else if (num == 3)
+		else if (view.currentWorld == 3)
         {
             animals = view.airAnimals;
             animalsIcons = view.airIcons;
@@ -268,20 +267,20 @@ public class Level : MonoBehaviour
     {
         if (Input.touchCount == 1 || Input.GetMouseButtonDown(0) && !view.evolveTouch)
         {
-            int num = 0;
+            int type = 0;
             int length = fishRects.Length;
-            while (num < length)
+            while (type < length)
             {
-                Rect rect = fishRects[num];
+                Rect rect = fishRects[type];
                 Vector2 mousePosition = Input.mousePosition;
-                if (rect.Contains(new Vector2(mousePosition.x, (float)Screen.height - mousePosition.y)) && !((float)num > evolveBarValue * 10f - 1f))
+                if (rect.Contains(new Vector2(mousePosition.x, Screen.height - mousePosition.y)) && type <= evolveBarValue * 10f - 1f)
                 {
-                    evolveButton(num);
+                    evolveButton(type);
                     evolvingClicked = true;
                     view.evolveTouch = true;
                 }
 
-                num++;
+                type++;
             }
         }
 
@@ -364,8 +363,7 @@ public class Level : MonoBehaviour
                 ratio = 1f - ratio;
                 GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, ratio);
                 GUI.DrawTexture(new Rect((float)Screen.width * 0.92f, (float)Screen.height * 0.19f, (float)Screen.width * 0.07f, (float)Screen.height * 0.1f), tex);
-                int num = 1;
-                GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, num);
+                GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, 1);
             }
 			else
             {
@@ -378,38 +376,38 @@ public class Level : MonoBehaviour
             }
         }
 
-        float num2 = (float)Screen.height * 0.2f;
-        GUI.DrawTexture(new Rect((float)Screen.width * -0.005f, (float)Screen.height * 0.098f, num2, (float)Screen.height * 0.8f), view.evolveBarBackEmpty[view.currentWorld - 1]);
-        GUI.DrawTexture(new Rect((float)Screen.width * -0.005f, (float)Screen.height * 0.89f - (float)Screen.height * 0.8f * Mathf.Clamp01(evolveBarValue), num2, (float)Screen.height * 0.8f * Mathf.Clamp01(evolveBarValue)), (view.evolveBarFull[view.currentWorld - 1]), ScaleMode.ScaleAndCrop);
-        int num3 = 0;
+        float barWidth = Screen.height * 0.2f;
+        GUI.DrawTexture(new Rect(Screen.width * -0.005f, Screen.height * 0.098f, barWidth, Screen.height * 0.8f), view.evolveBarBackEmpty[view.currentWorld - 1]);
+        GUI.DrawTexture(new Rect(Screen.width * -0.005f, Screen.height * 0.89f - Screen.height * 0.8f * Mathf.Clamp01(evolveBarValue), barWidth, Screen.height * 0.8f * Mathf.Clamp01(evolveBarValue)), (view.evolveBarFull[view.currentWorld - 1]), ScaleMode.ScaleAndCrop);
+        int type = 0;
         Texture2D iconTex;
         Texture2D hoverTex;
-        for (; num3 < highestFishAvailable + 1; num3++)
+        for (; type < highestFishAvailable + 1; type++)
         {
-            if (highestTypeDiscovered >= num3)
+            if (highestTypeDiscovered >= type)
             {
-                if (!((float)num3 > evolveBarValue * 10f - 1f))
+                if (type <= evolveBarValue * 10f - 1f)
                 {
-                    iconTex = animalsIcons[num3];
-                    hoverTex = animalsHoverIcons[num3];
+                    iconTex = animalsIcons[type];
+                    hoverTex = animalsHoverIcons[type];
                 }
 				else
                 {
-                    iconTex = animalsIcons[num3];
-                    hoverTex = animalsIcons[num3];
+                    iconTex = animalsIcons[type];
+                    hoverTex = animalsIcons[type];
                 }
             }
 			else
             {
-                iconTex = undiscoveredIcons[num3];
-                hoverTex = undiscoveredIcons[num3];
+                iconTex = undiscoveredIcons[type];
+                hoverTex = undiscoveredIcons[type];
             }
 
             style.normal.background = iconTex;
             style.hover.background = hoverTex;
-            Rect position = new Rect((float)Screen.width * 0.023f, (float)Screen.height * 0.8f - (float)Screen.height * (float)num3 * 0.078f, num2 * 0.5f, (float)Screen.height * 0.075f);
-            fishRects[num3] = position;
-            if (GUI.Button(position, string.Empty, style) && !((float)num3 > evolveBarValue * 10f - 1f))
+            Rect position = new Rect(Screen.width * 0.023f, Screen.height * 0.8f - (float)Screen.height * type * 0.078f, barWidth * 0.5f, Screen.height * 0.075f);
+            fishRects[type] = position;
+            if (GUI.Button(position, string.Empty, style) && type <= evolveBarValue * 10f - 1f)
             {
                 if (evolvingClicked)
                 {
@@ -418,30 +416,29 @@ public class Level : MonoBehaviour
                 }
 				else
                 {
-                    evolveButton(num3);
+                    evolveButton(type);
                     soundController.PlayCellEvolved(view.currentWorld);
                     evolvingClicked = true;
                 }
             }
         }
 
-        GUI.DrawTexture(new Rect((float)Screen.width * -0.005f, (float)Screen.height * 0.1f, num2, (float)Screen.height * 0.8f), view.evolveBarFrontEmpty[view.currentWorld - 1]);
+        GUI.DrawTexture(new Rect(Screen.width * -0.005f, Screen.height * 0.1f, barWidth, Screen.height * 0.8f), view.evolveBarFrontEmpty[view.currentWorld - 1]);
         if (highestFishAvailable < 8 && !tutoMode && !(Time.time - view.levelTime >= 30f))
         {
-            float num4 = (Time.time - flashingTimer) * (float)Screen.height * 0.078f;
+            float arrowOffset = (Time.time - flashingTimer) * Screen.height * 0.078f;
             if (!(Time.time - flashingTimer <= 1f))
             {
                 flashingTimer = Time.time;
             }
 
-            Rect rectFish = new Rect((float)Screen.width * 0.023f, (float)Screen.height * 0.8f - (float)Screen.height * ((float)highestFishAvailable + 2f) * 0.078f + num4, num2 * 0.52f, (float)Screen.height * 0.075f);
-            Rect position2 = new Rect((float)Screen.width * 0.021f, (float)Screen.height * 0.77f - (float)Screen.height * ((float)highestFishAvailable + 2f) * 0.078f + num4, num2 * 0.52f, (float)Screen.height * 0.075f);
-            float num5 = Time.time - flashingTimer;
-            GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, num5);
+            Rect rectFish = new Rect(Screen.width * 0.023f, Screen.height * 0.8f - Screen.height * (highestFishAvailable + 2f) * 0.078f + arrowOffset, barWidth * 0.52f, Screen.height * 0.075f);
+            Rect position2 = new Rect(Screen.width * 0.021f, Screen.height * 0.77f - Screen.height * (highestFishAvailable + 2f) * 0.078f + arrowOffset, barWidth * 0.52f, Screen.height * 0.075f);
+            float alpha = Time.time - flashingTimer;
+            GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, alpha);
             GUI.DrawTexture(rectFish, view.flashArrow);
             GUI.Label(position2, view.texts.goal, view.goalStyle);
-            int num6 = 1;
-            GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, num6);
+            GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, 1);
         }
 
         if (GUI.Button(new Rect(0f, 0f, (float)Screen.width * 0.1f, (float)Screen.height * 0.1f), string.Empty, new GUIStyle()) && GUI.Button(new Rect((float)Screen.width * 0.9f, (float)Screen.height * 0.9f, (float)Screen.width * 0.1f, (float)Screen.height * 0.1f), string.Empty, new GUIStyle()))
@@ -452,52 +449,52 @@ public class Level : MonoBehaviour
 
     public virtual void DrawGrid()
     {
-        int num = 0;
-        while (num < boardWidth)
+        int x = 0;
+        while (x < boardWidth)
         {
-            for (int i = 0; i < boardHeight; i++)
+            for (int y = 0; y < boardHeight; y++)
             {
                 if (tutoMode && index == 1)
                 {
-                    addShell(num, i, tutoValues[i][num]);
+                    addShell(x, y, tutoValues[y][x]);
                     continue;
                 }
 
-                bool flag = false;
-                int num2 = -1;
-                while (!flag)
+                bool accepted = false;
+                int type = -1;
+                while (!accepted)
                 {
-                    num2 = getRandomShell(0, 2);
-                    if (num == 0 || i == 0)
+                    type = getRandomShell(0, 2);
+                    if (x == 0 || y == 0)
                     {
-                        flag = true;
+                        accepted = true;
                     }
-					else if (getXY(num - 1, i).value != num2 && getXY(num, i - 1).value != num2)
+					else if (getXY(x - 1, y).value != type && getXY(x, y - 1).value != type)
                     {
-                        flag = true;
+                        accepted = true;
                     }
                 }
 
-                addShell(num, i, num2);
+                addShell(x, y, type);
             }
 
-            num++;
+            x++;
         }
 
-        num = 0;
-        while (num < boardWidth)
+        x = 0;
+        while (x < boardWidth)
         {
-            StartCoroutine_Auto(removeShell(num, 0));
-            num++;
+            StartCoroutine_Auto(removeShell(x, 0));
+            x++;
         }
 
         if (boardHeight > 6)
         {
-            num = 0;
-            while (num < boardWidth)
+            x = 0;
+            while (x < boardWidth)
             {
-                StartCoroutine_Auto(removeShell(num, 1));
-                num++;
+                StartCoroutine_Auto(removeShell(x, 1));
+                x++;
             }
         }
     }
@@ -509,103 +506,82 @@ public class Level : MonoBehaviour
     public virtual bool destroyMatches()
     {
         bool result = false;
-        System.Collections.IEnumerator enumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(calculateMatches());
-        while (enumerator.MoveNext())
+        foreach (object item in calculateMatches())
         {
-            object obj = enumerator.Current;
-            if (!(obj is GameObject[]))
-            {
-                obj = Boo.Lang.Runtime.RuntimeServices.Coerce(obj, typeof(GameObject[]));
-            }
-
-            GameObject[] array = (GameObject[])obj;
+            GameObject[] match = (GameObject[])Boo.Lang.Runtime.RuntimeServices.Coerce(item, typeof(GameObject[]));
             result = true;
-            int num = 0;
-            int num2 = 0;
-            int num3 = 0;
-            if (((array[0].GetComponent(typeof(Shell))) as Shell).value < 8)
+            int points = 0;
+            int cells = 0;
+            int newType = 0;
+            if (((match[0].GetComponent(typeof(Shell))) as Shell).value < 8)
             {
-                num3 = ((array[0].GetComponent(typeof(Shell))) as Shell).value + 1;
-                UnityScript.Lang.UnityRuntimeServices.Update(enumerator, array);
+                newType = ((match[0].GetComponent(typeof(Shell))) as Shell).value + 1;
             }
 			else
             {
-                num3 = 8;
-                num += 20000;
-                int num4 = view.currentWorld;
-                if (num4 == 1)
+                newType = 8;
+                points += 20000;
+                if (view.currentWorld == 1)
                 {
                     Achievements.postAchievement(AchievementName.ultimateAnimalWorld1.ToString(), 100, view.texts.achultimateAnimalWorld1);
                 }
-				else if (num4 == 2)
+				else if (view.currentWorld == 2)
                 {
                     Achievements.postAchievement(AchievementName.ultimateAnimalWorld2.ToString(), 100, view.texts.achultimateAnimalWorld2);
                 }
-				else if (num4 == 3)
+				else if (view.currentWorld == 3)
                 {
                     Achievements.postAchievement(AchievementName.ultimateAnimalWorld3.ToString(), 100, view.texts.achultimateAnimalWorld3);
                 }
             }
 
-            if (num3 > highestTypeDiscovered)
+            if (newType > highestTypeDiscovered)
             {
-                highestTypeDiscovered = num3;
+                highestTypeDiscovered = newType;
                 soundController.PlayEvoleUp();
                 view.addScore(1000 * highestTypeDiscovered);
             }
 
-            int num5 = 0;
-            int num6 = 0;
-            int num7 = array.Length;
-            UnityScript.Lang.UnityRuntimeServices.Update(enumerator, array);
-            if (num7 == 3)
+            int newX = 0;
+            int newY = 0;
+            int length = match.Length;
+            if (length == 3)
             {
-                num5 = ((array[1].GetComponent(typeof(Shell))) as Shell).x;
-                UnityScript.Lang.UnityRuntimeServices.Update(enumerator, array);
-                num6 = ((array[1].GetComponent(typeof(Shell))) as Shell).y;
-                UnityScript.Lang.UnityRuntimeServices.Update(enumerator, array);
-                num += 100;
-                num2 += 3;
+                newX = ((match[1].GetComponent(typeof(Shell))) as Shell).x;
+                newY = ((match[1].GetComponent(typeof(Shell))) as Shell).y;
+                points += 100;
+                cells += 3;
                 combo += 3;
-                popPointAnim(3, num5, num6, num3);
+                popPointAnim(3, newX, newY, newType);
             }
-			else if (num7 == 4)
+			else if (length == 4)
             {
-                num5 = ((array[1].GetComponent(typeof(Shell))) as Shell).x;
-                UnityScript.Lang.UnityRuntimeServices.Update(enumerator, array);
-                num6 = ((array[1].GetComponent(typeof(Shell))) as Shell).y;
-                UnityScript.Lang.UnityRuntimeServices.Update(enumerator, array);
-                num += 200;
-                num2 += 4;
+                newX = ((match[1].GetComponent(typeof(Shell))) as Shell).x;
+                newY = ((match[1].GetComponent(typeof(Shell))) as Shell).y;
+                points += 200;
+                cells += 4;
                 combo += 4;
-                popPointAnim(4, num5, num6, num3);
+                popPointAnim(4, newX, newY, newType);
             }
-			else if (num7 >= 5)
+			else if (length >= 5)
             {
-                num5 = ((array[2].GetComponent(typeof(Shell))) as Shell).x;
-                UnityScript.Lang.UnityRuntimeServices.Update(enumerator, array);
-                num6 = ((array[2].GetComponent(typeof(Shell))) as Shell).y;
-                UnityScript.Lang.UnityRuntimeServices.Update(enumerator, array);
-                num += 500;
-                num2 += 5;
+                newX = ((match[2].GetComponent(typeof(Shell))) as Shell).x;
+                newY = ((match[2].GetComponent(typeof(Shell))) as Shell).y;
+                points += 500;
+                cells += 5;
                 combo += 5;
-                popPointAnim(5, num5, num6, num3);
+                popPointAnim(5, newX, newY, newType);
             }
 
-            addPointsToEvolveBar(num2 / 2);
-            GameObject[] array2 = array;
-            int num8 = 0;
-            int length = ((System.Array)array2).Length;
-            while (num8 < length)
+            addPointsToEvolveBar(cells / 2);
+            foreach (GameObject gameObject in match)
             {
-                GameObject gameObject = array2[num8];
                 StartCoroutine_Auto(removeShell(((gameObject.GetComponent(typeof(Shell))) as Shell).x, ((gameObject.GetComponent(typeof(Shell))) as Shell).y));
-                num8++;
             }
 
-            soundController.PlayExplosion(num2);
-            view.addScore(num);
-            addShell(num5, num6, num3);
+            soundController.PlayExplosion(cells);
+            view.addScore(points);
+            addShell(newX, newY, newType);
             lastMatchTimer = Time.time;
             removeHelp(false);
         }
@@ -770,40 +746,39 @@ public class Level : MonoBehaviour
         addShell(x, y, 10);
         if (tempGo != null)
         {
-            bool flag = false;
+            bool carriedAway = false;
             System.Collections.Hashtable hashtable = new System.Collections.Hashtable();
             hashtable.Add("time", 1);
             hashtable.Add("easetype", iTween.EaseType.easeOutSine);
             if (waveDestroys)
             {
-                int num = gravity;
-                if (num == 1)
+                if (gravity == 1)
                 {
                     hashtable.Add("position", new Vector3(board[x, y].transform.position.x + 20f, board[x, y].transform.position.y + 20f, board[x, y].transform.position.z + 5f));
                 }
-				else if (num == 2)
+				else if (gravity == 2)
                 {
                     hashtable.Add("position", new Vector3(board[x, y].transform.position.x, board[x, y].transform.position.y + 20f, board[x, y].transform.position.z + 5f));
                 }
-				else if (num == 3)
+				else if (gravity == 3)
                 {
                     hashtable.Add("position", new Vector3(board[x, y].transform.position.x - 20f, board[x, y].transform.position.y, board[x, y].transform.position.z + 5f));
                 }
-				else if (num == 0)
+				else if (gravity == 0)
                 {
                     hashtable.Add("position", new Vector3(board[x, y].transform.position.x, board[x, y].transform.position.y - 20f, board[x, y].transform.position.z + 5f));
                 }
 
-                flag = true;
+                carriedAway = true;
             }
 
             if (fisherEnabled && x == fisherTargetX && y == fisherTargetY)
             {
                 hashtable.Add("position", new Vector3(board[x, y].transform.position.x, board[x, y].transform.position.y + 8f, board[x, y].transform.position.z + 5f));
-                flag = true;
+                carriedAway = true;
             }
 
-            if (!flag)
+            if (!carriedAway)
             {
                 (tempGo as GameObject).animation.Play("clic");
                 yield return new WaitForSeconds(0.1f);
@@ -821,13 +796,13 @@ public class Level : MonoBehaviour
 
     public virtual int getRandomShell(int levelMin, int levelMax)
     {
-        int num;
-        for (num = -1; num < levelMin || num > levelMax || num == lastRandomCell; num = Mathf.FloorToInt(UnityEngine.Random.Range(levelMin, levelMax + 1)))
+        int type;
+        for (type = -1; type < levelMin || type > levelMax || type == lastRandomCell; type = Mathf.FloorToInt(UnityEngine.Random.Range(levelMin, levelMax + 1)))
         {
         }
 
-        lastRandomCell = num;
-        return num;
+        lastRandomCell = type;
+        return type;
     }
 
     public virtual bool checkLose()
@@ -974,14 +949,8 @@ public class Level : MonoBehaviour
                     moveCellFocus(shell.x, shell.y);
                     board[shell.x, shell.y].animation.Play("clic");
                     board[shell.x, shell.y].animation.CrossFade("idle");
-                    Shell shell2 = (selectedShells[0] as Shell);
-                    object obj = selectedShells[1];
-                    if (!(obj is Shell))
-                    {
-                        obj = Boo.Lang.Runtime.RuntimeServices.Coerce(obj, typeof(Shell));
-                    }
-
-                    if (!shell2.isAdjacent((Shell)obj))
+                    Shell firstSelected = (selectedShells[0] as Shell);
+                    if (!firstSelected.isAdjacent(selectedShells[1] as Shell))
                     {
                         selectedShells.Clear();
                         selectedShells.push(shell);
@@ -996,41 +965,13 @@ public class Level : MonoBehaviour
                         return false;
                     }
 
-                    Level level = this;
-                    object obj2 = selectedShells[0];
-                    if (!(obj2 is Shell))
-                    {
-                        obj2 = Boo.Lang.Runtime.RuntimeServices.Coerce(obj2, typeof(Shell));
-                    }
-
-                    var value = (Shell)obj2;
-                    object obj3 = selectedShells[1];
-                    if (!(obj3 is Shell))
-                    {
-                        obj3 = Boo.Lang.Runtime.RuntimeServices.Coerce(obj3, typeof(Shell));
-                    }
-
-                    if (level.isDestroyingShells(value, (Shell)obj3))
+                    if (isDestroyingShells(selectedShells[0] as Shell, selectedShells[1] as Shell))
                     {
                         soundController.PlayCellClicked(view.currentWorld);
                         initRemoval = false;
                         removeCellFocus();
                         lastHelp = Time.time;
-                        Level level2 = this;
-                        object obj4 = selectedShells[0];
-                        if (!(obj4 is Shell))
-                        {
-                            obj4 = Boo.Lang.Runtime.RuntimeServices.Coerce(obj4, typeof(Shell));
-                        }
-
-                        var shell1 = (Shell)obj4;
-                        object obj5 = selectedShells[1];
-                        if (!(obj5 is Shell))
-                        {
-                            obj5 = Boo.Lang.Runtime.RuntimeServices.Coerce(obj5, typeof(Shell));
-                        }
-
-                        level2.swapShells(shell1, (Shell)obj5);
+                        swapShells(selectedShells[0] as Shell, selectedShells[1] as Shell);
                         playerPlayed = true;
                         selectedShells.Clear();
                     }
@@ -1263,22 +1204,21 @@ public class Level : MonoBehaviour
             gravity = 0;
         }
 
-        int num = 0;
+        int washedAway = 0;
         waveDestroys = true;
         removeHelp(false);
         if (gravity != 0)
         {
-            int num2 = gravity;
             int num3;
-            if (num2 == 1)
+            if (gravity == 1)
             {
                 changeTide(1, 1);
                 for (num3 = 0; num3 < boardHeight; num3++)
                 {
-                    if (getXY(1, num3).value == -1 && getXY(0, num3).value != -1 && num < 4)
+                    if (getXY(1, num3).value == -1 && getXY(0, num3).value != -1 && washedAway < 4)
                     {
                         StartCoroutine_Auto(removeShell(0, num3));
-                        num++;
+                        washedAway++;
                     }
                 }
 
@@ -1286,16 +1226,16 @@ public class Level : MonoBehaviour
                 return;
             }
 
-            if (num2 == 2)
+            if (gravity == 2)
             {
                 changeTide(-1, 1);
                 num3 = 0;
                 for (; num3 < boardWidth; num3++)
                 {
-                    if (getXY(num3, boardHeight - 2).value == -1 && getXY(num3, boardHeight - 1).value != -1 && num < 4)
+                    if (getXY(num3, boardHeight - 2).value == -1 && getXY(num3, boardHeight - 1).value != -1 && washedAway < 4)
                     {
                         StartCoroutine_Auto(removeShell(num3, boardHeight - 1));
-                        num++;
+                        washedAway++;
                     }
                 }
 
@@ -1303,15 +1243,15 @@ public class Level : MonoBehaviour
                 return;
             }
 
-            if (num2 == 3)
+            if (gravity == 3)
             {
                 changeTide(-1, -1);
                 for (num3 = 0; num3 < boardHeight; num3++)
                 {
-                    if (getXY(boardWidth - 2, num3).value == -1 && getXY(boardWidth - 1, num3).value != -1 && num < 4)
+                    if (getXY(boardWidth - 2, num3).value == -1 && getXY(boardWidth - 1, num3).value != -1 && washedAway < 4)
                     {
                         StartCoroutine_Auto(removeShell(boardWidth - 1, num3));
-                        num++;
+                        washedAway++;
                     }
                 }
 
@@ -1325,10 +1265,10 @@ public class Level : MonoBehaviour
             int num3 = 0;
             for (; num3 < boardWidth; num3++)
             {
-                if (getXY(num3, 1).value == -1 && getXY(num3, 0).value != -1 && num < 4)
+                if (getXY(num3, 1).value == -1 && getXY(num3, 0).value != -1 && washedAway < 4)
                 {
                     StartCoroutine_Auto(removeShell(num3, 0));
-                    num++;
+                    washedAway++;
                 }
             }
         }
@@ -1367,7 +1307,7 @@ public class Level : MonoBehaviour
     public virtual GameObject[,] getPossibleMatches()
     {
         possibleMatches = new GameObject[boardWidth * boardHeight * 14 + 1, 2];
-        int num = 0;
+        int found = 0;
         int i = 0;
         for (; i < boardHeight; i++)
         {
@@ -1383,16 +1323,16 @@ public class Level : MonoBehaviour
                         {
                             if (getXY(j + 1, i).value == shell.value && getXY(j + 3, i).value == shell.value && getXY(j + 2, i).value != -1)
                             {
-                                possibleMatches[num, 0] = board[j + 2, i];
-                                possibleMatches[num, 1] = board[j + 3, i];
-                                num++;
+                                possibleMatches[found, 0] = board[j + 2, i];
+                                possibleMatches[found, 1] = board[j + 3, i];
+                                found++;
                             }
 
                             if (getXY(j + 2, i).value == shell.value && getXY(j + 3, i).value == shell.value && getXY(j + 1, i).value != -1)
                             {
-                                possibleMatches[num, 0] = board[j, i];
-                                possibleMatches[num, 1] = board[j + 1, i];
-                                num++;
+                                possibleMatches[found, 0] = board[j, i];
+                                possibleMatches[found, 1] = board[j + 1, i];
+                                found++;
                             }
                         }
 
@@ -1400,23 +1340,23 @@ public class Level : MonoBehaviour
                         {
                             if (getXY(j + 1, i - 1).value == shell.value && getXY(j + 2, i - 1).value == shell.value && getXY(j, i - 1).value != -1)
                             {
-                                possibleMatches[num, 0] = board[j, i];
-                                possibleMatches[num, 1] = board[j, i - 1];
-                                num++;
+                                possibleMatches[found, 0] = board[j, i];
+                                possibleMatches[found, 1] = board[j, i - 1];
+                                found++;
                             }
 
                             if (getXY(j + 1, i - 1).value == shell.value && getXY(j + 2, i).value == shell.value && getXY(j + 1, i).value != -1)
                             {
-                                possibleMatches[num, 0] = board[j + 1, i - 1];
-                                possibleMatches[num, 1] = board[j + 1, i];
-                                num++;
+                                possibleMatches[found, 0] = board[j + 1, i - 1];
+                                possibleMatches[found, 1] = board[j + 1, i];
+                                found++;
                             }
 
                             if (getXY(j + 1, i).value == shell.value && getXY(j + 2, i - 1).value == shell.value && getXY(j + 2, i).value != -1)
                             {
-                                possibleMatches[num, 0] = board[j + 2, i - 1];
-                                possibleMatches[num, 1] = board[j + 2, i];
-                                num++;
+                                possibleMatches[found, 0] = board[j + 2, i - 1];
+                                possibleMatches[found, 1] = board[j + 2, i];
+                                found++;
                             }
                         }
 
@@ -1424,23 +1364,23 @@ public class Level : MonoBehaviour
                         {
                             if (getXY(j + 1, i + 1).value == shell.value && getXY(j + 2, i + 1).value == shell.value && getXY(j, i + 1).value != -1)
                             {
-                                possibleMatches[num, 0] = board[j, i];
-                                possibleMatches[num, 1] = board[j, i + 1];
-                                num++;
+                                possibleMatches[found, 0] = board[j, i];
+                                possibleMatches[found, 1] = board[j, i + 1];
+                                found++;
                             }
 
                             if (getXY(j + 1, i + 1).value == shell.value && getXY(j + 2, i).value == shell.value && getXY(j + 1, i).value != -1)
                             {
-                                possibleMatches[num, 0] = board[j + 1, i + 1];
-                                possibleMatches[num, 1] = board[j + 1, i];
-                                num++;
+                                possibleMatches[found, 0] = board[j + 1, i + 1];
+                                possibleMatches[found, 1] = board[j + 1, i];
+                                found++;
                             }
 
                             if (getXY(j + 1, i).value == shell.value && getXY(j + 2, i + 1).value == shell.value && getXY(j + 2, i).value != -1)
                             {
-                                possibleMatches[num, 0] = board[j + 2, i + 1];
-                                possibleMatches[num, 1] = board[j + 2, i];
-                                num++;
+                                possibleMatches[found, 0] = board[j + 2, i + 1];
+                                possibleMatches[found, 1] = board[j + 2, i];
+                                found++;
                             }
                         }
                     }
@@ -1451,16 +1391,16 @@ public class Level : MonoBehaviour
                         {
                             if (getXY(j, i + 1).value == shell.value && getXY(j, i + 3).value == shell.value && getXY(j, i + 2).value != -1)
                             {
-                                possibleMatches[num, 0] = board[j, i + 2];
-                                possibleMatches[num, 1] = board[j, i + 3];
-                                num++;
+                                possibleMatches[found, 0] = board[j, i + 2];
+                                possibleMatches[found, 1] = board[j, i + 3];
+                                found++;
                             }
 
                             if (getXY(j, i + 2).value == shell.value && getXY(j, i + 3).value == shell.value && getXY(j, i + 1).value != -1)
                             {
-                                possibleMatches[num, 0] = board[j, i];
-                                possibleMatches[num, 1] = board[j, i + 1];
-                                num++;
+                                possibleMatches[found, 0] = board[j, i];
+                                possibleMatches[found, 1] = board[j, i + 1];
+                                found++;
                             }
                         }
 
@@ -1468,23 +1408,23 @@ public class Level : MonoBehaviour
                         {
                             if (getXY(j - 1, i + 1).value == shell.value && getXY(j - 1, i + 2).value == shell.value && getXY(j - 1, i).value != -1)
                             {
-                                possibleMatches[num, 0] = board[j - 1, i];
-                                possibleMatches[num, 1] = board[j, i];
-                                num++;
+                                possibleMatches[found, 0] = board[j - 1, i];
+                                possibleMatches[found, 1] = board[j, i];
+                                found++;
                             }
 
                             if (getXY(j - 1, i + 1).value == shell.value && getXY(j, i + 2).value == shell.value && getXY(j, i + 1).value != -1)
                             {
-                                possibleMatches[num, 0] = board[j - 1, i + 1];
-                                possibleMatches[num, 1] = board[j, i + 1];
-                                num++;
+                                possibleMatches[found, 0] = board[j - 1, i + 1];
+                                possibleMatches[found, 1] = board[j, i + 1];
+                                found++;
                             }
 
                             if (getXY(j, i + 1).value == shell.value && getXY(j - 1, i + 2).value == shell.value && getXY(j, i + 2).value != -1)
                             {
-                                possibleMatches[num, 0] = board[j - 1, i + 2];
-                                possibleMatches[num, 1] = board[j, i + 2];
-                                num++;
+                                possibleMatches[found, 0] = board[j - 1, i + 2];
+                                possibleMatches[found, 1] = board[j, i + 2];
+                                found++;
                             }
                         }
 
@@ -1492,23 +1432,23 @@ public class Level : MonoBehaviour
                         {
                             if (getXY(j + 1, i + 1).value == shell.value && getXY(j + 1, i + 2).value == shell.value && getXY(j + 1, i).value != -1)
                             {
-                                possibleMatches[num, 0] = board[j + 1, i];
-                                possibleMatches[num, 1] = board[j, i];
-                                num++;
+                                possibleMatches[found, 0] = board[j + 1, i];
+                                possibleMatches[found, 1] = board[j, i];
+                                found++;
                             }
 
                             if (getXY(j + 1, i + 1).value == shell.value && getXY(j, i + 2).value == shell.value && getXY(j, i + 1).value != -1)
                             {
-                                possibleMatches[num, 0] = board[j, i + 1];
-                                possibleMatches[num, 1] = board[j + 1, i + 1];
-                                num++;
+                                possibleMatches[found, 0] = board[j, i + 1];
+                                possibleMatches[found, 1] = board[j + 1, i + 1];
+                                found++;
                             }
 
                             if (getXY(j, i + 1).value == shell.value && getXY(j + 1, i + 2).value == shell.value && getXY(j, i + 2).value != -1)
                             {
-                                possibleMatches[num, 0] = board[j + 1, i + 2];
-                                possibleMatches[num, 1] = board[j, i + 2];
-                                num++;
+                                possibleMatches[found, 0] = board[j + 1, i + 2];
+                                possibleMatches[found, 1] = board[j, i + 2];
+                                found++;
                             }
                         }
                     }
@@ -1516,7 +1456,7 @@ public class Level : MonoBehaviour
             }
         }
 
-        possibleMatches[num, 0] = null;
+        possibleMatches[found, 0] = null;
         return possibleMatches;
     }
 
@@ -1524,21 +1464,21 @@ public class Level : MonoBehaviour
 
     public virtual UnityScript.Lang.Array calculateMatches()
     {
-        UnityScript.Lang.Array array = new UnityScript.Lang.Array();
-        int num = 0;
-        for (; num < boardHeight; num++)
+        UnityScript.Lang.Array matches = new UnityScript.Lang.Array();
+        int y = 0;
+        for (; y < boardHeight; y++)
         {
             var i = 0;
             while (i < boardWidth - 2)
             {
-                int value = getXY(i, num).value;
-                UnityScript.Lang.Array array2 = new UnityScript.Lang.Array();
-                int num2 = i;
-                for (; num2 < boardWidth; num2++)
+                int value = getXY(i, y).value;
+                UnityScript.Lang.Array match = new UnityScript.Lang.Array();
+                int end = i;
+                for (; end < boardWidth; end++)
                 {
-                    if (getXY(num2, num).value == value && value != -1)
+                    if (getXY(end, y).value == value && value != -1)
                     {
-                        array2.push(board[num2, num]);
+                        match.push(board[end, y]);
                     }
 					else
                     {
@@ -1546,29 +1486,29 @@ public class Level : MonoBehaviour
                     }
                 }
 
-                if (array2.length >= 3)
+                if (match.length >= 3)
                 {
-                    i = num2 - 1;
-                    array.push(array2);
+                    i = end - 1;
+                    matches.push(match);
                 }
                 i++;
             }
         }
 
-        int num3 = 0;
-        for (; num3 < boardWidth; num3++)
+        int x = 0;
+        for (; x < boardWidth; x++)
         {
             int j = 0;
             for (; j < boardHeight - 2; j++)
             {
-                int value2 = getXY(num3, j).value;
-                UnityScript.Lang.Array array3 = new UnityScript.Lang.Array();
-                int num4 = j;
-                for (; num4 < boardHeight; num4++)
+                int value2 = getXY(x, j).value;
+                UnityScript.Lang.Array match = new UnityScript.Lang.Array();
+                int end = j;
+                for (; end < boardHeight; end++)
                 {
-                    if (getXY(num3, num4).value == value2 && value2 != -1)
+                    if (getXY(x, end).value == value2 && value2 != -1)
                     {
-                        array3.push(board[num3, num4]);
+                        match.push(board[x, end]);
                     }
 					else
                     {
@@ -1576,15 +1516,15 @@ public class Level : MonoBehaviour
                     }
                 }
 
-                if (array3.length >= 3)
+                if (match.length >= 3)
                 {
-                    j = num4 - 1;
-                    array.push(array3);
+                    j = end - 1;
+                    matches.push(match);
                 }
             }
         }
 
-        return array;
+        return matches;
     }
 
     public virtual void checkRepopAuto()
@@ -1747,9 +1687,8 @@ public class Level : MonoBehaviour
             return;
         }
 
-        int num = gravity;
         int i;
-        if (num == 0)
+        if (gravity == 0)
         {
             i = 0;
             for (; i < boardHeight; i++)
@@ -1769,7 +1708,7 @@ public class Level : MonoBehaviour
             return;
         }
 
-        if (num == 1)
+        if (gravity == 1)
         {
             int num2 = 0;
             for (; num2 < boardWidth; num2++)
@@ -1789,7 +1728,7 @@ public class Level : MonoBehaviour
             return;
         }
 
-        if (num == 2)
+        if (gravity == 2)
         {
             i = 0;
             for (; i < boardHeight; i++)
@@ -1809,7 +1748,7 @@ public class Level : MonoBehaviour
             return;
         }
 
-        if (num != 3)
+        if (gravity != 3)
         {
             return;
         }
@@ -1850,31 +1789,28 @@ public class Level : MonoBehaviour
     public virtual void moveCamera()
     {
         var transform = Camera.main.transform;
-        float num = boardWidth;
-        float num2 = num / 2f;
-        transform.Translate(new Vector3(1.2f * (num2 - 0.5f) - transform.position.x - 0.1f, 8.4f - 0.93f * ((float)(boardHeight - 1) / 2f) - transform.position.y, 0f));
-        int num3 = boardWidth;
-        if (num3 == 5)
+        transform.Translate(new Vector3(1.2f * (boardWidth / 2f - 0.5f) - transform.position.x - 0.1f, 8.4f - 0.93f * ((boardHeight - 1) / 2f) - transform.position.y, 0f));
+        if (boardWidth == 5)
         {
             Camera.main.orthographicSize = 2.44f;
         }
-		else if (num3 == 6)
+		else if (boardWidth == 6)
         {
             Camera.main.orthographicSize = 3F;
         }
-		else if (num3 == 7)
+		else if (boardWidth == 7)
         {
             Camera.main.orthographicSize = 3.5f;
         }
-		else if (num3 == 8)
+		else if (boardWidth == 8)
         {
             Camera.main.orthographicSize = 4F;
         }
-		else if (num3 == 9)
+		else if (boardWidth == 9)
         {
             Camera.main.orthographicSize = 4.3f;
         }
-		else if (num3 == 10)
+		else if (boardWidth == 10)
         {
             Camera.main.orthographicSize = 4.5f;
         }
