@@ -47,9 +47,4 @@ namespace UnityScript.Lang
 		public void Clear() => items.Clear();
 		public IEnumerator GetEnumerator() => items.GetEnumerator();
 	}
-
-	public static class Extensions
-	{
-		public static int get_length(System.Array a) => a.Length;
-	}
 }
