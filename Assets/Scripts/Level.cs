@@ -330,23 +330,23 @@ public class Level : MonoBehaviour
             GUI.DrawTexture(new Rect((float)Screen.width * 0.92f, (float)Screen.height * 0.88f - (float)Screen.height * 0.57f * Mathf.Clamp01(malusBarValue), (float)Screen.width * 0.07f, (float)Screen.height * 0.57f * Mathf.Clamp01(malusBarValue)), (view.malusBarFull[backValue]), ScaleMode.ScaleAndCrop);
             GUI.DrawTexture(new Rect((float)Screen.width * 0.92f, (float)Screen.height * 0.3f, (float)Screen.width * 0.07f, (float)Screen.height * 0.6f), view.malusBarFrontEmpty[backValue]);
             Texture2D tex = null;
-            Texture2D tex3 = null;
+            Texture2D flashingTex = null;
             if (fisherEnabled)
             {
                 tex = view.malusPictures[0];
-                tex3 = view.malusFlashingPictures[0];
+                flashingTex = view.malusFlashingPictures[0];
             }
 
             if (earthQuakeEnabled)
             {
                 tex = view.malusPictures[1];
-                tex3 = view.malusFlashingPictures[1];
+                flashingTex = view.malusFlashingPictures[1];
             }
 
             if (wavesEnabled)
             {
                 tex = view.malusPictures[2];
-                tex3 = view.malusFlashingPictures[2];
+                flashingTex = view.malusFlashingPictures[2];
             }
 
             if (!(malusBarValue <= 0.8f) && !(malusBarValue > 0.95f))
@@ -359,7 +359,7 @@ public class Level : MonoBehaviour
 
                 ratio = (Time.time - malusFlashTimer) / ((1f - malusBarValue) / 2f);
                 GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, ratio);
-                GUI.DrawTexture(new Rect((float)Screen.width * 0.92f, (float)Screen.height * 0.19f, (float)Screen.width * 0.07f, (float)Screen.height * 0.1f), tex3);
+                GUI.DrawTexture(new Rect((float)Screen.width * 0.92f, (float)Screen.height * 0.19f, (float)Screen.width * 0.07f, (float)Screen.height * 0.1f), flashingTex);
                 ratio = 1f - ratio;
                 GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, ratio);
                 GUI.DrawTexture(new Rect((float)Screen.width * 0.92f, (float)Screen.height * 0.19f, (float)Screen.width * 0.07f, (float)Screen.height * 0.1f), tex);
@@ -372,7 +372,7 @@ public class Level : MonoBehaviour
 
             if (!(malusBarValue <= 0.95f))
             {
-                GUI.DrawTexture(new Rect((float)Screen.width * 0.92f, (float)Screen.height * 0.19f, (float)Screen.width * 0.07f, (float)Screen.height * 0.1f), tex3);
+                GUI.DrawTexture(new Rect((float)Screen.width * 0.92f, (float)Screen.height * 0.19f, (float)Screen.width * 0.07f, (float)Screen.height * 0.1f), flashingTex);
             }
         }
 
@@ -433,11 +433,11 @@ public class Level : MonoBehaviour
             }
 
             Rect rectFish = new Rect(Screen.width * 0.023f, Screen.height * 0.8f - Screen.height * (highestFishAvailable + 2f) * 0.078f + arrowOffset, barWidth * 0.52f, Screen.height * 0.075f);
-            Rect position2 = new Rect(Screen.width * 0.021f, Screen.height * 0.77f - Screen.height * (highestFishAvailable + 2f) * 0.078f + arrowOffset, barWidth * 0.52f, Screen.height * 0.075f);
+            Rect goalRect = new Rect(Screen.width * 0.021f, Screen.height * 0.77f - Screen.height * (highestFishAvailable + 2f) * 0.078f + arrowOffset, barWidth * 0.52f, Screen.height * 0.075f);
             float alpha = Time.time - flashingTimer;
             GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, alpha);
             GUI.DrawTexture(rectFish, view.flashArrow);
-            GUI.Label(position2, view.texts.goal, view.goalStyle);
+            GUI.Label(goalRect, view.texts.goal, view.goalStyle);
             GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, 1);
         }
 
@@ -501,7 +501,7 @@ public class Level : MonoBehaviour
 
     public virtual void initBoard(int xS, int yS) => board = new GameObject[boardWidth, boardHeight];
 
-    public virtual void evolveButton(int num) => evolving = num;
+    public virtual void evolveButton(int type) => evolving = type;
 
     public virtual bool destroyMatches()
     {
@@ -574,9 +574,9 @@ public class Level : MonoBehaviour
             }
 
             addPointsToEvolveBar(cells / 2);
-            foreach (GameObject gameObject in match)
+            foreach (GameObject cell in match)
             {
-                StartCoroutine_Auto(removeShell(((gameObject.GetComponent(typeof(Shell))) as Shell).x, ((gameObject.GetComponent(typeof(Shell))) as Shell).y));
+                StartCoroutine_Auto(removeShell(((cell.GetComponent(typeof(Shell))) as Shell).x, ((cell.GetComponent(typeof(Shell))) as Shell).y));
             }
 
             soundController.PlayExplosion(cells);
@@ -924,8 +924,7 @@ public class Level : MonoBehaviour
             }
 			else
             {
-                var length = selectedShells.length;
-                if (length == 0)
+                if (selectedShells.length == 0)
                 {
                     soundController.PlayCellClicked(view.currentWorld);
                     selectedShells.push(shell);
@@ -1022,15 +1021,15 @@ public class Level : MonoBehaviour
             }
         }
 
-        GameObject gameObject = board[shell1.x, shell1.y];
+        GameObject cell1 = board[shell1.x, shell1.y];
         board[shell1.x, shell1.y] = board[shell2.x, shell2.y];
-        board[shell2.x, shell2.y] = gameObject;
-        int num = shell1.x;
+        board[shell2.x, shell2.y] = cell1;
+        int oldX = shell1.x;
         shell1.x = shell2.x;
-        shell2.x = num;
-        int num2 = shell1.y;
+        shell2.x = oldX;
+        int oldY = shell1.y;
         shell1.y = shell2.y;
-        shell2.y = num2;
+        shell2.y = oldY;
         if (shell1.value != -1 && shell2.value != -1)
         {
             board[shell1.x, shell1.y].animation.CrossFade("idle");
@@ -1133,19 +1132,17 @@ public class Level : MonoBehaviour
         {
             removeHelp(true);
             helpDisplayed = true;
-            float num = ((possibleMatches[0, 0].GetComponent(typeof(Shell))) as Shell).x;
-            float num2 = ((possibleMatches[0, 0].GetComponent(typeof(Shell))) as Shell).y;
-            float num3 = ((possibleMatches[0, 1].GetComponent(typeof(Shell))) as Shell).x;
-            float num4 = ((possibleMatches[0, 1].GetComponent(typeof(Shell))) as Shell).y;
-            var obj = GameObject.Instantiate(view.help, new Vector3(0f, 0f, -1f), Quaternion.identity) as GameObject;
-            Transform transform = (obj as GameObject).transform;
-            float num5 = 1.2f * (num + num3) / 2f;
+            float x1 = ((possibleMatches[0, 0].GetComponent(typeof(Shell))) as Shell).x;
+            float y1 = ((possibleMatches[0, 0].GetComponent(typeof(Shell))) as Shell).y;
+            float x2 = ((possibleMatches[0, 1].GetComponent(typeof(Shell))) as Shell).x;
+            float y2 = ((possibleMatches[0, 1].GetComponent(typeof(Shell))) as Shell).y;
+            var helpObject = GameObject.Instantiate(view.help, new Vector3(0f, 0f, -1f), Quaternion.identity) as GameObject;
+            Transform transform = helpObject.transform;
             Vector3 position = transform.position;
-            position.x = num5;
+            position.x = 1.2f * (x1 + x2) / 2f;
             transform.position = position;
-            float num6 = 8.4f - 0.93f * ((num2 + num4) / 2f);
             Vector3 position2 = transform.position;
-            position2.y = num6;
+            position2.y = 8.4f - 0.93f * ((y1 + y2) / 2f);
             transform.position = position2;
             lastHelp = Time.time;
         }
@@ -1165,13 +1162,11 @@ public class Level : MonoBehaviour
     {
         Transform transform = (GameObject.Find("CellFocus") as GameObject).transform;
         ParticleEmitter particleEmitter = (GameObject.Find("CellFocus") as GameObject).GetComponent("EllipsoidParticleEmitter") as ParticleEmitter;
-        float num = 1.2f * (float)x;
         Vector3 position = transform.position;
-        position.x = num;
+        position.x = 1.2f * x;
         transform.position = position;
-        float num2 = 8.4f - 0.93f * (float)y;
         Vector3 position2 = transform.position;
-        position2.y = num2;
+        position2.y = 8.4f - 0.93f * y;
         transform.position = position2;
         particleEmitter.emit = true;
     }
@@ -1183,13 +1178,11 @@ public class Level : MonoBehaviour
         GameObject obj = GameObject.Instantiate(view.smoke, new Vector3(0f, 0f, -1f), Quaternion.identity) as GameObject;
         Transform transform = obj.transform;
         ParticleEmitter particleEmitter = obj.GetComponent("EllipsoidParticleEmitter") as ParticleEmitter;
-        float num = 1.2f * (float)x;
         Vector3 position = transform.position;
-        position.x = num;
+        position.x = 1.2f * x;
         transform.position = position;
-        float num2 = 8.4f - 0.93f * (float)y;
         Vector3 position2 = transform.position;
-        position2.y = num2;
+        position2.y = 8.4f - 0.93f * y;
         transform.position = position2;
         particleEmitter.emit = true;
         yield return new WaitForSeconds(0.005f);
@@ -1278,26 +1271,26 @@ public class Level : MonoBehaviour
 
     public virtual void highlightMoves(bool highlight)
     {
-        GameObject[,] array;
+        GameObject[,] moves;
         int i;
         if (highlight)
         {
-            array = possibleMatches;
+            moves = possibleMatches;
             for (int j = 0; j < boardWidth; j++)
             {
                 for (i = 0; i < boardHeight; i++)
                 {
-                    int num = 0;
-                    bool flag = false;
-                    while (array[num, 0] != null && ((array[num, 0].GetComponent(typeof(Shell))) as Shell).value != -1)
+                    int move = 0;
+                    bool highlighted = false;
+                    while (moves[move, 0] != null && ((moves[move, 0].GetComponent(typeof(Shell))) as Shell).value != -1)
                     {
-                        if (((array[num, 0].GetComponent(typeof(Shell))) as Shell) == getXY(j, i) || ((array[num, 1].GetComponent(typeof(Shell))) as Shell) == getXY(j, i))
+                        if (((moves[move, 0].GetComponent(typeof(Shell))) as Shell) == getXY(j, i) || ((moves[move, 1].GetComponent(typeof(Shell))) as Shell) == getXY(j, i))
                         {
-                            flag = true;
+                            highlighted = true;
                             break;
                         }
 
-                        num++;
+                        move++;
                     }
                 }
             }
@@ -1543,13 +1536,13 @@ public class Level : MonoBehaviour
             return;
         }
 
-        int num = 0;
+        int passes = 0;
         removeHelp(false);
         if (gravity < 2)
         {
             while (nbCells > 0)
             {
-                if (num > 3)
+                if (passes > 3)
                 {
                     break;
                 }
@@ -1577,7 +1570,7 @@ public class Level : MonoBehaviour
                     break;
                 }
 
-                num++;
+                passes++;
             }
 
             return;
@@ -1585,7 +1578,7 @@ public class Level : MonoBehaviour
 
         while (nbCells > 0)
         {
-            if (num > 3)
+            if (passes > 3)
             {
                 break;
             }
@@ -1613,7 +1606,7 @@ public class Level : MonoBehaviour
                 break;
             }
 
-            num++;
+            passes++;
         }
     }
 
